@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace MyMicroBalance.Function.AiAgent
+{
+    public class AiAgentChatMessage
+    {
+        public string Role { get; set; }
+        public string Content { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+using MyMicroBalance.Communication;
+using MyMicroBalance.Function.Csv;
+
+namespace MyMicroBalance.UserInterface.Csv {
+    /// <summary>
+    /// Implemented by CSV import steps whose visible text must be refreshed when the language
+    /// changes.
+    /// </summary>
+    public interface ILocalizableStep {
+        void UpdateLocalization();
+    }
+}
