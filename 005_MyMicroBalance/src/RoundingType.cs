@@ -1,3 +1,5 @@
+namespace MyMicroBalance.UserInterface.Csv
+{
 /// <summary>
 /// The four values are the choices for which side gets rounded.
 /// </summary>
@@ -7,4 +9,5 @@ public enum RoundingType
     LeftOnly,
     RightOnly,
     None
+}
 }

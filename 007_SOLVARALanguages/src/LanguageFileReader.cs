@@ -60,8 +60,10 @@ namespace SOLVARA.Languages
 			
 			try
 			{
-				StreamReader reader = new StreamReader(checkFilePath(fileName), Encoding.UTF8);
-				xPathDocument = new XPathDocument(XmlReader.Create(reader, createReaderSettings()));
+				using (StreamReader reader = new StreamReader(checkFilePath(fileName), Encoding.UTF8))
+				{
+					xPathDocument = new XPathDocument(XmlReader.Create(reader, createReaderSettings()));
+				}
 				xPathNavigator = xPathDocument.CreateNavigator();
 
 				// Every child node under languages gets an array slot; the writer puts only lang

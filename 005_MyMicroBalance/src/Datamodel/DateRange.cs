@@ -8,7 +8,7 @@ namespace MyMicroBalance.Datamodel
 
     public class DateRange
     {
-        Function.Error.ExceptionHandler exceptionHandler;
+        MyMicroBalance.Function.Error.ExceptionHandler exceptionHandler;
 
         DateTime startDate = DateTime.Now;
         /// <summary>
@@ -22,7 +22,7 @@ namespace MyMicroBalance.Datamodel
 
         public DateRange(DateTime startDate, DateTime endDate, Interval interval)
         {
-            exceptionHandler = Function.Error.ExceptionHandler.getInstance();
+            exceptionHandler = MyMicroBalance.Function.Error.ExceptionHandler.getInstance();
             // Only year, month and day are kept, so the time of day is dropped and two ranges
             // compare by date alone.
             this.startDate = new DateTime(startDate.Year, startDate.Month, startDate.Day);
@@ -35,7 +35,7 @@ namespace MyMicroBalance.Datamodel
 
         public DateRange(DateTime startDate, DateTime endDate, Interval interval, List<DateTime> dateList, DateRangeKind drkind)
         {
-            exceptionHandler = Function.Error.ExceptionHandler.getInstance();
+            exceptionHandler = MyMicroBalance.Function.Error.ExceptionHandler.getInstance();
             this.startDate = new DateTime(startDate.Year, startDate.Month, startDate.Day);
             this.endDate = new DateTime(endDate.Year, endDate.Month, endDate.Day);
             this.interval = interval;
@@ -47,7 +47,7 @@ namespace MyMicroBalance.Datamodel
 
         public DateRange(List<DateTime> dateList)
         {
-            exceptionHandler = Function.Error.ExceptionHandler.getInstance();
+            exceptionHandler = MyMicroBalance.Function.Error.ExceptionHandler.getInstance();
             this.dateList = dateList;
 
             kind = DateRangeKind.UnregularList;
@@ -56,7 +56,7 @@ namespace MyMicroBalance.Datamodel
 
         public DateRange(DateTime startDate, Interval interval)
         {
-            exceptionHandler = Function.Error.ExceptionHandler.getInstance();
+            exceptionHandler = MyMicroBalance.Function.Error.ExceptionHandler.getInstance();
             this.startDate = new DateTime(startDate.Year, startDate.Month, startDate.Day);
             // This goes through the EndDate setter, so the end date is capped and checkKind()
             // runs; with the empty list set after it, the kind ends up OpenEnd only because the

@@ -43,7 +43,7 @@ namespace MyMicroBalance.Datamodel
         public Property(string name, object defaultValue, PropertyKind kind, string id, DateTime updated, bool print, bool visible, int order, Datamodel datamodel)
         {
             this.datamodel = datamodel;
-            this.exceptionHandler = Function.Error.ExceptionHandler.getInstance();
+            this.exceptionHandler = MyMicroBalance.Function.Error.ExceptionHandler.getInstance();
             this.name = name;
             this.defaultValue = defaultValue;
             this.kind = kind;
@@ -61,7 +61,7 @@ namespace MyMicroBalance.Datamodel
         public Property(string name, object defaultValue, PropertyKind kind, int order, Datamodel datamodel)
         {
             this.datamodel = datamodel;
-            this.exceptionHandler = Function.Error.ExceptionHandler.getInstance();
+            this.exceptionHandler = MyMicroBalance.Function.Error.ExceptionHandler.getInstance();
             this.name = name;
             this.defaultValue = defaultValue;
             this.kind = kind;
@@ -138,7 +138,7 @@ namespace MyMicroBalance.Datamodel
             {
                 if (exceptionHandler == null)
                 {
-                    exceptionHandler = exceptionHandler = Function.Error.ExceptionHandler.getInstance();
+                    exceptionHandler = exceptionHandler = MyMicroBalance.Function.Error.ExceptionHandler.getInstance();
                 }
                 datamodel = value;
             }

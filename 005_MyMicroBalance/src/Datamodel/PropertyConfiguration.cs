@@ -221,7 +221,7 @@ namespace MyMicroBalance.Datamodel
         {
             try
             {
-                if (this.datamodel.DatamanagerKind == Function.IO.Datasource.DatamanagerKind.Xml)
+                if (this.datamodel.DatamanagerKind == MyMicroBalance.Function.IO.Datasource.DatamanagerKind.Xml)
                 {
                     // In the XML store, an empty default list is left as it is, and only a partly
                     // filled list is completed kind by kind.
@@ -240,7 +240,7 @@ namespace MyMicroBalance.Datamodel
                         }
                     }
                 }
-                else if (this.datamodel.DatamanagerKind == Function.IO.Datasource.DatamanagerKind.SqlDatabase)
+                else if (this.datamodel.DatamanagerKind == MyMicroBalance.Function.IO.Datasource.DatamanagerKind.SqlDatabase)
                 {
                     // In the SQL store, only the reference property may be created here. Any other
                     // missing default is treated as an error.

@@ -1,5 +1,4 @@
 using MyMicroBalance.Function.Utility;
-using MyMicroBalance.Function.ExceptionHandling;
 using System;
 using System.Collections.Generic;
 using System.Linq;

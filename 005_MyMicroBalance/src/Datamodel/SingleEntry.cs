@@ -217,7 +217,7 @@ namespace MyMicroBalance.Datamodel
             {
                 // The fields are joined without a separator.
                 string fingerPrintedString = this.AccountId + this.Id + this.Kind.ToString();
-                generatedFingerprint = Function.Utility.MD5.getMD5(fingerPrintedString);
+                generatedFingerprint = MyMicroBalance.Function.Utility.MD5.getMD5(fingerPrintedString);
             }
             catch (Exception e)
             {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using SOLVARA.Languages;
-using SOLVARA.Languages.OnlineLanguageAccess;
 using MyMicroBalance.Function.Localisation;
 
 namespace MyMicroBalance.UserInterface

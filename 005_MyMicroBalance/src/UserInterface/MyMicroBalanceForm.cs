@@ -3,17 +3,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using SOLVARA.Diagrams;
-using SOLVARA.DiagrammTypes;
-using SOLVARA.Interactive;
 using SOLVARA.Languages;
-using SOLVARA.Languages.OnlineLanguageAccess;
-using SOLVARA.Diagrams.Datapoints;
 using Infragistics.Win.UltraWinChart;
-using MyMicroBalance.Functions.Diagram;
-using MyMicroBalance.Function.Calculation;
-using MyMicroBalance.ComboBoxEntities;
 using MyMicroBalance.Function.Localisation;
-using SOLVARA.SaveAndLoad.SaveDialogForm;
 using System.Threading;
 
 namespace MyMicroBalance.UserInterface

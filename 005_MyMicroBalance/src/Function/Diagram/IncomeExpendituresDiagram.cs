@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using MyMicroBalance.Function.IO.Config;
 using SOLVARA.Diagrams;
 using System.Xml.Serialization;
-using MyMicroBalance.Function.ExceptionHandling;
 using MyMicroBalance.Datamodel;
 using Infragistics.UltraChart.Resources;
 using Infragistics.UltraChart.Resources.SQLparser;

@@ -6,7 +6,6 @@ using System.Drawing;
 using MyMicroBalance.Function.IO.Config;
 using SOLVARA.Diagrams;
 using System.Xml.Serialization;
-using MyMicroBalance.Function.ExceptionHandling;
 using MyMicroBalance.Datamodel;
 using SOLVARA.Languages;
 using MyMicroBalance.Datamodel.Function;

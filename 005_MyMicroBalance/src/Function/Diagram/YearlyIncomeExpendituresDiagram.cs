@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using MyMicroBalance.Function.IO.Config;
 using SOLVARA.Diagrams;
-using MyMicroBalance.Function.ExceptionHandling;
 using SOLVARA.Languages;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.UserInterface;

@@ -1,6 +1,5 @@
 using Infragistics.Win.UltraWinDataSource;
 using MyMicroBalance.Datamodel;
-using MyMicroBalance.Exceptions;
 using MyMicroBalance.Function.Error;
 using MyMicroBalance.Function.IO.Config;
 using MyMicroBalance.UserInterface.Main;

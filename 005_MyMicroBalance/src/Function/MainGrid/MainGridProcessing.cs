@@ -4,14 +4,12 @@ using System.Windows.Forms;
 using MyMicroBalance.Function.Diagram;
 using MyMicroBalance.Function.Error;
 using MyMicroBalance.Function.IO.Config;
-using MyMicroBalance.Function.Number;
 using MyMicroBalance.Function.Statistics;
 using MyMicroBalance.UserInterface.Main;
 using SOLVARA.Languages;
 using MyMicroBalance.Datamodel;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
-using MyMicroBalance.Function.IO.Config.SetupConfig;
 using System.Drawing;
 
 namespace MyMicroBalance.Function.MainGrid

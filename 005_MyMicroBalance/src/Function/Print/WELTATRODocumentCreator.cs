@@ -11,7 +11,6 @@ using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.Diagram;
 using MyMicroBalance.Function.Error;
 using SOLVARA.Languages;
-using MyMicroBalance.Function.IO.PictureExport;
 using MyMicroBalance.Function.Print.PrintObjects;
 using MyMicroBalance.Function.Localisation;
 using MyMicroBalance.Datamodel.Function;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.Error;
-using MyMicroBalance.MmbmSyncService;
+using Result = MyMicroBalance.MmbmSyncService.Result;
 
 namespace MyMicroBalance.Function.Synchronize
 {

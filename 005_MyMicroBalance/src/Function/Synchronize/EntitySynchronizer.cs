@@ -246,6 +246,8 @@ namespace MyMicroBalance.Function.Synchronize
             return resultObject;
         }
 
+        public bool sync(SyncEntityType syncEntityType) { return sync(syncEntityType, string.Empty); }
+
         /// <summary>
         /// Returns true only when every must-match pair harmonizes and every syncable entity syncs;
         /// the first failure stops the run. Category and Entry need a non-empty account id.

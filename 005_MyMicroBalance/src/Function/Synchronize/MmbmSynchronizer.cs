@@ -220,8 +220,9 @@ namespace MyMicroBalance.Function.Synchronize
         {
             try
             {
-                // As in syncNow, a call made while a sync is in progress is dropped, including a
-                // call asking to turn always-sync off.
+                // As in syncNow, a call made while a sync is in progress is dropped. Turning
+                // always-sync off still clears the setting that the running loop re-reads.
+                if (!alwaysSync) parameter.mmbmAlwaysSync = false;
                 if(!syncStatusManager.SyncInProgress)
                 {
                     syncStatusManager.SyncInProgress = true;
@@ -271,9 +272,9 @@ namespace MyMicroBalance.Function.Synchronize
                             }
                         }
 
-                        // On the stop path SyncInProgress is set to true above and never cleared
-                        // in this method.
+                        // No loop runs on this path, so nothing else clears SyncInProgress.
                         mainForm.resetAlwaysSync();
+                        this.syncStatusManager.SyncInProgress = false;
                     }
                 }
 

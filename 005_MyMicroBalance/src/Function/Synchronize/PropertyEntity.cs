@@ -3,7 +3,6 @@ namespace MyMicroBalance.Function.Synchronize
     using System;
     using System.Runtime.Serialization;
     using MyMicroBalance.Datamodel;
-    using MyMicroBalance.MmbmSyncService;
     using MyMicroBalance.UserInterface.Main;
 
     /// <summary>

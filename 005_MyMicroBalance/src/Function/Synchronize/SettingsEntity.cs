@@ -1,13 +1,10 @@
 using System;
 using System.Runtime.Serialization;
 using MyMicroBalance.Datamodel;
-using MyMicroBalance.MmbmSyncService;
-using MyMicroBalance.Function.VersionManagement;
 using MyMicroBalance.Function.IO.Config;
 using MyMicroBalance.Log;
 using MyMicroBalance.UserInterface.Main;
 using MyMicroBalance.UserInterface.Synchronize;
-using MyMicroBalance.Function.Tools;
 using System.Security.Cryptography;
 using System.IO.Compression;
 using System.Xml.XPath;

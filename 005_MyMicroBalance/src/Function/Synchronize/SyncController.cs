@@ -8,7 +8,6 @@ using MyMicroBalance.Datamodel;
 using System.Globalization;
 using MyMicroBalance.UserInterface.Forms;
 using MyMicroBalance.UserInterface.Main;
-using MyMicroBalance.UserInterface.WaitingBarForms;
 using SOLVARA.Languages;
 using MyMicroBalance.Function.IO.Config;
 using MyMicroBalance.Log;

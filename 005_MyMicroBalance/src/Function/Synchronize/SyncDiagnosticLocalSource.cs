@@ -4,6 +4,8 @@ using System.Linq;
 using System.Threading;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.MmbmSyncService;
+using RegularEntry = MyMicroBalance.Datamodel.RegularEntry;
+using DateRangeKind = MyMicroBalance.Datamodel.DateRangeKind;
 
 namespace MyMicroBalance.Function.Synchronize
 {

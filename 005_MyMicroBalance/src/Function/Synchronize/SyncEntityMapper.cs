@@ -6,7 +6,7 @@ namespace MyMicroBalance.Function.Synchronize
     using MyMicroBalance.Function.Error;
     using MyMicroBalance.Function.Localisation;
     using MyMicroBalance.Function.Utility;
-    using MyMicroBalance.MmbmSyncService;
+    using Result = MyMicroBalance.MmbmSyncService.Result;
     using MyMicroBalance.UserInterface.Main;
 
     /// <summary>

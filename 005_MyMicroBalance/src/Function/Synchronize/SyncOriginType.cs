@@ -12,5 +12,6 @@ namespace MyMicroBalance.Function.Synchronize
         Datamodel,
         [EnumMember]
         Remote,
+        Local = Datamodel,
     }
 }

@@ -1,14 +1,6 @@
 using MyMicroBalance.Datamodel;
-using MyMicroBalance.Datamodel.Manager;
 using MyMicroBalance.Function.Error;
 using MyMicroBalance.Function.IO.Config;
-using MyMicroBalance.Function.IO.LangPacks;
-using MyMicroBalance.Function.Synchronize.Account;
-using MyMicroBalance.Function.Synchronize.Balance;
-using MyMicroBalance.Function.Synchronize.Category;
-using MyMicroBalance.Function.Synchronize.Entry;
-using MyMicroBalance.Function.Synchronize.Property;
-using MyMicroBalance.Function.Synchronize.Setting;
 using MyMicroBalance.Function.Synchronize.ReferencePairs;
 using MyMicroBalance.Log;
 using MyMicroBalance.MmbmSyncService;

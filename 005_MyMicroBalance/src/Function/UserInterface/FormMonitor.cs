@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-namespace MyMicroBalance.Function.UserInterface
+namespace MyMicroBalance.UserInterface
 {
     /// <summary>
     /// Process-wide registry of the main form and its child windows, used to disable them all while

@@ -4,10 +4,6 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.Statistics;
-using MyMicroBalance.Styles;
-using MyMicroBalance.Function.Representation;
-using MyMicroBalance.Function.Storage;
-using MyMicroBalance.Function.Datamodel;
 using Timer = System.Timers.Timer;
 
 namespace MyMicroBalance.UserInterface.Forms {

@@ -12,36 +12,16 @@ using System.Threading;
 using System.Xml.Serialization;
 
 
-using MyMicroBalance.UserInterface.GroupManagement;
 using MyMicroBalance.UserInterface.Password;
 using MyMicroBalance.UserInterface.Options;
 using MyMicroBalance.UserInterface.Forms;
 using MyMicroBalance.UserInterface;
 using MyMicroBalance.UserInterface.Options.ColumnPropertyManagement;
-using MyMicroBalance.Backups;
 
-using MyMicroBalance.DataBase.SettingsTableDB;
-using MyMicroBalance.util;
-using MyMicroBalance.Logging;
-using MyMicroBalance.UserInterface.Main.MainBalanceView;
-using MyMicroBalance.UserInterface.Main.Diagram;
-using MyMicroBalance.UserInterface.Main.Search;
-using MyMicroBalance.UserInterface.Main.Statistic;
 using MyMicroBalance.UserInterface.AIAssistant;
-using MyMicroBalance.UserInterface.Main.Search.Print;
-using MyMicroBalance.UserInterface.Options.Filter;
-using MyMicroBalance.Function.CategoryStatistic;
 using MyMicroBalance.Function;
 using MyMicroBalance.Function.MainForm;
-using MyMicroBalance.Function.MainForm.ListView;
-using MyMicroBalance.Function.Menu;
 using MyMicroBalance.Function.Diagram;
-using MyMicroBalance.Function.Search;
-using MyMicroBalance.DataBase;
-using MyMicroBalance.Function.Diagram.Print;
-using MyMicroBalance.DataStructur.AIAssistant;
-using MyMicroBalance.Function.Statistic;
-using MyMicroBalance.Telemetry;
 
 
 

@@ -4,14 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using SOLVARA.Languages;
-using MyMicroBalanceEntities.Common;
 
 using MyMicroBalance.Datamodel;
-using MyMicroBalance.Datamodel.Colorisation;
 using MyMicroBalance.Function.Statistics;
 using MyMicroBalance.Function.Localisation;
 using MyMicroBalance.Function.IO.Config;
-using UserInterface.Common;
 
 namespace MyMicroBalance.UserInterface.Statistics
 {

@@ -74,7 +74,7 @@ namespace MyMicroBalance.UserInterface.Statistics
         public override void safeColumnsWidthToParameters()
         {
             // Saving ListView Column Header Size in parameter file
-            paramObject.setYearCategoryOverviewWidth(getColumnHeaderIndividualSize());
+            paramObject.setYearCategoryHistoryOverviewWidth(getColumnHeaderIndividualSize());
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Drawing;
+using MyMicroBalance.UserInterface.Csv;
 namespace MyMicroBalance.UserInterface.UltraDiagram
 {
     partial class UltraDiagramBase

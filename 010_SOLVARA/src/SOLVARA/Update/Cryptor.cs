@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.IO;
 using System.Xml;
+using MyMicroBalance.Function.IO.Cryptic;
 
 namespace SOLVARA.Update{
 

@@ -2,17 +2,17 @@ using System;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.XPath;
-using BraviBex.Function.Application;
+using MyMicroBalance.Function.Application;
 using System.Collections;
-using BraviBex.Function.Error;
-using BraviBex.UserInterface.Main;
+using MyMicroBalance.Function.Error;
+using MyMicroBalance.UserInterface.Main;
 using Infragistics.Shared;
 using System.Net;
 using System.IO;
 using System.Drawing;
 using System.Threading;
 
-namespace BraviBex.Function.Advertise
+namespace MyMicroBalance.Function.Advertise
 {
     /// <summary>
     /// Endless worker loop that cycles tip pictures into the main form, taken from the server list

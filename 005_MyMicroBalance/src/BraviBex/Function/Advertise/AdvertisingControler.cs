@@ -1,11 +1,10 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
-using BraviBex.UserInterface.Main;
-using BraviBex.Function.Error;
-using BraviBex.Function.IO.Cryptic;
+using MyMicroBalance.UserInterface.Main;
+using MyMicroBalance.Function.Error;
 
-namespace BraviBex.Function.Advertise
+namespace MyMicroBalance.Function.Advertise
 {
     /// <summary>
     /// Owns one background thread that runs Advertise.startAdvertising and shows or hides the

@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
-using BraviBex.Function.Error;
+using MyMicroBalance.Function.Error;
 
-namespace BraviBex.Function.Utility
+namespace MyMicroBalance.Function.Utility
 {
 	/// <summary>
 	/// Stateless helper for building images in code.

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Security.Cryptography;
 
-namespace BraviBex.Function.Utility
+namespace MyMicroBalance.Function.Utility
 {
 	public class MD5
 	{

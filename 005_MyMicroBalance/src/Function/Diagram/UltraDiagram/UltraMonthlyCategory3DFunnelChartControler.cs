@@ -4,7 +4,6 @@ using Infragistics.Win.UltraWinChart;
 using MyMicroBalance.Function.IO.Config;
 using Infragistics.UltraChart.Shared.Styles;
 using Infragistics.UltraChart.Resources.Appearance;
-using MyMicroBalance.Function.ExceptionHandling;
 using MyMicroBalance.Datamodel;
 using SOLVARA.Languages;
 

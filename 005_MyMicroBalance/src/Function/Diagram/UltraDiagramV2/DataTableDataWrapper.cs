@@ -1,6 +1,5 @@
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Datamodel.Function;
-using MyMicroBalance.Function.Diagram.Exception;
 using System;
 using System.Collections.Generic;
 using System.Data;

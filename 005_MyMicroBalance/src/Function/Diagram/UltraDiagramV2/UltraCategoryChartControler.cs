@@ -10,8 +10,6 @@ using Infragistics.Win.UltraWinChart;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Datamodel.Function;
 using MyMicroBalance.Function.IO.Config;
-using SOLVARA.Diagrams.Datawrapper;
-using SOLVARA.Diagrams.Datawrapper.Util;
 using SOLVARA.Languages;
 
 namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
@@ -301,8 +299,8 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 			{
 				switch (catDiagramType)
 				{
-					case CategoryDiagramType.DateByCategory:
-					case CategoryDiagramType.DateByGroup:
+					case CategoryDiagramType.CategoriesByDay:
+					case CategoryDiagramType.CategoriesByMonth:
 					// Columns are DATE, GROUPS
 					foreach (DataColumn dataColumn in dataTable.Columns)
 					{

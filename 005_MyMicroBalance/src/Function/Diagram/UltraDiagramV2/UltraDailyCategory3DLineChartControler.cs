@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using SOLVARA.Tools.ExceptionHandler;
+using MyMicroBalance.Function.Error;
 
 namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 {

@@ -5,7 +5,6 @@ using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.Diagram.UltraDiagramV2;
 using MyMicroBalance.Function.Error;
 using MyMicroBalance.Function.IO.Config;
-using MyMicroBalance.Function.Setting.Attributes;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -12,7 +12,6 @@ using Infragistics.UltraChart.Core.Layers;
 using Infragistics.Win.UltraWinChart;
 using Infragistics.Win.UltraWinTabControl;
 using SOLVARA.Languages;
-using MyMicroBalance.Function.IO.Logger;
 using MyMicroBalance.Function.IO.Config;
 
 namespace MyMicroBalance.Function.Diagram.UltraDiagramV2

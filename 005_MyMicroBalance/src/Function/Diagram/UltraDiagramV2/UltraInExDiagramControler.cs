@@ -17,8 +17,6 @@ using Infragistics.Win.Misc;
 using SOLVARA.Languages;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.Statistics;
-using MyMicroBalance.Function.TimeRanges;
-using MyMicroBalance.Function.IO.Logger;
 using MyMicroBalance.Function.IO.Config;
 
 

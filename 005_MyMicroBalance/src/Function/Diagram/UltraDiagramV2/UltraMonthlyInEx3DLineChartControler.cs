@@ -1,7 +1,6 @@
 using Infragistics.UltraChart.Resources.Appearance;
 using Infragistics.UltraChart.Shared.Styles;
 using MyMicroBalance.Datamodel;
-using MyMicroBalance.Function.Diagram.CreateView;
 using MyMicroBalance.Function.Error;
 using MyMicroBalance.Function.IO.Config;
 using System;

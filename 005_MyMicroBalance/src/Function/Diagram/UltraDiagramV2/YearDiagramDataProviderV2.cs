@@ -166,7 +166,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2 {
         /// </summary>
         internal static bool Includes(DiagramValueSource source, EntryKind kind) {
             return (kind == EntryKind.Income && source != DiagramValueSource.Expenditures) ||
-                (kind != EntryKind.Income && source != DiagramValueSource.Incomes);
+                (kind != EntryKind.Income && source != DiagramValueSource.Income);
         }
     }
 }

@@ -4,13 +4,10 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Drawing;
 
-using SOLVARA.Cryptography;
 
 using MyMicroBalance.Function.Localisation;
-using MyMicroBalance.Function.Exception;
 using MyMicroBalance.Datamodel;
 using System.Linq;
-using MyMicroBalance.Datamodel.FactoryMethod;
 
 namespace MyMicroBalance.Function.IO.Datasource
 {

@@ -1,16 +1,12 @@
 using MyMicroBalance.Datamodel;
-using MyMicroBalance.Function.FileSystem;
 using MyMicroBalance.Function.IO.Datasource;
 using System;
 using System.Linq;
 using System.Xml.XPath;
 using MyMicroBalance.Function.Localisation;
 using System.Drawing;
-using MyMicroBalance.Function.Tools;
 using NLog;
 using Microsoft.VisualBasic;
-using MyMicroBalance.Function.ExceptionHandling;
-using MyMicroBalance.Function.Test;
 
 namespace MyMicroBalance.Function.IO.Datasource {
     public partial class XmlFilesource : CommonDatasource {
@@ -207,7 +203,7 @@ namespace MyMicroBalance.Function.IO.Datasource {
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("mathPropertyKind"), string.Empty, cryptor.encryptText(mathProperty.MathPropertyKind.ToString()));
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("mathSign"), string.Empty, cryptor.encryptText(mathProperty.MathSign.ToString()));
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("conjunctionPropertyId"), string.Empty, cryptor.encryptText(mathProperty.ConjunctionPropertyId.ToString()));
-                            propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("secondPropertyId"), string.Empty, cryptor.encryptText(mathProperty.SecondPropertyId.ToString()));
+                            propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("secondPropertyId"), string.Empty, cryptor.encryptText(mathProperty.SecondPropertyId == null ? Guid.Empty.ToString() : mathProperty.SecondPropertyId));
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("updated"), string.Empty, cryptor.encryptText(property.Updated.ToString(MyMicroBalanceBaseCultur.getBaseDateFormat(), MyMicroBalanceBaseCultur.getDatamodelCultureInfo())));
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("fingerprint"), string.Empty, cryptor.encryptText(property.Fingerprint));
                         } else if(property is AmountProperty) {
@@ -233,7 +229,7 @@ namespace MyMicroBalance.Function.IO.Datasource {
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("maxValue"), string.Empty, cryptor.encryptText(amountProperty.MaxValue.ToString()));
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("currencyExchangeValue"), string.Empty, cryptor.encryptText(amountProperty.CurrencyExchangeValue.ToString()));
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("currencySign"), string.Empty, cryptor.encryptText(amountProperty.CurrencySign.ToString()));
-                            propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("referencingAmountColumn"), string.Empty, cryptor.encryptText(amountProperty.ReferencingAmountColumn));
+                            propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("referencingAmountColumn"), string.Empty, cryptor.encryptText(amountProperty.ReferencingAmountColumn == null ? Guid.Empty.ToString() : amountProperty.ReferencingAmountColumn));
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("updated"), string.Empty, cryptor.encryptText(property.Updated.ToString(MyMicroBalanceBaseCultur.getBaseDateFormat(), MyMicroBalanceBaseCultur.getDatamodelCultureInfo())));
                             propertyListNavigator.CreateAttribute(string.Empty, cryptor.encryptText("fingerprint"), string.Empty, cryptor.encryptText(property.Fingerprint));
                         }

@@ -1,4 +1,3 @@
-using MyMicroBalance.Function.Exception;
 using MyMicroBalance.Function.Localisation;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.IO;

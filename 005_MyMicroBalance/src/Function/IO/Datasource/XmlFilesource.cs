@@ -8,16 +8,12 @@ using System.Diagnostics;
 using System.Globalization;
 using MyMicroBalance.Function.Localisation;
 using System.Xml.Serialization;
-using MyMicroBalance.Function.Util.CryptoUtil;
 using MyMicroBalance.Function.IO.Datasource;
 using MyMicroBalance.Function.IO.Config;
 using Infragistics.Win.Touch;
 using System.Reflection;
-using MyMicroBalance.Function.Util;
-using MyMicroBalance.Function.BackupLocalFiles;
 using System.Xml.XPath;
 using System.Xml.Xsl;
-using MyMicroBalance.Function.FileSerializer;
 using System.Data;
 using MyMicroBalance.Function.Synchronize.ReferencePairs;
 
@@ -470,7 +466,7 @@ namespace MyMicroBalance.Function.IO.Datasource
                 // A single entry outside the account's loaded date range is left out of the cache,
                 // though it stays in the document.
                 if (single.Date >= account.LoadedDateRangeStartDate && single.Date <= account.LoadedDateRangeEndDate)
-                    (single.Kind == EntryKind.INCOME ? income : expense).Add(single);
+                    (single.Kind == EntryKind.Income ? income : expense).Add(single);
             }
             // All three lists and the timestamp are assigned together when the action runs, after
             // the document swap.

@@ -64,7 +64,7 @@ namespace MyMicroBalance.Function.IO.File {
 
             } else {
                 // use the path which was set in the configuration 
-                fullPath = individualBackupPath.Trim(trimChars) + "\\";
+                fullPath = individualBackupPath.TrimEnd(trimChars) + "\\";
             }
 
             try {

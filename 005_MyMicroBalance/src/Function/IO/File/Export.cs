@@ -285,7 +285,7 @@ namespace MyMicroBalance.Function.IO.File
                         }
                         streamWriter.Write(text3);
                     }
-                    // The carry-over is the total balance up to the end of this month. A positive
+                    // The carry-over is the total balance before this month. A positive
                     // or zero carry-over is written on the income side. A negative one is written
                     // on the expense side as a positive amount.
                     if (amountC)
@@ -294,7 +294,7 @@ namespace MyMicroBalance.Function.IO.File
                         num = 0.0;
                         // num is set only here. When the carry-over is off it stays 0, so the
                         // totals below then use the month's sums alone.
-                        num = datamodel.CurrentAccount.getTotalBalanceUntil(new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month)));
+                        num = datamodel.CurrentAccount.getTotalBalanceUntil(new DateTime(dateTime.Year, dateTime.Month, 1));
                         if (num >= 0.0)
                         {
                             text = dateTime.ToShortDateString() + ";" + AmountLocalisation.convertDoubleToUserLocalisation(num) + ";" + Dictionary.getWord("carryofmonth") + MonthOperations.getLocalizedMonthString(dateTime.Month - 1);

@@ -15,5 +15,6 @@ namespace MyMicroBalance.Function.Synchronize.ReferencePairs
         [EnumMember] InvalidPair,
         [EnumMember] NotAuthorized,
         [EnumMember] WriteFailed,
+        Succeeded = Success,
     }
 }

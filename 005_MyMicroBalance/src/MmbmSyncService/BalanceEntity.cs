@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace MyMicroBalance.MmbmSyncService
+{
+    [DataContract]
+    public class BalanceEntity : SyncEntity
+    {
+    }
+}

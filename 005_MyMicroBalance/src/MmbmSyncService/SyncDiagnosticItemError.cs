@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace MyMicroBalance.MmbmSyncService
+{
+    [DataContract]
+    public class SyncDiagnosticItemError
+    {
+        [DataMember] public string EntryId;
+        [DataMember] public string ErrorCode;
+    }
+}

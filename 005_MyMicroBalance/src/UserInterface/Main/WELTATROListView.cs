@@ -1,0 +1,178 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Windows.Forms;
+using MyMicroBalance.Datamodel;
+using MyMicroBalance.Function.Error;
+using MyMicroBalance.Function.IO.Config;
+using MyMicroBalance.Function.MainForm;
+
+namespace MyMicroBalance.UserInterface.Main
+{
+    /// <summary>
+    /// List view of entries: each item's Tag holds its Entry, each cell's Tag its Property (the
+    /// date cells their DateTime). It sums the entries' amounts, colours rows and categories, and
+    /// keeps the column widths the user sets in the parameter list they came from.
+    /// </summary>
+    public class WELTATROListView : ListView
+    {
+        private Datamodel.Datamodel datamodel;
+        private ExceptionHandler exceptionHandler = ExceptionHandler.getInstance();
+        private bool autoColumnHeaderWidthSaving = true;
+        private IList columnWidths;
+
+        public WELTATROListView(Datamodel.Datamodel datamodel)
+        {
+            this.datamodel = datamodel;
+            View = View.Details;
+            FullRowSelect = true;
+            ColumnWidthChanged += new ColumnWidthChangedEventHandler(columnWidthChanged);
+        }
+
+        public void deactivateAutoColumnHeaderWidthSaving()
+        {
+            autoColumnHeaderWidthSaving = false;
+        }
+
+        public void activateAutoColumnHeaderWidthSaving()
+        {
+            autoColumnHeaderWidthSaving = true;
+        }
+
+        /// <summary>
+        /// Sets the widths saved for this kind of list; later width changes are written back into
+        /// the same list.
+        /// </summary>
+        public void updateColumnHeadersWidth(IList widths, ListViewType listViewType, Parameter parameter)
+        {
+            bool saving = autoColumnHeaderWidthSaving;
+            autoColumnHeaderWidthSaving = false;
+            columnWidths = widths;
+            if (widths != null)
+            {
+                for (int i = 0; i < Columns.Count && i < widths.Count; i++)
+                {
+                    Columns[i].Width = Convert.ToInt32(widths[i]);
+                }
+            }
+            autoColumnHeaderWidthSaving = saving;
+        }
+
+        private void columnWidthChanged(object sender, ColumnWidthChangedEventArgs e)
+        {
+            if (autoColumnHeaderWidthSaving && columnWidths != null && e.ColumnIndex < columnWidths.Count && !columnWidths.IsFixedSize)
+            {
+                columnWidths[e.ColumnIndex] = Columns[e.ColumnIndex].Width;
+            }
+        }
+
+        /// <summary>
+        /// The sum of the amounts of all entries in the list, expenditures negative.
+        /// </summary>
+        public double sumAllEntries()
+        {
+            return sumEntries(false);
+        }
+
+        /// <summary>
+        /// The sum of the amounts of the single (not recurring) entries, expenditures negative.
+        /// </summary>
+        public double sumAllVariableEntries()
+        {
+            return sumEntries(true);
+        }
+
+        private double sumEntries(bool singleOnly)
+        {
+            double sum = 0;
+            try
+            {
+                Property amountProperty = datamodel.PropertyConfiguration.getDefaultProperty(DefaultPropertyKind.Amount);
+                foreach (ListViewItem item in Items)
+                {
+                    Entry entry = item.Tag as Entry;
+                    if (entry == null || (singleOnly && !(entry is SingleEntry)))
+                    {
+                        continue;
+                    }
+                    Value value = entry.getValueByPropertyId(amountProperty.Id);
+                    if (value != null)
+                    {
+                        double amount = Math.Abs(Convert.ToDouble(value.ValueObject));
+                        sum += entry.Kind.Equals(EntryKind.Income) ? amount : -amount;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                exceptionHandler.logException("An error occured when summing the entries of a list view: " + ex.ToString());
+            }
+            return sum;
+        }
+
+        /// <summary>
+        /// Gives the rows an alternating background that changes with the date in the column of
+        /// the property named datePropertyName (with everyLine, on every row), the background
+        /// changing after every dateSteps dates; then colours the category cells as set.
+        /// </summary>
+        public void colorizeListViewItems(string datePropertyName, Color alternatingColor, int dateSteps, bool everyLine, ColorizeCategories colorizeCategories)
+        {
+            try
+            {
+                int dateColumn = findColumn(datePropertyName);
+                Property categoryProperty = datamodel.PropertyConfiguration.getDefaultProperty(DefaultPropertyKind.Category);
+                int categoryColumn = findColumn(categoryProperty.Name);
+                string lastDate = null;
+                int changes = -1;
+                foreach (ListViewItem item in Items)
+                {
+                    string date = dateColumn >= 0 && dateColumn < item.SubItems.Count ? item.SubItems[dateColumn].Text : string.Empty;
+                    if (everyLine || !date.Equals(lastDate))
+                    {
+                        changes++;
+                        lastDate = date;
+                    }
+                    item.UseItemStyleForSubItems = false;
+                    Color back = (changes / Math.Max(dateSteps, 1)) % 2 == 1 ? alternatingColor : BackColor;
+                    foreach (ListViewItem.ListViewSubItem subItem in item.SubItems)
+                    {
+                        subItem.BackColor = back;
+                    }
+                    item.BackColor = back;
+                    Entry entry = item.Tag as Entry;
+                    if (categoryColumn >= 0 && categoryColumn < item.SubItems.Count && entry != null
+                        && !colorizeCategories.Equals(ColorizeCategories.ColorizeNone))
+                    {
+                        Value value = entry.getValueByPropertyId(categoryProperty.Id);
+                        Category category = value == null ? null : categoryProperty.parseValue(value) as Category;
+                        if (category != null && colorizeCategories.Equals(ColorizeCategories.ColorizeText))
+                        {
+                            item.SubItems[categoryColumn].ForeColor = category.Color;
+                        }
+                        else if (category != null)
+                        {
+                            item.SubItems[categoryColumn].BackColor = category.Color;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                exceptionHandler.logException("An error occured when colorizing a list view: " + ex.ToString());
+            }
+        }
+
+        private int findColumn(string name)
+        {
+            for (int i = 0; i < Columns.Count; i++)
+            {
+                Property property = Columns[i].Tag as Property;
+                if (Columns[i].Name.Equals(name) || (property != null && property.Name.Equals(name)))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+    }
+}

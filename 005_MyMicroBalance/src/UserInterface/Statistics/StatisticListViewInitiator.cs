@@ -1,0 +1,11 @@
+namespace MyMicroBalance.UserInterface.Statistics
+{
+    /// <summary>
+    /// The time span a statistics list shows.
+    /// </summary>
+    public enum StatisticListViewInitiator
+    {
+        Month,
+        Year
+    }
+}

@@ -1,0 +1,2 @@
+// Windows Forms tests running side by side crash Mono.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]

@@ -1,0 +1,59 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// SOLVARA.Update.exe (010) run in a program folder made for the test against a copy of stubs/UpdateServer
+    /// (the language from a Config.ini that 005's Parameter wrote: InfraTests).
+    /// </summary>
+    public class UpdaterTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "UpdaterTests" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void CopiesTheFilesChangedSinceTheInstalledVersionAndLeavesACurrentInstallationAlone()
+        {
+            string program = Path.Combine(root, "program");
+            string server = Path.Combine(root, "server");
+            string stub = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/UpdateServer");
+            foreach (string file in Directory.GetFiles(stub, "*", SearchOption.AllDirectories))
+            {
+                string copy = server + Path.GetFullPath(file).Substring(Path.GetFullPath(stub).Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            Directory.CreateDirectory(program);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SOLVARA.Update.exe"), Path.Combine(program, "SOLVARA.Update.exe"));
+            File.WriteAllText(Path.Combine(program, "SOLVARA.Update.exe.config"), "<configuration><appSettings><add key=\"installedVersion\" value=\"1\" />"
+                + "<add key=\"updateInfoPath\" value=\"" + Path.Combine(server, "UpdateInfo.xml") + "\" /></appSettings></configuration>");
+
+            runUpdater(program);
+            string changes = Path.Combine(program, "docs", "Changes.txt");
+            Assert.Equal(File.ReadAllText(Path.Combine(server, "files", "docs", "Changes.txt")), File.ReadAllText(changes));
+            Assert.False(File.Exists(Path.Combine(program, "Readme.txt")));   // changed before version 1
+
+            File.Delete(changes);
+            runUpdater(program);
+            Assert.False(File.Exists(changes));
+        }
+
+        private static void runUpdater(string program)
+        {
+            ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "SOLVARA.Update.exe invisible");
+            start.WorkingDirectory = program;
+            start.UseShellExecute = false;
+            using (Process process = Process.Start(start))
+            {
+                Assert.True(process.WaitForExit(60000));
+            }
+        }
+    }
+}
