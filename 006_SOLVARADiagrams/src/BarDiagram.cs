@@ -42,7 +42,11 @@ namespace SOLVARA.Diagrams
 
 			float gap = Math.Min(spaceToNext, slot / 2);
 
-			float barWidth = Math.Max((slot - gap + overlap * (seriesCount - 1)) / seriesCount, Math.Max(minBarSize, 1));
+			// The outer bars stand on the y axis and on the right margin, so a place is at most
+			// as wide as the borders allow.
+			float place = Math.Min(slot - gap, space * 1.6f);
+
+			float barWidth = Math.Max((place + overlap * (seriesCount - 1)) / seriesCount, Math.Max(minBarSize, 1));
 
 			float groupWidth = barWidth * seriesCount - overlap * (seriesCount - 1);
 

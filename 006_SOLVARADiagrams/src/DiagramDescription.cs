@@ -10,8 +10,6 @@ namespace SOLVARA.Diagrams
 	/// </summary>
 	public class DiagramDescription
 	{
-		private Panel obj_Panel;
-
 		private string titel = string.Empty, xAxeTitel = string.Empty, yAxeTitel = string.Empty,
 			yDescriptionValue = string.Empty, titelPosition = "center";
 
@@ -28,8 +26,6 @@ namespace SOLVARA.Diagrams
 		/// </summary>
 		public DiagramDescription(Panel panel, int titelFontSize, int descriptionFontSize)
 		{
-			obj_Panel = panel;
-
 			titelFont = new Font(FontFamily.GenericSansSerif, titelFontSize > 0 ? titelFontSize : 12, FontStyle.Bold);
 
 			descriptionFont = new Font(FontFamily.GenericSansSerif, descriptionFontSize > 0 ? descriptionFontSize : 8);

@@ -54,13 +54,12 @@ namespace MyMicroBalance.MmbmSyncService
     [DataContract] public class Result { [DataMember] public string msg = ""; [DataMember] public object resultobject; [DataMember] public bool success; }
 
     [DataContract]
-    [KnownType(typeof(MonthlyBalanceDiagnosticsResult)), KnownType(typeof(EntryDiagnosticsResult)), KnownType(typeof(EntryDiagnosticDetailsResult))]
     public class SyncDiagnosticResult { [DataMember] public string AccountId, ErrorCode; [DataMember] public DateTime ReadAtUtc; [DataMember] public bool Success; }
     [DataContract] public class MonthlyBalanceDiagnosticsResult : SyncDiagnosticResult { [DataMember] public string FromDate, ToDate; [DataMember] public SyncMonthlyBalanceData[] Items; }
     [DataContract] public class EntryDiagnosticsResult : SyncDiagnosticResult { [DataMember] public string FromDate, NextCursor, ToDate; [DataMember] public bool HasMore; [DataMember] public SyncEntryOccurrenceData[] Items; }
     [DataContract] public class EntryDiagnosticDetailsResult : SyncDiagnosticResult { [DataMember] public SyncDiagnosticItemError[] ItemErrors; [DataMember] public SyncEntryDetailData[] Items; [DataMember] public string[] RemainingEntryIds, UnavailableEntryIds; }
     [DataContract] public class SyncMonthlyBalanceData { [DataMember] public double ClosingBalance, OpeningBalance, TotalExpenditures, TotalIncome; [DataMember] public int Month, NumberOfExpenditureEntries, NumberOfIncomeEntries, Year; }
-    [DataContract, KnownType(typeof(SyncEntryOccurrenceData)), KnownType(typeof(SyncEntryDetailData))]
+    [DataContract]
     public class SyncEntryData { [DataMember] public string AccountId, CategoryId, EntryId, EntryType, Kind, Name, TransferAccountId, TransferEntryId; [DataMember] public double Amount; }
     [DataContract] public class SyncEntryOccurrenceData : SyncEntryData { [DataMember] public string OccurrenceDate; [DataMember] public int OccurrenceIndex; }
     [DataContract] public class SyncEntryDetailData : SyncEntryData { [DataMember] public string Date, DateRangeKind, EndDate, Interval, StartDate; [DataMember] public string[] IndividualDates; [DataMember] public SyncEntryValueData[] Values; }

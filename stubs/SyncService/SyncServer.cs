@@ -152,15 +152,19 @@ namespace SyncService
         {
             return Get(email, password, u => In(u.Entries, accountid).Values.Where(e => e.Updated >= lastsync).Select(e => (SyncEntity)new EntryEntity { Id = e.Id, Date = e.Updated, Fingerprint = e.Fingerprint, Name = Text(DefaultValue(u, e, SimplePropertyKind.String)), InAccountId = accountid }).ToArray());
         }
-        /// <summary>One per account: Date is the last day with an entry, Fingerprint the MD5 of the
-        /// name and the invariant "N2" balance of everything before that day plus one month.</summary>
+        /// <summary>One per account, as Account.getDateTimeOfLastExistingEntry/getTotalBalanceUntil give
+        /// it locally: Date is the latest of the series' last days and the last single entry's day
+        /// (today without single entries), Fingerprint the MD5 of the name and the invariant "N2"
+        /// balance of everything booked before Date plus one month.</summary>
         public SyncEntity[] GetBalanceEntities(string email, string password)
         {
             return Get(email, password, u => u.Accounts.Values.Select(a =>
             {
-                var entries = In(u.Entries, a.Id).Values.Where(IsBooking).ToList();
-                DateTime last = entries.Count == 0 ? DateTime.MinValue : entries.Max(LastDate);
-                double balance = entries.Sum(e => Signed(u, e) * Occurrences(e, DateTime.MinValue, last.AddMonths(1).AddTicks(-1)).Count);
+                var entries = In(u.Entries, a.Id).Values.ToList();
+                var singles = entries.OfType<SingleEntry>().ToList();
+                DateTime last = entries.OfType<RegularEntry>().Select(LastDate).Concat(new[] { singles.Count == 0 ? DateTime.Today : singles.Max(s => s.Date) }).Max();
+                DateTime until = last.Year < 9999 ? last.AddMonths(1).AddTicks(-1) : DateTime.MaxValue;
+                double balance = entries.Where(IsBooking).Sum(e => Signed(u, e) * Occurrences(e, DateTime.MinValue, until).Count);
                 return (SyncEntity)new BalanceEntity { Id = a.Id, Date = last, Name = a.Name ?? "", Fingerprint = Md5((a.Name ?? "") + balance.ToString("N2", CultureInfo.InvariantCulture)) };
             }).ToArray());
         }
@@ -332,23 +336,20 @@ namespace SyncService
         static bool IsBooking(Entry e) { return (e.Kind == EntryKind.Income || e.Kind == EntryKind.Expenditure) && (e is SingleEntry || e is RegularEntry); }
         static string Text(object value) { return Convert.ToString(value, CultureInfo.InvariantCulture) ?? ""; }
 
-        /// <summary>The value of a default property, found as the client finds it: the first
-        /// default SimpleProperty of the given kind, or for the amount the default AmountProperty.</summary>
+        /// <summary>The value of a default property, found as the client finds it: a default
+        /// SimpleProperty of the given kind, or for the amount the default AmountProperty.</summary>
         static object DefaultValue(UserData u, Entry e, SimplePropertyKind? kind)
         {
-            var property = u.Properties.Values.Where(p => p.Kind == PropertyKind.DefaultProperty)
-                .FirstOrDefault(p => kind == null ? p is AmountProperty : (p as SimpleProperty)?.SimplePropertyKind == kind);
-            var value = property == null || e.ValueList == null ? null : e.ValueList.FirstOrDefault(v => v != null && v.PropertyId == property.Id);
-            return value?.ValueObject;
+            var ids = new HashSet<string>(u.Properties.Values.Where(p => p.Kind == PropertyKind.DefaultProperty && (kind == null ? p is AmountProperty : (p as SimpleProperty)?.SimplePropertyKind == kind)).Select(p => p.Id));
+            return e.ValueList?.FirstOrDefault(v => v != null && v.PropertyId != null && ids.Contains(v.PropertyId))?.ValueObject;
         }
         static double Amount(UserData u, Entry e) { var v = DefaultValue(u, e, null); return v == null ? 0 : Convert.ToDouble(v, CultureInfo.CurrentCulture); }
         static double Signed(UserData u, Entry e) { return e.Kind == EntryKind.Income ? Amount(u, e) : -Amount(u, e); }
 
-        static DateTime LastDate(Entry e)
+        /// <summary>RegularEntry.getLastExistingDateTime: the last listed day, else EndDate.</summary>
+        static DateTime LastDate(RegularEntry r)
         {
-            var single = e as SingleEntry; if (single != null) return single.Date;
-            var range = (RegularEntry)e;
-            return range.DateRangeKind == DateRangeKind.UnregularList ? (range.DateList != null && range.DateList.Count > 0 ? range.DateList.Max() : DateTime.MinValue) : range.EndDate;
+            return r.DateRangeKind != DateRangeKind.UnregularList ? r.EndDate : r.DateList != null && r.DateList.Count > 0 ? r.DateList.Max() : DateTime.Now;
         }
 
         /// <summary>The days an entry books on within [from, to], as RegularEntry.calculateCurrentDateInDateTimeRange

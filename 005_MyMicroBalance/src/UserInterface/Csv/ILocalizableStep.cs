@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using MyMicroBalance.Communication;
-using MyMicroBalance.Function.Csv;
 
 namespace MyMicroBalance.UserInterface.Csv {
     /// <summary>

@@ -17,6 +17,7 @@ using MyMicroBalance.UserInterface.Main;
 using SOLVARA.Languages;
 namespace MyMicroBalance.UserInterface.Csv
 {
+    using Entry = MyMicroBalance.Datamodel.Entry;
     /// <summary>
     /// Wizard step that shows a one-row mapping grid above the data grid. The two grids have the
     /// same columns in the same order. Column indices are shared between them, so an index found in

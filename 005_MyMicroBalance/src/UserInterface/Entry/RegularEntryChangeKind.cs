@@ -1,9 +1,7 @@
 using System.Windows.Forms;
-using MyMicroBalance.Communication;
 using MyMicroBalance.Datamodel;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
-using MyMicroBalance.Styles;
 
 namespace MyMicroBalance.UserInterface.Entry {
     /// <summary>
