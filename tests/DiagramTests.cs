@@ -112,7 +112,6 @@ namespace Tests
             Panel panel = new Panel { Width = 800, Height = 400 };
             new MonthlyIncomeExpendituresDiagram(colors, panel, parameter, DiagramType.BarChart, DiagramValueSource.IncomeNExpenditures,
                 March, MarchEnd, false, false, false, dm).drawDiagram();
-            panel.BackgroundImage.Save("/tmp/w/month.png");
             int income = barHeights(panel, green).Single();
             List<int> expenditures = barHeights(panel, red);
             Assert.Equal(2, expenditures.Count);
@@ -179,7 +178,6 @@ namespace Tests
         [Fact]
         public void MonthDocument_RendersAPageHoldingTheMonthsEntries()
         {
-            parameter.ShowMonthDiag = true;
             WELTATRODocument document = new WELTATRODocumentCreator(parameter, dm).createFullMyMicroBalance(new[] { 3 }, StringAlignment.Near, colors, 2024);
             // No printer is installed here, so the page is rendered as the print preview would: the
             // document's own print events draw into a page-sized picture.
@@ -190,7 +188,6 @@ namespace Tests
                 typeof(PrintDocument).GetMethod("OnBeginPrint", flags).Invoke(document, new object[] { new PrintEventArgs() });
                 typeof(PrintDocument).GetMethod("OnPrintPage", flags).Invoke(document, new object[] {
                     new PrintPageEventArgs(graphics, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), null) });
-                picture.Save("/tmp/w/page.png");
             }
             string page = document.getPrintedText(0);
             foreach (string text in new[] { "Pay", "Dinner", "Cinema", "Giro", AmountLocalisation.convertDoubleToUserLocalisation(250) })

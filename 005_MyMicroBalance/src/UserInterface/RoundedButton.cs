@@ -25,10 +25,16 @@ namespace MyMicroBalance.UserInterface
             ButtonColor = SystemColors.Control;
             ButtonHoverColor = SystemColors.ControlLight;
             OriginalBackColor = SystemColors.Control;
+            BorderRadius = 10;
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint, true);
         }
 
         public RoundingType Rounding { get; set; }
+
+        /// <summary>
+        /// The radius of the rounded corners.
+        /// </summary>
+        public int BorderRadius { get; set; }
 
         public Color ButtonColor { get; set; }
 
@@ -59,7 +65,7 @@ namespace MyMicroBalance.UserInterface
             g.SmoothingMode = SmoothingMode.AntiAlias;
             g.Clear(Parent != null ? Parent.BackColor : OriginalBackColor);
             Rectangle bounds = new Rectangle(0, 0, Width - 1, Height - 1);
-            int diameter = Math.Min(Height - 1, 20);
+            int diameter = Math.Max(1, Math.Min(Height - 1, 2 * BorderRadius));
             bool left = Rounding == RoundingType.All || Rounding == RoundingType.LeftOnly;
             bool right = Rounding == RoundingType.All || Rounding == RoundingType.RightOnly;
             using (GraphicsPath path = new GraphicsPath())

@@ -40,12 +40,6 @@ namespace MyMicroBalance.Function.Diagram
             this.dataWrapper = new DatamodelValueWrapper(datamodel);
         }
 
-        public SOLVARA.Diagrams.Diagram DiagramObject
-        {
-            get { return diagramObject; }
-            set { diagramObject = value; }
-        }
-
         /// <summary>
         /// Zeichnet das Diagramm in das Panel; die Unterklassen holen die Werte und malen sie.
         /// </summary>

@@ -19,7 +19,6 @@ namespace MyMicroBalance.Function.Print
     public class WELTATRODocument : PrintDocument
     {
         private List<object> printObjects = new List<object>();
-        private StyleColors styleColors;
         private int year;
         private string accountName;
         private Parameter parameter;
@@ -30,7 +29,6 @@ namespace MyMicroBalance.Function.Print
 
         public WELTATRODocument(StyleColors styleColors, int year, string accountName, Parameter parameter)
         {
-            this.styleColors = styleColors;
             this.year = year;
             this.accountName = accountName;
             this.parameter = parameter;
@@ -74,11 +72,6 @@ namespace MyMicroBalance.Function.Print
         public string getPrintedText(int page)
         {
             return page < pageTexts.Count ? pageTexts[page].ToString() : string.Empty;
-        }
-
-        public int PrintedPageCount
-        {
-            get { return pageTexts.Count; }
         }
 
         protected override void OnBeginPrint(PrintEventArgs e)

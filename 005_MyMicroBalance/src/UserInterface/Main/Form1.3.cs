@@ -193,6 +193,14 @@ namespace MyMicroBalance.UserInterface.Main
 			if (!year.Equals(jahreszahl))
 			{
 				jahreszahl = year;
+				// A date picked in dateTimePicker3 sets the year first: its month is taken over before the
+				// picker is moved to the end of the shown month.
+				if (dateTimePicker3.Value.Year == getJahr())
+				{
+					updatingMonth = true;
+					comboBox1.SelectedIndex = dateTimePicker3.Value.Month - 1;
+					updatingMonth = false;
+				}
 				showMonth();
 			}
 		}
@@ -440,6 +448,14 @@ namespace MyMicroBalance.UserInterface.Main
 			{
 				objParameter.setParameter(ParameterNames.startUpValueId, _lastInsertedEntry, DateTime.UtcNow);
 			}
+		}
+
+		/// <summary>
+		/// Starts the updater visibly (the update check's button).
+		/// </summary>
+		public void startUpdater()
+		{
+			startMyMicroBalanceUpdate(false, false);
 		}
 
 		public void setOrUpdateFormParameter()

@@ -181,7 +181,7 @@ namespace MyMicroBalance.UserInterface.Main
 			this.chkBxShowGrid = newDiagramCheckBox("showgrid", 45);
 			this.chkBxShowGrid2 = newDiagramCheckBox("showgrid", 70);
 			this.chkBxShowGrid2.Visible = false;
-			this.chckBxCalcInPercent = newDiagramCheckBox("inpercent", 95);
+			this.chckBxCalcInPercent = newDiagramCheckBox("valuesinpercent", 95);
 			this.grpBxDiagramOptions.Controls.AddRange(new Control[] { chkBxNegativeValues, chkBxShowGrid, chkBxShowGrid2, chckBxCalcInPercent });
 			this.groupBox23 = newUltraGroupBox("diagram", DockStyle.Top, 110);
 			this.button12 = newButton("print", 8, 20, (s, e) => printDiagram(false));

@@ -9,6 +9,7 @@ using MyMicroBalance.Function.MainForm;
 
 namespace MyMicroBalance.UserInterface.Main
 {
+    using Entry = MyMicroBalance.Datamodel.Entry;
     /// <summary>
     /// List view of entries: each item's Tag holds its Entry, each cell's Tag its Property (the
     /// date cells their DateTime). It sums the entries' amounts, colours rows and categories, and

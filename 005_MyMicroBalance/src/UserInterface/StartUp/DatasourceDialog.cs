@@ -17,7 +17,7 @@ namespace MyMicroBalance.UserInterface.StartUp
     /// </summary>
     public class DatasourceDialog : MyMicroBalanceForm
     {
-        private const string fileFilter = "(*.xml)|*.xml|(*.*)|*.*";
+        private const string fileFilter = "(*.weltatro)|*.weltatro|(*.*)|*.*";
         private const string backupFilter = "(*.backup*)|*.backup*|(*.*)|*.*";
 
         private ExceptionHandler exceptionHandler;
@@ -140,7 +140,7 @@ namespace MyMicroBalance.UserInterface.StartUp
                 using (SaveFileDialog dialog = new SaveFileDialog())
                 {
                     dialog.Filter = fileFilter;
-                    dialog.DefaultExt = "xml";
+                    dialog.DefaultExt = "weltatro";
                     dialog.OverwritePrompt = true;
                     if (dialog.ShowDialog(main) != DialogResult.OK || !askPassword(dialog.FileName, true))
                     {

@@ -13,7 +13,6 @@ using Infragistics.UltraChart.Shared.Styles;
 using Infragistics.UltraChart.Shared.Events;
 using Infragistics.UltraChart;
 using Infragistics.Win.UltraWinTabControl;
-using MyMicroBalance.Function.Data;
 using Infragistics.Win.UltraWinEditors;
 using MyMicroBalance.Function.Print;
 using MyMicroBalance.Function.Error;

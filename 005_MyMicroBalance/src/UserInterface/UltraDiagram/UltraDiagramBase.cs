@@ -3,8 +3,6 @@ using Infragistics.UltraChart.Shared.Events;
 using Infragistics.Win.UltraWinGrid;
 using MyMicroBalance.Function.Diagram.UltraDiagram;
 using MyMicroBalance.Function.Diagram;
-using MyMicroBalance.Function.Model;
-using MyMicroBalance.Function.Parameter;
 using MyMicroBalance.UserInterface.Main;
 using System;
 using System.Collections.Generic;

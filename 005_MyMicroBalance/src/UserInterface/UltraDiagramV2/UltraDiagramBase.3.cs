@@ -4,7 +4,6 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
   using Infragistics.Win;
   using Infragistics.Win.UltraWinEditors;
   using Infragistics.Win.UltraWinTabControl;
-  using MyMicroBalance.Classes;
   using MyMicroBalance.Function.Diagram;
   using MyMicroBalance.Function.Diagram.UltraDiagramV2;
   using MyMicroBalance.Properties;
