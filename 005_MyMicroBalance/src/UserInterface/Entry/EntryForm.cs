@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.Error;
+using MyMicroBalance.Function.IO.Config;
 using MyMicroBalance.Function.Localisation;
 using MyMicroBalance.UserInterface.Main;
 using SOLVARA.Languages;
@@ -156,6 +156,11 @@ namespace MyMicroBalance.UserInterface.Entry
         private void fillControls()
         {
             Account account = datamodel.CurrentAccount;
+            if (account.CategoryList.Count == 0)
+            {
+                // an account without categories (a new file) gets the default category Account.getDefaultCategory looks for
+                account.addCategory(Dictionary.getWord("miscellaneous"), "");
+            }
             switchingAccount = true;
             cmbAccount.Items.Clear();
             cmbAccount.Items.AddRange(datamodel.AccountList.ToArray());
@@ -290,7 +295,7 @@ namespace MyMicroBalance.UserInterface.Entry
             }
             if (txtName.Text.Trim().Length > 0 || txtAmount.Text.Trim().Length > 0)
             {
-                using (EntryAccountSwitchForm ask = new EntryAccountSwitchForm(account.Name, main.styleColors, main.styleNumber, Icon))
+                using (EntryAccountSwitchForm ask = new EntryAccountSwitchForm(datamodel.CurrentAccount.Name, main.styleColors, main.styleNumber, Icon))
                 {
                     if (ask.ShowDialog(this) != DialogResult.OK)
                     {
@@ -302,6 +307,7 @@ namespace MyMicroBalance.UserInterface.Entry
                 }
             }
             datamodel.loadAccount(account.Id);
+            datamodel.Parameter.setParameter(ParameterNames.loadedAccount, account.Id, DateTime.UtcNow);
             main.updateAllControlsAfterSync();
             txtName.Text = "";
             txtAmount.Text = "";
@@ -403,6 +409,11 @@ namespace MyMicroBalance.UserInterface.Entry
             if (cmbInterval.SelectedIndex < 0 || (selectedInterval() == Interval.unregular && lstDates.Items.Count == 0))
             {
                 MessageBoxes.noIntervallSelected();
+                return null;
+            }
+            if (selectedInterval() != Interval.none && selectedInterval() != Interval.unregular && chkEndDate.Checked && dtpEndDate.Value.Date <= dtpDate.Value.Date)
+            {
+                MessageBoxes.importantImforation(Dictionary.getWord("selecttimerange"));
                 return null;
             }
             List<Value> values = collectValues(amount, category);

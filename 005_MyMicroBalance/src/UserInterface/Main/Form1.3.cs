@@ -100,6 +100,7 @@ namespace MyMicroBalance.UserInterface.Main
 			listViewsFunctions = new ListViews(objParameter, datamodel);
 			listViewsFunctions.initiateListViewSorter(listViewList, listViewSorterList, objParameter.getListViewColumnToSortList(), objParameter.getListViewSortOrderList());
 			gridFunctions = new MainGridProcessing(objParameter, datamodel);
+			ultraDiagramBase1.setLanguageToControls();
 
 			comboBox1.Items.AddRange(MonthOperations.createLocalizedMonthStringArray());
 			updatingMonth = true;
@@ -171,11 +172,13 @@ namespace MyMicroBalance.UserInterface.Main
 		public override void activateLicenseKeyFunctions()
 		{
 			pictureBox1.Visible = false;
+			ultraDiagramBase1.ActivateLicenseKeyFunctions();
 		}
 
 		public override void deActivateLicenseKeyFunctions()
 		{
 			pictureBox1.Visible = true;
+			ultraDiagramBase1.DeactivateLicenseKeyFunctions();
 		}
 
 		#region year and month
@@ -1114,6 +1117,28 @@ namespace MyMicroBalance.UserInterface.Main
 			using (Synchronize.MmbmSyncForm syncForm = new Synchronize.MmbmSyncForm(this))
 			{
 				syncForm.ShowDialog(this);
+			}
+		}
+
+		/// <summary>
+		/// The year overview of the statistics for the shown year (the full view needs a valid licence).
+		/// </summary>
+		private void openYearStatistics()
+		{
+			if (fileLoaded && datamodel.CurrentAccount != null)
+			{
+				new MyMicroBalance.UserInterface.Options.YearOverviewStatisticsV2Form(datamodel, objParameter, datamodel.CurrentAccount.Id, getJahr(), styleColors, validKey).Show(this);
+			}
+		}
+
+		/// <summary>
+		/// The year diagram of the shown year (the full view needs a valid licence).
+		/// </summary>
+		private void openYearDiagram()
+		{
+			if (fileLoaded && datamodel.CurrentAccount != null)
+			{
+				new MyMicroBalance.UserInterface.Options.UltraYearDiagramV2(datamodel, objParameter, datamodel.CurrentAccount.Id, getJahr(), styleColors, validKey, this).Show(this);
 			}
 		}
 

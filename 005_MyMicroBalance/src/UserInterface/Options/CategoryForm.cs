@@ -68,6 +68,13 @@ namespace MyMicroBalance.UserInterface.Options
             btnAddSub.Click += (s, e) => addCategory(true);
             btnRename.Click += btnRename_Click;
             btnColor.Click += btnColor_Click;
+            Activated += (s, e) =>
+            {
+                if (datamodel.CurrentAccount != null && treeCategories.GetNodeCount(true) != datamodel.CurrentAccount.getAllCategories().Count)
+                {
+                    fillTree(selectedCategory());
+                }
+            };
             treeCategories.AfterSelect += (s, e) => txtName.Text = selectedCategory() == null ? "" : selectedCategory().Name;
         }
 

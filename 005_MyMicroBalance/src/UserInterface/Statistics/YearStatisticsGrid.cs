@@ -69,7 +69,7 @@ namespace MyMicroBalance.UserInterface.Statistics {
 		/// </summary>
 		public static Action remember(DataGridView grid) {
 			string selected = grid.CurrentRow == null || !grid.CurrentRow.Selected ? null : key(grid.CurrentRow);
-			string first = grid.FirstDisplayedScrollingRowIndex < 0 ? null : key(grid.Rows[grid.FirstDisplayedScrollingRowIndex]);
+			string first = grid.FirstDisplayedScrollingRowIndex < 0 || grid.FirstDisplayedScrollingRowIndex >= grid.Rows.Count ? null : key(grid.Rows[grid.FirstDisplayedScrollingRowIndex]);
 			int horizontal = grid.HorizontalScrollingOffset;
 			return delegate {
 				grid.ClearSelection();

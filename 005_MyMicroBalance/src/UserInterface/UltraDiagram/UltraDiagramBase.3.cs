@@ -155,7 +155,8 @@ namespace MyMicroBalance.UserInterface.UltraDiagram
 
         /// <summary>
         /// Paints the chart of the selected tab for the given time range. The tab key and the 3D
-        /// check box pick the controller; nothing is painted while no account is loaded.
+        /// check box pick the controller; nothing is painted while no account is loaded or before
+        /// setToDefault has given the style colours.
         /// </summary>
         public void updateControl(DateTime timeRangeStartTime, DateTime timeRangeEndTime)
         {
@@ -167,7 +168,7 @@ namespace MyMicroBalance.UserInterface.UltraDiagram
                 ultraDiagramSettings.TimeRangeStartTime = timeRangeStartTime;
                 ultraDiagramSettings.TimeRangeEndTime = timeRangeEndTime;
 
-                if (mainTabControl.SelectedTab != null && datamodel != null && datamodel.CurrentAccount != null)
+                if (mainTabControl.SelectedTab != null && datamodel != null && datamodel.CurrentAccount != null && styleColors != null)
                 {
                     string tabKey = mainTabControl.SelectedTab.Key;
                     bool in3D = chbxShow3D.Checked;
@@ -320,7 +321,9 @@ namespace MyMicroBalance.UserInterface.UltraDiagram
                 chbxShowCarryOver, chbxShowCarryOver2, chbxShowExpenditures, chbxShowExpenditures2, chbxShowExpenditures3, chbxShowExpenditures4,
                 chbxShowExpenditures5, chbxShowIncome, chbxShowIncome2, chbxShowIncome3, chbxShowIncome4, chbxShowIncome5, chbxShowLegend,
                 chbxShowNegativeValues, chbxShowNegativeValues2, chbxShowValuesInPercent, chbxShowValuesInPercent2, chbxShowChartTitle,
-                chbxShowXAxesDesc, chbxShowYAxesDesc };
+                chbxShowXAxesDesc, chbxShowYAxesDesc,
+                // The subcategory boxes are synchronised by the same handler, so they are switched off with the others.
+                chBxSubcatSeparate1, chBxSubcatSeparate2, chBxSubcatSeparate3, chBxSubcatSeparate4, chBxSubcatSeparate5, chBxSubcatSeparate6 };
         }
 
         private void activateInExRdbEvent(List<RadioButton> rdbButtonList)

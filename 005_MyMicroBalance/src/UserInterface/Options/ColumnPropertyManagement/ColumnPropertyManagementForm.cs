@@ -53,10 +53,10 @@ namespace MyMicroBalance.UserInterface.Options.ColumnPropertyManagement
             lvwColumns.FullRowSelect = true;
             lvwColumns.HideSelection = false;
             lvwColumns.MultiSelect = false;
-            lvwColumns.Columns.Add("", 160);
-            lvwColumns.Columns.Add("", 110);
-            lvwColumns.Columns.Add("", 60);
-            lvwColumns.Columns.Add("", 60);
+            lvwColumns.Columns.Add("", 140);
+            lvwColumns.Columns.Add("", 100);
+            lvwColumns.Columns.Add("", 55);
+            lvwColumns.Columns.Add("", 55);
             lvwColumns.SetBounds(12, 12, 360, 296);
             cmbNewKind.DropDownStyle = ComboBoxStyle.DropDownList;
             cmbNewKind.SetBounds(382, 12, 126, 21);
