@@ -1120,28 +1120,6 @@ namespace MyMicroBalance.UserInterface.Main
 			}
 		}
 
-		/// <summary>
-		/// The year overview of the statistics for the shown year (the full view needs a valid licence).
-		/// </summary>
-		private void openYearStatistics()
-		{
-			if (fileLoaded && datamodel.CurrentAccount != null)
-			{
-				new MyMicroBalance.UserInterface.Options.YearOverviewStatisticsV2Form(datamodel, objParameter, datamodel.CurrentAccount.Id, getJahr(), styleColors, validKey).Show(this);
-			}
-		}
-
-		/// <summary>
-		/// The year diagram of the shown year (the full view needs a valid licence).
-		/// </summary>
-		private void openYearDiagram()
-		{
-			if (fileLoaded && datamodel.CurrentAccount != null)
-			{
-				new MyMicroBalance.UserInterface.Options.UltraYearDiagramV2(datamodel, objParameter, datamodel.CurrentAccount.Id, getJahr(), styleColors, validKey, this).Show(this);
-			}
-		}
-
 		public void resetAlwaysSync()
 		{
 			objParameter.mmbmAlwaysSync = false;

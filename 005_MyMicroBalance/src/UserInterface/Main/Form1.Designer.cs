@@ -81,8 +81,6 @@ namespace MyMicroBalance.UserInterface.Main
 			newMenuButton("categories", (s, e) => showGroupManagementForm());
 			newMenuButton("columns", (s, e) => openColumnPropertyManagementForm());
 			newMenuButton("settings", (s, e) => openSpecialSettingsForm());
-			newMenuButton("yearoverview", (s, e) => openYearStatistics());
-			newMenuButton("diagram_v2_title", (s, e) => openYearDiagram());
 			newMenuButton("dosync", (s, e) => openSyncForm());
 			newMenuButton("licensekey", (s, e) => openLicenseInputForm());
 			newMenuButton("updatecheck", (s, e) => MMBUTB_updateCheck());
