@@ -125,7 +125,8 @@ namespace SyncService
             return Do(email, password, u => { }, true).success ? new Result { success = true } : new Result { msg = "" };
         }
         public Result LastUpdate(string email, string password) { return Run(email, password, u => new Result { success = true, resultobject = u.LastSync }, () => new Result { msg = InvalidCredentials }); }
-        public Result SetSyncDateTime(string email, string password, DateTime lastsync) { return Do(email, password, u => u.LastSync = lastsync); }
+        /// <summary>Kept to the whole second, as the client keeps it in its file (it compares the two).</summary>
+        public Result SetSyncDateTime(string email, string password, DateTime lastsync) { return Do(email, password, u => u.LastSync = lastsync.AddTicks(-(lastsync.Ticks % TimeSpan.TicksPerSecond))); }
         public Result SendTestkey(string email, string lang) { return new Result { msg = "This stand-in issues no test keys." }; }
         public Result LogSyncError(string email, string password, string error, string msg) { return Do(email, password, u => Console.WriteLine("sync error from " + u.Email + ": " + error + " / " + msg), false); }
         public Result LogSyncSuccess(string email, string password) { return Do(email, password, u => Console.WriteLine("sync success from " + u.Email), false); }

@@ -125,7 +125,7 @@ namespace MyMicroBalance.Datamodel
 
         protected override string generateFingerprint()
         {
-            return MD5.getMD5(id + name + Kind.ToString() + amountPropertyKind.ToString() + Convert.ToString(defaultValue) + Order + visible + print
+            return MD5.getMD5(name + Kind.ToString() + amountPropertyKind.ToString() + Convert.ToString(defaultValue) + Order + visible + print
                 + minValue + maxValue + referencingAmountColumn + currencyExchangeValue + currencySign);
         }
     }

@@ -130,7 +130,7 @@ namespace MyMicroBalance.Datamodel
 
         protected override string generateFingerprint()
         {
-            return MD5.getMD5(id + name + Kind.ToString() + mathPropertyKind.ToString() + Convert.ToString(defaultValue) + Order + visible + print
+            return MD5.getMD5(name + Kind.ToString() + mathPropertyKind.ToString() + Convert.ToString(defaultValue) + Order + visible + print
                 + conjunctionPropertyId + mathSign + secondPropertyId);
         }
     }

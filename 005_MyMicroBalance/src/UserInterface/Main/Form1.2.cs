@@ -446,7 +446,7 @@ namespace MyMicroBalance.UserInterface.Main {
                     // the UI thread has handled it.
                     if (pictureBox1.InvokeRequired) {
                         object[] o = { img, link };
-                        this.Invoke(new setAdvertisingDelegate(setAdvertising), o);
+                        pictureBox1.Invoke(new setAdvertisingDelegate(setAdvertising), o);
                     } else {
                         pictureBox1.Image = img;
                         this.advertiseLink = link;

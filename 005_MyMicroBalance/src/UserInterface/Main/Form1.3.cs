@@ -736,20 +736,48 @@ namespace MyMicroBalance.UserInterface.Main
 					removeEntry(regularEntry);
 					break;
 				case Datamodel.ChangeRegEntryResult.ChangeFromToday:
-					regularEntry.cutAllDateTimesToEndAt(date.AddDays(-1));
-					storeEntry(regularEntry);
+					endBefore(regularEntry, date);
 					break;
 				case Datamodel.ChangeRegEntryResult.ChangeUntilToday:
-					regularEntry.cutAllDateTimesToStartAt(date.AddDays(1));
-					storeEntry(regularEntry);
+					startAfter(regularEntry, date, true);
 					break;
 				case Datamodel.ChangeRegEntryResult.ChangeOnlyToday:
 					Datamodel.RegularEntry rest = (Datamodel.RegularEntry)regularEntry.deepCopy(true);
-					regularEntry.cutAllDateTimesToEndAt(date.AddDays(-1));
-					rest.cutAllDateTimesToStartAt(date.AddDays(1));
-					storeEntry(regularEntry);
-					storeEntry(rest);
+					endBefore(regularEntry, date);
+					startAfter(rest, date, false);
 					break;
+			}
+		}
+
+		/// <summary>
+		/// Ends a recurring entry the day before the date; removes it when no date is left before.
+		/// </summary>
+		private void endBefore(Datamodel.RegularEntry entry, DateTime date)
+		{
+			if (entry.calculateCurrentDateInDateTimeRange(new DateTime(1900, 1, 1), date.AddDays(-1)).Count == 0)
+			{
+				removeEntry(entry);
+				return;
+			}
+			entry.cutAllDateTimesToEndAt(date.AddDays(-1));
+			storeEntry(entry);
+		}
+
+		/// <summary>
+		/// Starts a recurring entry on its first date after the given one (so that its day stays); a stored entry
+		/// without such a date is removed.
+		/// </summary>
+		private void startAfter(Datamodel.RegularEntry entry, DateTime date, bool stored)
+		{
+			List<DateTime> next = entry.calculateCurrentDateInDateTimeRange(date.AddDays(1), date.AddYears(1).AddDays(1));
+			if (next.Count > 0)
+			{
+				entry.cutAllDateTimesToStartAt(next[0]);
+				storeEntry(entry);
+			}
+			else if (stored)
+			{
+				removeEntry(entry);
 			}
 		}
 

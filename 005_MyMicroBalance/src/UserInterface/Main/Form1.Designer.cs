@@ -366,6 +366,7 @@ namespace MyMicroBalance.UserInterface.Main
 			listView.ContextMenuStrip = new ListViewContextMenu(this, this.components);
 			listView.ColumnClick += new ColumnClickEventHandler(this.columnHeader_Click);
 			listView.MouseMove += new MouseEventHandler(this.listView_MouseMove);
+			listView.ShowItemToolTips = true;
 			listView.DoubleClick += (s, e) => editSelectedListViewEntry();
 			return listView;
 		}

@@ -81,7 +81,7 @@ namespace MyMicroBalance.UserInterface.Main
         /// </summary>
         public DateTime SelectedDate
         {
-            get { return CurrentRow != null && ColumnCount > 0 && CurrentRow.Cells[0].Value is DateTime ? (DateTime)CurrentRow.Cells[0].Value : DateTime.Today; }
+            get { DateTime date; return CurrentRow != null && ColumnCount > 0 && DateTime.TryParse(Convert.ToString(CurrentRow.Cells[0].Value), out date) ? date : DateTime.Today; }
         }
 
         private DataGridViewRowCollection GridRows { get { return ((DataGridView)this).Rows; } }
