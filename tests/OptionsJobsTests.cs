@@ -64,13 +64,14 @@ namespace Tests
         }
 
         /// <summary>
-        /// The main window as Program.Main creates it. It is not shown: its Load would start the ad thread, whose
-        /// abort when the window closes brings Mono down in a later test (seen here); the parts of Load a job
-        /// needs are called as Load calls them.
+        /// The main window as Program.Main starts it: shown, so that its Load lays it out, starts the ads, opens
+        /// the last file or the start window and runs the automatic update check.
         /// </summary>
         Form1 start()
         {
             main = new Form1();
+            main.Show();
+            Assert.True(waitFor(() => get<PictureBox>(main, "pictureBox1").Image != null));
             return main;
         }
 
@@ -178,6 +179,7 @@ namespace Tests
         public void NewFile_AsksFileAccountCategoriesAndTheStartUpBalance()
         {
             start();
+            Assert.True(Application.OpenForms.OfType<BeginForm>().Any());
             bool categoriesShown = false;
             answering(form =>
             {
@@ -264,9 +266,9 @@ namespace Tests
                 + "<add key=\"updateInfoPath\" value=\"" + Path.Combine(server, "UpdateInfo.xml") + "\" /></appSettings></configuration>");
             Environment.CurrentDirectory = program;
 
-            // automatic check at the start (as Form1's Load calls it): the updater runs without a window and brings version 2
+            // automatic check at the start: the updater runs without a window and brings version 2
             Parameter.getInstance().setParameter(ParameterNames.autoUpdate, "true", DateTime.UtcNow);
-            call(start(), "startMyMicroBalanceUpdate", true, true);
+            start();
             Assert.True(waitFor(Path.Combine(program, "docs", "Changes.txt")));
             Assert.True(waitFor(() => File.ReadAllText(Path.Combine(program, "SOLVARA.Update.exe.config")).Contains("value=\"2\"")));
             Assert.False(checkForUpdate().Enabled);
@@ -417,6 +419,22 @@ namespace Tests
             get<TextBox>(categories, "txtName").Text = "Groceries";
             get<Button>(categories, "btnRename").PerformClick();
             Assert.Contains(main.listView2.Items.Cast<ListViewItem>().SelectMany(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>()), sub => sub.Text == "Groceries");
+        }
+
+        [Fact]
+        public void SpecialSettings_AutoOpenOpensTheLastFileWhenTheWindowLoads_WithTheAdsRunning()
+        {
+            startWithFile();
+            using (ParameterForm form = new ParameterForm(main, Parameter.getInstance()))
+            {
+                get<CheckBox>(form, "chkAutoOpen").Checked = true;
+                click(form, "btnOk_Click");
+            }
+            main.closeWithoutSaving();
+            start();
+            Assert.Equal(DateTime.Now.Year, main.getJahr());
+            Assert.Contains("home.weltatro", main.Text);
+            Assert.Null(get<BeginForm>(main, "objBeginForm"));
         }
 
         Button checkForUpdate()
