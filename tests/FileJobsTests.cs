@@ -425,6 +425,51 @@ namespace Tests
             Assert.Contains("\"Bread\"", File.ReadAllLines(csv)[1]);
         }
 
+        static byte[] png(System.Drawing.Image image)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return stream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void DiagramTab_PaintsTheMonthAndTheCategoryDiagrams_BarAndPie()
+        {
+            openMain();
+            answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Bread", "3"));
+            Panel panel = get<Panel>(main, "panel1");
+            byte[] before = panel.BackgroundImage == null ? null : png(panel.BackgroundImage);
+            get<TabControl>(main, "tabControl1").SelectedTab = get<TabPage>(main, "tabPageDefaultDiagram");
+            Assert.NotEqual(before, png(panel.BackgroundImage));    // the month's bars, painted as the tab is shown
+            get<TabControl>(main, "tabControlMonthDiagram").SelectedIndex = 1;
+            get<ComboBox>(main, "cmBxSelectCategoryDiagSide").SelectedIndex = 1;    // expenditures
+            ComboBox type = get<ComboBox>(main, "cmBxSelectCategoryDiagType");
+            type.SelectedIndex = 1;    // bar
+            byte[] bar = png(panel.BackgroundImage);
+            type.SelectedIndex = 2;    // pie
+            Assert.NotEqual(bar, png(panel.BackgroundImage));
+        }
+
+        [Fact]
+        public void StatisticsTab_ListsTheMonthsCategoriesAndTopTen_AndPreviewsThem()
+        {
+            Assert.True(PrinterSettings.InstalledPrinters.Count > 0, "no printer: .ci/run installs the CUPS PDF printer");
+            openMain();
+            answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Bread", "3"));
+            get<TabControl>(main, "tabControl1").SelectedTab = get<TabPage>(main, "tabPageStatistics");
+            Assert.Contains(get<ListView>(main, "categoryStatsListView").Items.Cast<ListViewItem>(), i => i.Text.Contains("Food")
+                && i.SubItems[1].Text.StartsWith(3.0.ToString("N2")) && i.SubItems[2].Text == "1");
+            ListViewItem.ListViewSubItemCollection topTen = get<ListView>(main, "topTenExpensesListView").Items.Cast<ListViewItem>().Single().SubItems;
+            Assert.Equal(new[] { "1", "Bread" }, new[] { topTen[0].Text, topTen[2].Text });
+            Assert.Equal(3, double.Parse(topTen[3].Text));
+
+            Assert.Equal(1, previewPages(get<Button>(main, "buttonCategoryStatsPrintPrev").PerformClick));
+            get<TabControl>(main, "tabControl1").SelectedTab = get<TabPage>(main, "tabPageTopTen");
+            Assert.Equal(1, previewPages(get<Button>(main, "buttonTopTenPrintPrev").PerformClick));
+        }
+
         [Fact]
         public void CsvExport_FromTheMenu_WritesTheMonthsOfTheShownYear()
         {

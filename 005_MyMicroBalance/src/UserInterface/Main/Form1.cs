@@ -755,7 +755,7 @@ namespace MyMicroBalance.UserInterface.Main
 			else if (this.tabControl1.SelectedTab.Equals(this.tabPageBalance))
 			{
 			}
-			else if (this.tabControl1.SelectedTab.Equals(this.tabPageStatistics))
+			else if (this.tabControl1.SelectedTab.Equals(this.tabPageStatistics) || this.tabControl1.SelectedTab.Equals(this.tabPageTopTen))
 			{
 				updateStatisticControls();
 			}
