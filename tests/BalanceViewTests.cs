@@ -10,6 +10,7 @@ using MyMicroBalance.Function.MainGrid;
 using MyMicroBalance.UserInterface.Main;
 using SOLVARA.Languages;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -18,7 +19,6 @@ namespace Tests
     /// </summary>
     public class BalanceViewTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         readonly string dir = Path.Combine(Path.GetTempPath(), "mmb-balance-" + Guid.NewGuid().ToString("N"));
         readonly Form host = new Form();
 

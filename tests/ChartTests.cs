@@ -16,6 +16,7 @@ using MyMicroBalance.Function.IO.Datasource;
 using MyMicroBalance.UserInterface.Options;
 using SOLVARA.Languages;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -25,7 +26,6 @@ namespace Tests
     /// </summary>
     public class ChartTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         readonly string dir = Path.Combine(Path.GetTempPath(), "mmb-chart-" + Guid.NewGuid().ToString("N"));
         readonly Datamodel dm;
         readonly Account account;
@@ -71,11 +71,6 @@ namespace Tests
             Assert.NotNull(account.addOrUpdateEntry(new SingleEntry(values, kind, dm) { Date = date }, true, false, null, null, EntryTransferType.None));
         }
 
-        static T field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
         static double[] numbers(DataTable table)
         {
             return table.Rows.Cast<DataRow>().SelectMany(row => row.ItemArray).OfType<double>().Where(v => v != 0).Select(Math.Abs).ToArray();
@@ -86,11 +81,11 @@ namespace Tests
         {
             var chartTab = new MyMicroBalance.UserInterface.UltraDiagram.UltraDiagramBase(false, parameter, dm, null);
             chartTab.setToDefault(colors, 0);
-            UltraTabControl tabs = field<UltraTabControl>(chartTab, "mainTabControl");
-            UltraChart chart = field<UltraChart>(chartTab, "ultraChartPanel");
+            UltraTabControl tabs = get<UltraTabControl>(chartTab, "mainTabControl");
+            UltraChart chart = get<UltraChart>(chartTab, "ultraChartPanel");
             foreach (bool in3D in new[] { false, true })
             {
-                field<UltraCheckEditor>(chartTab, "chbxShow3D").Checked = in3D;
+                get<UltraCheckEditor>(chartTab, "chbxShow3D").Checked = in3D;
                 foreach (UltraTab tab in tabs.Tabs)
                 {
                     tabs.SelectedTab = tab;
@@ -109,7 +104,7 @@ namespace Tests
         {
             var chartTab = new MyMicroBalance.UserInterface.UltraDiagram.UltraDiagramBase(false, parameter, dm, null);
             chartTab.DeactivateLicenseKeyFunctions();
-            UltraTabControl tabs = field<UltraTabControl>(chartTab, "mainTabControl");
+            UltraTabControl tabs = get<UltraTabControl>(chartTab, "mainTabControl");
             Assert.Equal(new[] { "eabartab", "ealinetab" }, tabs.Tabs.Where(tab => tab.TabPage.Enabled).Select(tab => tab.Key));
         }
 
@@ -118,7 +113,7 @@ namespace Tests
         {
             using (var form = new UltraYearDiagramV2(dm, parameter, account.Id, 2024, colors))
             {
-                UltraChart chart = field<UltraChart>(field<Control>(form, "diagram"), "ultraChartPanel");
+                UltraChart chart = get<UltraChart>(get<Control>(form, "diagram"), "ultraChartPanel");
                 DataTable months = (DataTable)chart.DataSource;
                 Assert.Equal(12, months.Rows.Count);
                 Assert.Equal(new[] { 900.0, 100.0 }, numbers(months).Where(v => v == 900 || v == 100));
@@ -130,7 +125,7 @@ namespace Tests
         {
             using (var form = new YearOverviewStatisticsV2Form(dm, parameter, account.Id, 2024, colors))
             {
-                DataGridView months = field<DataGridView>(form, "monthGrid");
+                DataGridView months = get<DataGridView>(form, "monthGrid");
                 Assert.Equal(13, months.Rows.Count);
                 Assert.Equal(1900.0, months.Rows.Cast<DataGridViewRow>().Max(row => (double)row.Cells["Income"].Value));
             }

@@ -20,6 +20,7 @@ using MyMicroBalance.Function.Print;
 using MyMicroBalance.UserInterface.Statistics;
 using SOLVARA.Languages;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -29,7 +30,6 @@ namespace Tests
     /// </summary>
     public class DiagramTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         readonly string dir = Path.Combine(Path.GetTempPath(), "mmb-diagram-" + Guid.NewGuid().ToString("N"));
         readonly Datamodel dm;
         readonly Account account;

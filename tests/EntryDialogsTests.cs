@@ -18,6 +18,7 @@ using MyMicroBalance.UserInterface.Options.ColumnPropertyManagement;
 using MyMicroBalance.UserInterface.Password;
 using SOLVARA.Languages;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -27,7 +28,6 @@ namespace Tests
     /// </summary>
     public class EntryDialogsTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         readonly string dir = Path.Combine(Path.GetTempPath(), "mmb-entry-" + Guid.NewGuid().ToString("N"));
         readonly string file;
 
@@ -44,31 +44,6 @@ namespace Tests
         public void Dispose()
         {
             Directory.Delete(dir, true);
-        }
-
-        static T get<T>(object form, string field)
-        {
-            Type type = form.GetType();
-            while (type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance) == null)
-            {
-                type = type.BaseType;
-            }
-            return (T)type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        static void click(object form, string handler)
-        {
-            MethodInfo method = null;
-            for (Type type = form.GetType(); method == null; type = type.BaseType)
-            {
-                method = type.GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
-            }
-            method.Invoke(form, new object[] { null, EventArgs.Empty });
-        }
-
-        static Datamodel model(Form1 main)
-        {
-            return get<Datamodel>(main, "datamodel");
         }
 
         /// <summary>

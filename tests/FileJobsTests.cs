@@ -14,6 +14,7 @@ using MyMicroBalance.UserInterface.Main;
 using MyMicroBalance.UserInterface.StartUp;
 using SOLVARA.Languages;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -23,7 +24,6 @@ namespace Tests
     /// </summary>
     public class FileJobsTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         readonly string dir = Path.Combine(Path.GetTempPath(), "mmb-files-" + Guid.NewGuid().ToString("N"));
         readonly string file;
         readonly Parameter param = Parameter.getInstance();
@@ -58,21 +58,6 @@ namespace Tests
             param.AutoBackup = autoBackup;
             param.ShowAlwaysActualMonth = actualMonth;
             Directory.Delete(dir, true);
-        }
-
-        static T get<T>(object owner, string field)
-        {
-            Type type = owner.GetType();
-            while (type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public) == null)
-            {
-                type = type.BaseType;
-            }
-            return (T)type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(owner);
-        }
-
-        static void call(object owner, string method, params object[] args)
-        {
-            owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
         }
 
         Datamodel model { get { return get<Datamodel>(main, "datamodel"); } }

@@ -15,6 +15,7 @@ using MyMicroBalance.Function.Statistics;
 using SOLVARA.Languages;
 using Xunit;
 using ConfigReader = SOLVARAUpdate::SOLVARA.Update.ConfigReader;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -23,7 +24,6 @@ namespace Tests
     /// </summary>
     public class InfraTests : IDisposable
     {
-        private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         private readonly string root = Path.Combine(Path.GetTempPath(), "InfraTests" + Guid.NewGuid().ToString("N"));
 
         public InfraTests()

@@ -8,6 +8,7 @@ using MyMicroBalance.Function.IO.Config;
 using MyMicroBalance.Function.IO.Datasource;
 using SOLVARA.Languages;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -17,7 +18,6 @@ namespace Tests
     /// </summary>
     public class ModelTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         readonly string dir = Path.Combine(Path.GetTempPath(), "mmb-model-" + Guid.NewGuid().ToString("N"));
         readonly string file;
 

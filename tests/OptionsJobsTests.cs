@@ -14,6 +14,7 @@ using MyMicroBalance.UserInterface.StartUp;
 using MyMicroBalance.UserInterface.Update;
 using SOLVARA.Languages;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -24,7 +25,6 @@ namespace Tests
     /// </summary>
     public class OptionsJobsTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         readonly string dir = Path.Combine(Path.GetTempPath(), "mmb-options-" + Guid.NewGuid().ToString("N"));
         readonly string file;
         readonly string configFile;
@@ -86,31 +86,6 @@ namespace Tests
             start();
             Assert.True(main.openFile(file, "pw", null));
             return main;
-        }
-
-        static T get<T>(object owner, string field)
-        {
-            Type type = owner.GetType();
-            while (type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public) == null)
-            {
-                type = type.BaseType;
-            }
-            return (T)type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(owner);
-        }
-
-        static void call(object owner, string method, params object[] arguments)
-        {
-            MethodInfo info = null;
-            for (Type type = owner.GetType(); info == null; type = type.BaseType)
-            {
-                info = type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
-            }
-            info.Invoke(owner, arguments);
-        }
-
-        static void click(object owner, string handler)
-        {
-            call(owner, handler, null, EventArgs.Empty);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using SOLVARA.Diagrams;
 using SOLVARA.Languages;
 using Xunit;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -17,7 +18,6 @@ namespace Tests
     /// </summary>
     public class SmallPartsTests
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
 
         [Theory]
         [InlineData("UnistallApplication.exe", "/I{FC06F4AA-B97C-40AD-B2DA-ED0F47AB6FB3}")]

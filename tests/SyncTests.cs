@@ -20,6 +20,7 @@ using MyMicroBalance.UserInterface.Main;
 using SOLVARA.Languages;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
+using static Tests.Ui;
 
 namespace Tests
 {
@@ -30,7 +31,6 @@ namespace Tests
     /// </summary>
     public class SyncTests : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         const string User = "anna@example.org", Password = "secret";
         readonly string dir = Path.Combine(Path.GetTempPath(), "mmb-sync-" + Guid.NewGuid().ToString("N"));
         readonly IDisposable server;
@@ -57,21 +57,6 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        static T get<T>(object owner, string field)
-        {
-            Type type = owner.GetType();
-            while (type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public) == null)
-            {
-                type = type.BaseType;
-            }
-            return (T)type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(owner);
-        }
-
-        static void click(object owner, string handler)
-        {
-            owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty });
-        }
-
         /// <summary>
         /// A service call made here goes off the window thread, as the program makes them: on Mono a
         /// call from the thread of the window's message loop may wait for that loop until it times out.
@@ -79,11 +64,6 @@ namespace Tests
         static T off<T>(Func<T> call)
         {
             return System.Threading.Tasks.Task.Run(call).Result;
-        }
-
-        static Datamodel model(Form1 main)
-        {
-            return get<Datamodel>(main, "datamodel");
         }
 
         /// <summary>A new data file, with the account "Giro" and the category "Food" when named.</summary>

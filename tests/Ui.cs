@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Reflection;
+using MyMicroBalance.Datamodel;
+using MyMicroBalance.UserInterface.Main;
+
+namespace Tests
+{
+    /// <summary>
+    /// What the tests share: the repository root, and reaching a window's fields and handlers as the program's own
+    /// events reach them.
+    /// </summary>
+    static class Ui
+    {
+        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+
+        const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public;
+
+        public static T get<T>(object owner, string field)
+        {
+            Type type = owner.GetType();
+            while (type.GetField(field, Members) == null)
+            {
+                type = type.BaseType;
+            }
+            return (T)type.GetField(field, Members).GetValue(owner);
+        }
+
+        public static void call(object owner, string method, params object[] arguments)
+        {
+            MethodInfo info = null;
+            for (Type type = owner.GetType(); info == null; type = type.BaseType)
+            {
+                info = type.GetMethod(method, Members);
+            }
+            info.Invoke(owner, arguments);
+        }
+
+        public static void click(object owner, string handler)
+        {
+            call(owner, handler, null, EventArgs.Empty);
+        }
+
+        public static Datamodel model(Form1 main)
+        {
+            return get<Datamodel>(main, "datamodel");
+        }
+    }
+}
