@@ -65,16 +65,19 @@ namespace Tests
         /// <summary>
         /// The main window as Program.Main starts it, showing the start window.
         /// </summary>
-        Form1 start()
+        Form1 start(bool withAds = false)
         {
             main = new Form1();
-            // the ads are no job here, and their thread's pictures crash Mono's drawing now and then: Form1_Load finds
-            // a thread that has already ended and cannot start it again (the ad box stays, as without a licence)
-            System.Threading.Thread ended = new System.Threading.Thread(() => { });
-            ended.Start();
-            ended.Join();
-            object ads = get<object>(main, "advertisingControler");
-            ads.GetType().GetField("advertisingThread", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ads, ended);
+            if (!withAds)
+            {
+                // the ads are no job here, and their thread lives until the window is closed, which the tests do not do:
+                // Form1_Load finds a thread that has already ended and cannot start it again (the ad box stays)
+                System.Threading.Thread ended = new System.Threading.Thread(() => { });
+                ended.Start();
+                ended.Join();
+                object ads = get<object>(main, "advertisingControler");
+                ads.GetType().GetField("advertisingThread", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ads, ended);
+            }
             main.Show();
             Application.DoEvents();
             return main;
@@ -235,6 +238,24 @@ namespace Tests
         }
     
         [Fact]
+        public void Ads_ShowTheLocalTipWithItsLink_UntilTheWindowCloses()
+        {
+            // no licence: the tip server cannot be reached, so the tips come from tippEn.xml
+            PictureBox box = get<PictureBox>(start(withAds: true), "pictureBox1");
+            for (int i = 0; i < 100 && box.Image == null; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(100);
+            }
+            Assert.NotNull(box.Image);
+            Assert.Equal("http://www.vendor.example/", get<string>(main, "advertiseLink"));
+
+            // closing the window aborts the ad thread (its catch still takes its pause before it ends)
+            main.Close();
+            Assert.True(get<System.Threading.Thread>(main, "advertisingThread").ThreadState.HasFlag(System.Threading.ThreadState.AbortRequested));
+        }
+
+        [Fact]
         public void OpenFile_RefusesAWrongPassword_ThenOpensTheFile()
         {
             openMain();
@@ -386,6 +407,16 @@ namespace Tests
             openMain();
             answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Bread", "3"));
             Assert.Equal(1, previewPages(get<Button>(get<MainBalanceViewBase>(main, "mainBalanceViewBase"), "btnPrintPreview").PerformClick));
+
+            // the printer prints to a file: the PostScript page holds the entry's text
+            string page = Path.Combine(dir, "month.ps");
+            answering(get<Button>(get<MainBalanceViewBase>(main, "mainBalanceViewBase"), "btnPrint").PerformClick, dialog<Form>(d =>
+            {
+                get<CheckBox>(get<PrintDialog>(d, "owner"), "chkbox_print").Checked = true;
+                d.AcceptButton.PerformClick();
+            }), fileDialog(page));
+            System.Diagnostics.Process text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ps2ascii", page) { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.Contains("Bread", text.StandardOutput.ReadToEnd());
 
             answering(main.openSetupPrintPage, dialog<Form>(d => d.AcceptButton.PerformClick()));
             Assert.NotEqual("", param.getPrintSettingsPaperName());

@@ -368,7 +368,15 @@ namespace MyMicroBalance.Function.Print
 
         private void drawString(Graphics g, string text, Font font, Brush brush, RectangleF rectangle, StringFormat format)
         {
-            g.DrawString(text, font, brush, rectangle, format);
+            // Mono's printer graphics has an empty visible clip and drops every text laid out in a rectangle that is clipped
+            using (StringFormat drawFormat = new StringFormat(format))
+            {
+                if (g.VisibleClipBounds.IsEmpty)
+                {
+                    drawFormat.FormatFlags |= StringFormatFlags.NoClip;
+                }
+                g.DrawString(text, font, brush, rectangle, drawFormat);
+            }
             pageTexts[pageTexts.Count - 1].AppendLine(text);
         }
 
