@@ -368,14 +368,20 @@ namespace MyMicroBalance.Function.Print
 
         private void drawString(Graphics g, string text, Font font, Brush brush, RectangleF rectangle, StringFormat format)
         {
-            // Mono's printer graphics has an empty visible clip and drops every text laid out in a rectangle that is clipped
+            // Mono's printer graphics has an empty visible clip and drops every text laid out in a rectangle that is clipped;
+            // there a one-line text is drawn unclipped, cut to the characters that fit as the clip cuts it on screen
+            string shown = text;
             using (StringFormat drawFormat = new StringFormat(format))
             {
                 if (g.VisibleClipBounds.IsEmpty)
                 {
                     drawFormat.FormatFlags |= StringFormatFlags.NoClip;
+                    while ((format.FormatFlags & StringFormatFlags.NoWrap) != 0 && shown.Length > 0 && g.MeasureString(shown, font).Width > rectangle.Width)
+                    {
+                        shown = shown.Substring(0, shown.Length - 1);
+                    }
                 }
-                g.DrawString(text, font, brush, rectangle, drawFormat);
+                g.DrawString(shown, font, brush, rectangle, drawFormat);
             }
             pageTexts[pageTexts.Count - 1].AppendLine(text);
         }
