@@ -64,12 +64,8 @@ namespace Tests
         public void MonthGrids_HideLaterEntries_SelectEntriesNotTheCarriedAmount_SortAmountsByValue_KeepWidths()
         {
             string file = Path.Combine(dir, "balance.xml");
-            Assert.True(new XmlFilemanager().createDatasource(file, "pw", null));
-            Datamodel dm = new Datamodel();
-            Assert.True(dm.loadDatasource(file, "pw", null, null));
-            Account account = new Account("Giro", dm);
-            Assert.True(dm.addOrUpdateAccount(account, true, true));
-            Assert.True(account.addCategory("Food", ""));
+            Datamodel dm = newDataFile(file, "pw", "Giro", "Food");
+            Account account = dm.CurrentAccount;
             book(dm, account, "Pay", 1000, EntryKind.Income, new DateTime(2024, 2, 5));
             SingleEntry dinner = book(dm, account, "Dinner", 40, EntryKind.Expenditure, new DateTime(2024, 3, 10));
             SingleEntry car = book(dm, account, "Car", 300, EntryKind.Expenditure, new DateTime(2024, 3, 20));

@@ -40,15 +40,8 @@ namespace Tests
             parameter.AutoBackup = false;
             Directory.CreateDirectory(dir);
             string file = Path.Combine(dir, "test.weltatro");
-            Assert.True(new XmlFilemanager().createDatasource(file, "pwd", null));
-            dm = new Datamodel();
-            Assert.True(dm.loadDatasource(file, "pwd", null, null));
-            account = new Account("Giro", dm);
-            Assert.True(dm.addOrUpdateAccount(account, true, true));
-            foreach (string name in new[] { "Salary", "Food", "Fun" })
-            {
-                Assert.True(account.addCategory(name, ""));
-            }
+            dm = newDataFile(file, "pwd", "Giro", "Salary", "Food", "Fun");
+            account = dm.CurrentAccount;
             add("Pay", 900, "Salary", EntryKind.Income, new DateTime(2024, 2, 5));
             add("Lunch", 100, "Food", EntryKind.Expenditure, new DateTime(2024, 2, 8));
             add("Pay", 1000, "Salary", EntryKind.Income, new DateTime(2024, 3, 5));

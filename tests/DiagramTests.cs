@@ -45,15 +45,8 @@ namespace Tests
             parameter.AutoBackup = false;
             Directory.CreateDirectory(dir);
             string file = Path.Combine(dir, "test.weltatro");
-            Assert.True(new XmlFilemanager().createDatasource(file, "pwd", null));
-            dm = new Datamodel();
-            Assert.True(dm.loadDatasource(file, "pwd", null, null));
-            account = new Account("Giro", dm);
-            Assert.True(dm.addOrUpdateAccount(account, true, true));
-            foreach (string name in new[] { "Salary", "Food", "Fun" })
-            {
-                Assert.True(account.addCategory(name, ""));
-            }
+            dm = newDataFile(file, "pwd", "Giro", "Salary", "Food", "Fun");
+            account = dm.CurrentAccount;
             account.getCategoryByName("Food").Color = Color.Blue;
             account.getCategoryByName("Fun").Color = Color.Red;
             add("Pay", 1000, "Salary", EntryKind.Income, 5);

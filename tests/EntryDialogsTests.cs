@@ -51,13 +51,7 @@ namespace Tests
         /// </summary>
         Form1 openMain()
         {
-            Assert.True(new XmlFilemanager().createDatasource(file, "pw", null));
-            Datamodel dm = new Datamodel();
-            Assert.True(dm.loadDatasource(file, "pw", null, null));
-            Account account = new Account("Giro", dm);
-            Assert.True(dm.addOrUpdateAccount(account, true, true));
-            Assert.True(account.addCategory("Food", ""));
-            Assert.True(dm.saveData());
+            Assert.True(newDataFile(file, "pw", "Giro", "Food").saveData());
             Form1 main = new Form1();
             Assert.True(main.openFile(file, "pw", null));
             main.setThisOne("pw");

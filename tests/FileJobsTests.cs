@@ -88,13 +88,7 @@ namespace Tests
         /// </summary>
         Form1 openMain()
         {
-            Assert.True(new XmlFilemanager().createDatasource(file, "pw", null));
-            Datamodel dm = new Datamodel();
-            Assert.True(dm.loadDatasource(file, "pw", null, null));
-            Account account = new Account("Giro", dm);
-            Assert.True(dm.addOrUpdateAccount(account, true, true));
-            Assert.True(account.addCategory("Food", ""));
-            Assert.True(dm.saveData());
+            Assert.True(newDataFile(file, "pw", "Giro", "Food").saveData());
             start();
             Assert.True(main.openFile(file, "pw", null));
             main.MBVB_setSelectedDate(new DateTime(2026, 3, 1));

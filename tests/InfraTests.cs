@@ -40,13 +40,8 @@ namespace Tests
         /// </summary>
         private Datamodel createData(string file)
         {
-            Assert.True(new XmlFilemanager().createDatasource(file, "pw", null));
-            Datamodel dm = new Datamodel();
-            Assert.True(dm.loadDatasource(file, "pw", null, null));
-            Account account = new Account("Giro", dm);
-            Assert.True(dm.addOrUpdateAccount(account, true, true));
-            Assert.True(account.addCategory("Food ->Restaurant", ""));
-            Assert.True(account.addCategory("Salary", ""));
+            Datamodel dm = newDataFile(file, "pw", "Giro", "Food ->Restaurant", "Salary");
+            Account account = dm.CurrentAccount;
             Func<string, double, string, List<Value>> values = (name, amount, category) => new List<Value> {
                 new Value(name, dm.PropertyConfiguration.getDefaultProperty(DefaultPropertyKind.Name).Id),
                 new Value(amount, dm.PropertyConfiguration.getDefaultProperty(DefaultPropertyKind.Amount).Id),

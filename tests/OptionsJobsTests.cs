@@ -77,12 +77,7 @@ namespace Tests
 
         Form1 startWithFile()
         {
-            Assert.True(new XmlFilemanager().createDatasource(file, "pw", null));
-            Datamodel dm = new Datamodel();
-            Assert.True(dm.loadDatasource(file, "pw", null, null));
-            Assert.True(dm.addOrUpdateAccount(new Account("Giro", dm), true, true));
-            Assert.True(dm.CurrentAccount.addCategory("Food", ""));
-            Assert.True(dm.saveData());
+            Assert.True(newDataFile(file, "pw", "Giro", "Food").saveData());
             start();
             Assert.True(main.openFile(file, "pw", null));
             return main;

@@ -70,16 +70,7 @@ namespace Tests
         string newFile(string name, string account)
         {
             string file = Path.Combine(dir, name + ".weltatro");
-            Assert.True(new XmlFilemanager().createDatasource(file, "pw", null));
-            Datamodel dm = new Datamodel();
-            Assert.True(dm.loadDatasource(file, "pw", null, null));
-            if (account != null)
-            {
-                Account giro = new Account(account, dm);
-                Assert.True(dm.addOrUpdateAccount(giro, true, true));
-                Assert.True(giro.addCategory("Food", ""));
-            }
-            Assert.True(dm.saveData());
+            Assert.True(newDataFile(file, "pw", account, "Food").saveData());
             return file;
         }
 

@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Reflection;
 using MyMicroBalance.Datamodel;
+using MyMicroBalance.Function.IO.Datasource;
 using MyMicroBalance.UserInterface.Main;
+using Xunit;
 
 namespace Tests
 {
@@ -39,6 +41,26 @@ namespace Tests
         public static void click(object owner, string handler)
         {
             call(owner, handler, null, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A new data file with the password, loaded into a new model, with the account (its current one, unless null)
+        /// and the account's categories; not saved.
+        /// </summary>
+        public static Datamodel newDataFile(string file, string password, string account, params string[] categories)
+        {
+            Assert.True(new XmlFilemanager().createDatasource(file, password, null));
+            Datamodel dm = new Datamodel();
+            Assert.True(dm.loadDatasource(file, password, null, null));
+            if (account != null)
+            {
+                Assert.True(dm.addOrUpdateAccount(new Account(account, dm), true, true));
+                foreach (string category in categories)
+                {
+                    Assert.True(dm.CurrentAccount.addCategory(category, ""));
+                }
+            }
+            return dm;
         }
 
         public static Datamodel model(Form1 main)
