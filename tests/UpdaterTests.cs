@@ -1,7 +1,9 @@
+extern alias SOLVARAUpdate;
 using System;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
+using ConfigReader = SOLVARAUpdate::SOLVARA.Update.ConfigReader;
 
 namespace Tests
 {
@@ -43,6 +45,45 @@ namespace Tests
             File.Delete(changes);
             runUpdater(program);
             Assert.False(File.Exists(changes));
+        }
+
+        [Fact]
+        public void TheLanguageTheProgramFallsBackToAtItsFirstStartIsStoredForTheUpdater()
+        {
+            string bin = Path.Combine(Ui.Root, "005_MyMicroBalance", "bin", "Debug", "net48");
+            foreach (string file in Directory.GetFiles(bin, "*", SearchOption.AllDirectories))
+            {
+                string copy = root + Path.GetFullPath(file).Substring(Path.GetFullPath(bin).Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                if (Path.GetFileName(file) != "Config.ini")
+                {
+                    File.Copy(file, copy);
+                }
+            }
+            ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "MyMicroBalance.exe");
+            start.WorkingDirectory = root;
+            start.UseShellExecute = false;
+            string directory = Environment.CurrentDirectory;
+            string language = "";
+            using (Process process = Process.Start(start))
+            {
+                try
+                {
+                    Environment.CurrentDirectory = root;
+                    for (int i = 0; i < 300 && language == ""; i++)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                        language = new ConfigReader().readLanuageId();
+                    }
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = directory;
+                    process.Kill();
+                    process.WaitForExit();
+                }
+            }
+            Assert.Equal("de", language);
         }
 
         private static void runUpdater(string program)

@@ -32,6 +32,9 @@ namespace MyMicroBalance
 			if (string.IsNullOrEmpty(languageId) || !Dictionary.loadLanguage(languageId))
 			{
 				Dictionary.loadLanguage("de");
+				// the updater and the ads read the language from the settings
+				parameter.setParameter(ParameterNames.languageID, "de", DateTime.UtcNow);
+				parameter.saveParameters();
 			}
 
 			System.Windows.Forms.Application.Run(new Form1());

@@ -54,6 +54,7 @@ namespace MyMicroBalance.UserInterface.Main
 		private Datamodel.Entry clipBoardEntry;
 		private bool clipBoardCut;
 		private StopWorkingProgressBarForm stopWorkingProgressBarForm;
+		private Synchronize.MmbmSyncForm syncForm;
 		private bool updatingMonth;
 		private string shownAccountName = "";
 
@@ -337,6 +338,7 @@ namespace MyMicroBalance.UserInterface.Main
 				}
 				mainBalanceViewBase.UltraGrid_Income.DataSource = null;
 				mainBalanceViewBase.UltraGrid_Expenditures.DataSource = null;
+				mainBalanceViewBase.UpdateBalances();
 				treeViewDiagramByCategory.Nodes.Clear();
 				searchCategoryTreeView.Nodes.Clear();
 				panel1.BackgroundImage = null;
@@ -1142,7 +1144,7 @@ namespace MyMicroBalance.UserInterface.Main
 		#region sync
 		public void openSyncForm()
 		{
-			using (Synchronize.MmbmSyncForm syncForm = new Synchronize.MmbmSyncForm(this))
+			using (syncForm = new Synchronize.MmbmSyncForm(this))
 			{
 				syncForm.ShowDialog(this);
 			}
@@ -1151,6 +1153,10 @@ namespace MyMicroBalance.UserInterface.Main
 		public void resetAlwaysSync()
 		{
 			objParameter.mmbmAlwaysSync = false;
+			if (syncForm != null && !syncForm.IsDisposed)
+			{
+				syncForm.uncheckAlwaysSync();
+			}
 		}
 
 		public void updateAllControlsAfterSync()

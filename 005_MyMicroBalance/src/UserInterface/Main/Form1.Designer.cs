@@ -135,6 +135,12 @@ namespace MyMicroBalance.UserInterface.Main
 				toolbarDivider4, button4, toolbarDivider5, button6, toolbarDivider6, button3, comboBox1, dateTimePicker3 });
 			this.mainBalanceViewBase = new MainBalanceViewBase(this, this.datamodel);
 			this.mainBalanceViewBase.Dock = DockStyle.Fill;
+			foreach (Label label in this.mainBalanceViewBase.AmountLabels)
+			{
+				label.MouseMove += new MouseEventHandler(this.label_MouseMove);
+				// left and entered again, the label's tool tip is made anew from the amount it shows then
+				label.MouseLeave += (s, e) => this._lastCurrencyLbl = null;
+			}
 			this.listView1 = newListView();
 			this.listView2 = newListView();
 			TableLayoutPanel listPanel = new TableLayoutPanel();

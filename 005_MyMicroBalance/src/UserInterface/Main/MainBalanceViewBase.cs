@@ -47,6 +47,7 @@ namespace MyMicroBalance.UserInterface.Main
         private Label lblExpendituresSum = new Label();
         private Label lblBalance = new Label();
         private Label lblTotalBalance = new Label();
+        private Label[] sumCaptions = { new Label(), new Label(), new Label(), new Label() };
         private TableLayoutPanel gridTable = new TableLayoutPanel();
         private FlowLayoutPanel topPanel = new FlowLayoutPanel();
         private FlowLayoutPanel bottomPanel = new FlowLayoutPanel();
@@ -86,11 +87,13 @@ namespace MyMicroBalance.UserInterface.Main
             btnPrint.Margin = new Padding(20, 3, 3, 3);
             topPanel.Controls.AddRange(new Control[] { btnPrevMonth, lblMonth, btnNextMonth, lblShowUntil, dtp_ShowUntil, chkBxBalanceTillToday, btnPrint, btnPrintPreview });
 
-            foreach (Label label in new Label[] { lblIncomeSum, lblExpendituresSum, lblBalance, lblTotalBalance })
+            for (int i = 0; i < AmountLabels.Length; i++)
             {
-                label.AutoSize = true;
-                label.Margin = new Padding(10, 8, 20, 0);
-                bottomPanel.Controls.Add(label);
+                sumCaptions[i].AutoSize = AmountLabels[i].AutoSize = true;
+                sumCaptions[i].Margin = new Padding(10, 8, 0, 0);
+                AmountLabels[i].Margin = new Padding(0, 8, 20, 0);
+                bottomPanel.Controls.Add(sumCaptions[i]);
+                bottomPanel.Controls.Add(AmountLabels[i]);
             }
 
             gridTable.Dock = DockStyle.Fill;
@@ -140,7 +143,17 @@ namespace MyMicroBalance.UserInterface.Main
             btnPrintPreview.Text = Dictionary.getWord("printpreview");
             lblIncome.Text = Dictionary.getWord("earnings");
             lblExpenditures.Text = Dictionary.getWord("expenditures");
+            string[] captions = { "earnings", "expenditures", "balance", "totalbalance" };
+            for (int i = 0; i < captions.Length; i++)
+            {
+                sumCaptions[i].Text = Dictionary.getWord(captions[i]) + ":";
+            }
         }
+
+        /// <summary>
+        /// The labels showing the sums, each only its amount (the second currency's tool tip reads it).
+        /// </summary>
+        public Label[] AmountLabels { get { return new Label[] { lblIncomeSum, lblExpendituresSum, lblBalance, lblTotalBalance }; } }
 
         public WELTATROUltraGrid UltraGrid_Income { get { return ultraGrid_Income; } }
 
@@ -212,14 +225,23 @@ namespace MyMicroBalance.UserInterface.Main
                 int year = main.getJahr();
                 int month = main.getSelectedMonth();
                 lblMonth.Text = year > 0 ? MonthOperations.getLocalizedMonthString(month - 1) + " " + year : string.Empty;
+                if (year <= 0)
+                {
+                    // no file open: no sums
+                    foreach (Label label in AmountLabels)
+                    {
+                        label.Text = string.Empty;
+                    }
+                    return;
+                }
                 string symbol = main.objParameter.getFirstSymbol();
                 double income = sumOfGrid(ultraGrid_Income);
                 double expenditures = sumOfGrid(ultraGrid_Expenditures);
                 double total = datamodel.CurrentAccount == null ? 0 : datamodel.CurrentAccount.getTotalBalanceUntil(dtp_ShowUntil.Value.Date.AddDays(1));
-                lblIncomeSum.Text = Dictionary.getWord("earnings") + ": " + new CurrencyClass(income, symbol);
-                lblExpendituresSum.Text = Dictionary.getWord("expenditures") + ": " + new CurrencyClass(expenditures, symbol);
-                showAmount(lblBalance, Dictionary.getWord("balance"), income - expenditures, symbol);
-                showAmount(lblTotalBalance, Dictionary.getWord("totalbalance"), total, symbol);
+                lblIncomeSum.Text = new CurrencyClass(income, symbol).ToString();
+                lblExpendituresSum.Text = new CurrencyClass(expenditures, symbol).ToString();
+                showAmount(lblBalance, income - expenditures, symbol);
+                showAmount(lblTotalBalance, total, symbol);
             }
             catch (Exception e)
             {
@@ -227,9 +249,9 @@ namespace MyMicroBalance.UserInterface.Main
             }
         }
 
-        private static void showAmount(Label label, string text, double amount, string symbol)
+        private static void showAmount(Label label, double amount, string symbol)
         {
-            label.Text = text + ": " + new CurrencyClass(amount, symbol);
+            label.Text = new CurrencyClass(amount, symbol).ToString();
             label.ForeColor = amount < 0 ? Color.Red : Color.Green;
         }
 

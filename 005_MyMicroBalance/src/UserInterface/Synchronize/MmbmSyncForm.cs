@@ -89,6 +89,19 @@ namespace MyMicroBalance.UserInterface.Synchronize
             Close();
         }
 
+        /// <summary>
+        /// The always-sync box follows the setting when the sync was refused (also from the sync thread).
+        /// </summary>
+        public void uncheckAlwaysSync()
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action(uncheckAlwaysSync));
+                return;
+            }
+            cbxAlwaysSync.Checked = false;
+        }
+
         private void cbxAlwaysSync_Click(object sender, EventArgs e)
         {
             mainForm.mmbmSynchronizer.alwaysSync(txtbxUsername.Text, txtbxPassword.Text, mainForm.objParameter.getLicenseKey(), cbxAlwaysSync.Checked, currentVersion());
