@@ -119,6 +119,21 @@ namespace Tests
         }
 
         [Fact]
+        public void CategoryDiagrams_PaintACategoryWithoutColourVisibly()
+        {
+            // Salary, the only income category, was given no colour.
+            Panel pie = new Panel { Width = 800, Height = 400 }, days = new Panel { Width = 800, Height = 400 };
+            new CategoriesByCategoryDiagram(colors, pie, parameter, DiagramType.PieChart, DiagramValueSource.Income,
+                March, MarchEnd, account.getAllCategories(), true, false, false, false, dm).drawDiagram();
+            new CategoriesByDayDiagram(colors, days, parameter, DiagramValueSource.Income,
+                March, MarchEnd, account.getAllCategories(), true, false, false, dm).drawDiagram();
+            foreach (Panel panel in new[] { pie, days })
+            {
+                Assert.NotEmpty(barHeights(panel, c => Math.Max(c.R, Math.Max(c.G, c.B)) - Math.Min(c.R, Math.Min(c.G, c.B)) > 60));
+            }
+        }
+
+        [Fact]
         public void ChartControlers_BindTablesWithTheTotalsPerMonthAndPerCategory()
         {
             UltraChart chart = new UltraChart();

@@ -69,7 +69,7 @@ namespace MyMicroBalance.Function.Diagram
                     {
                         CategoryByCategoryObject category = (CategoryByCategoryObject)categories[i];
                         names.Add(category.CategoryName);
-                        colors[i] = category.CategoryColor;
+                        colors[i] = getCategoryColor(category, i);
                         incomePoints[i] = new DoublePoint(i + 1, category.Income);
                         expenditurePoints[i] = new DoublePoint(i + 1, negative ? -category.Expenditures : category.Expenditures);
                         sumPoints[i] = new DoublePoint(i + 1, (income ? category.Income : 0) + (expenditures ? category.Expenditures : 0));

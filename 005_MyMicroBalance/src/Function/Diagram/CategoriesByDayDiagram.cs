@@ -46,8 +46,9 @@ namespace MyMicroBalance.Function.Diagram
                     diagramTitle = Dictionary.getWord("diagcategoriesbyday") + " - ";
                     diagramObject.setDiagramDescriptionObject(createDiagramDescription("", "", diagramTitle
                         + startTime.ToShortDateString() + " - " + endTime.ToShortDateString()));
-                    foreach (CategoryByDayObject category in categories)
+                    for (int i = 0; i < categories.Length; i++)
                     {
+                        CategoryByDayObject category = (CategoryByDayObject)categories[i];
                         List<DoublePoint> points = new List<DoublePoint>();
                         for (DateTime day = startTime.Date; day <= endTime.Date; day = day.AddDays(1))
                         {
@@ -55,7 +56,7 @@ namespace MyMicroBalance.Function.Diagram
                             category.DaySortedList.TryGetValue(day, out value);
                             points.Add(new DoublePoint(day.Day, negative ? value : Math.Abs(value)));
                         }
-                        diagramObject.addPoints(points.ToArray(), category.CategoryColor, category.CategoryName);
+                        diagramObject.addPoints(points.ToArray(), getCategoryColor(category, i), category.CategoryName);
                     }
                 }
                 else

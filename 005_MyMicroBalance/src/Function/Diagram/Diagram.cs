@@ -97,6 +97,14 @@ namespace MyMicroBalance.Function.Diagram
         }
 
         /// <summary>
+        /// The colour of a category; one the user gave no colour takes the style colour of its place.
+        /// </summary>
+        protected Color getCategoryColor(CategoryDiagramObject category, int index)
+        {
+            return category.CategoryColor.IsEmpty ? styleColors.divColor1[index % styleColors.divColor1.Length] : category.CategoryColor;
+        }
+
+        /// <summary>
         /// The largest Y of the points, at least 0; null gives 0.
         /// </summary>
         protected double getMaxValue(DoublePoint[] points)
