@@ -93,6 +93,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ChartTab_TitleShowsTheBalanceWithAndWithoutNegativeValues()
+        {
+            var chartTab = new MyMicroBalance.UserInterface.UltraDiagram.UltraDiagramBase(false, parameter, dm, null);
+            chartTab.setToDefault(colors, 0);
+            UltraTabControl tabs = get<UltraTabControl>(chartTab, "mainTabControl");
+            UltraChart chart = get<UltraChart>(chartTab, "ultraChartPanel");
+            string balance = "| " + new CurrencyClass(250.0, parameter.getFirstSymbol());
+            foreach (string tab in new[] { "eabartab", "ealinetab" })
+            {
+                foreach (bool negative in new[] { false, true })
+                {
+                    tabs.SelectedTab = tabs.Tabs[tab];
+                    get<UltraCheckEditor>(chartTab, "chbxShowNegativeValues").Checked = negative;
+                    chartTab.updateControl(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31));
+                    Assert.Contains(balance, chart.TitleTop.Text);
+                }
+            }
+        }
+
+        [Fact]
         public void ChartTab_WithoutLicenceLocksOnlyTheCategoryCharts()
         {
             var chartTab = new MyMicroBalance.UserInterface.UltraDiagram.UltraDiagramBase(false, parameter, dm, null);

@@ -190,8 +190,9 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 {
                     CurrencyClass balance = new CurrencyClass(0, parameterObject.getFirstSymbol());
                     // The balance is income minus expenditure, e.g. 1200 - 850 = 350. It is shown
-                    // for both combined sources, including the one with carry over.
-                    balance.Value = income.Value - expenditure.Value;
+                    // for both combined sources, including the one with carry over. With negative
+                    // values the data wrapper has already made the expenditures negative.
+                    balance.Value = ultraDiagramSettings.ShowNegativeValues ? income.Value + expenditure.Value : income.Value - expenditure.Value;
                     title += " | " + balance.ToString();
                 }
 
