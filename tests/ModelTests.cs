@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using MyMicroBalance.Datamodel;
+using MyMicroBalance.Datamodel.Model;
 using MyMicroBalance.Function.Error;
 using MyMicroBalance.Function.IO.Config;
 using MyMicroBalance.Function.IO.Datasource;
@@ -124,6 +125,17 @@ namespace Tests
             Assert.Equal(entry.Id, deleted.Id);
             Assert.Equal(DatamodelObjectType.SingleEntry, deleted.DatamodelObjectType);
             Assert.Equal(0, account.getTotalBalanceUntil(new DateTime(2024, 6, 1)));
+        }
+
+        [Fact]
+        public void OldModelsAddAusgang_SpreadsTheIntervalOverTheFollowingMonthsAndReplacesAnEditedOne()
+        {
+            Jahr jahr = new Jahr(2024);
+            Func<string> days = () => string.Join(" ", jahr.monate.SelectMany(m => m.listeAusgang.Cast<Ausgang>()).Select(a => a.tag + "." + a.monat));
+            string id = jahr.addAusgang(null, "Rent", "Sonstiges", 700, "every3rdMonth", new DateTime(2024, 8, 31), -1, false, false);
+            Assert.Equal("31.August 30.November", days());
+            Assert.Equal(id, jahr.addAusgang(id, "Rent", "Sonstiges", 750, "einmalig", new DateTime(2024, 9, 1), 1, false, false));
+            Assert.Equal("1.September", days());
         }
     }
 }
