@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.Error;
@@ -96,6 +97,31 @@ namespace Tests
 
             expenditures.Columns[1].Width = 150;
             Assert.Equal(150, Convert.ToInt32(Parameter.getInstance().getOutcomeColumnsWidth()[1]));
+        }
+
+        [Fact]
+        public void AmountCellEdit_AWordKeepsTheEntry_WithTheWrongAmountMessage()
+        {
+            string file = Path.Combine(dir, "edit.weltatro");
+            Datamodel dm = newDataFile(file, "pw", "Giro", "Food");
+            book(dm, dm.CurrentAccount, "Dinner", 40, EntryKind.Expenditure, DateTime.Today);
+            Assert.True(dm.saveData());
+            using (Form1 main = new Form1())
+            {
+                Assert.True(main.openFile(file, "pw", null));
+                main.MBVB_setSelectedDate(DateTime.Today);
+                DataGridView grid = get<MainBalanceViewBase>(main, "mainBalanceViewBase").UltraGrid_Expenditures;
+                grid.CurrentCell = grid.Rows[0].Cells[model(main).PropertyConfiguration.getDefaultProperty(DefaultPropertyKind.Amount).Name];
+                Assert.True(grid.BeginEdit(false));
+                grid.EditingControl.Text = "abc";
+                Assert.Equal(new[] { Dictionary.getWord("attention") }, closeModalsWhile(() => { grid.EndEdit(); Application.DoEvents(); }));
+                Assert.True(model(main).saveData());
+            }
+            Datamodel reopened = new Datamodel();
+            Assert.True(reopened.loadDatasource(file, "pw", null, null));
+            Entry entry = reopened.AccountList.Single().loadSingleEntries(DateTime.Today, DateTime.Today).Single();
+            Assert.Equal("Dinner", entry.getName());
+            Assert.Equal(40, Convert.ToDouble(entry.getValueByPropertyId(reopened.PropertyConfiguration.getDefaultProperty(DefaultPropertyKind.Amount).Id).ValueObject));
         }
     }
 }

@@ -170,6 +170,32 @@ namespace Tests
         }
 
         [Fact]
+        public void AmountColumns_AWrongRateAndAWrongAmountInTheColumnAreRefusedWithAMessage()
+        {
+            using (Form1 main = openMain())
+            {
+                Datamodel dm = model(main);
+                using (PropertyForm form = PropertyFormCreator.createPropertyForm(Dictionary.getWord("AmountProperty"), main, dm))
+                {
+                    get<TextBox>(form, "txtName").Text = "Dollars";
+                    get<TextBox>(form, "txtExchangeValue").Text = "x";
+                    Assert.Equal(new[] { Dictionary.getWord("attention") }, closeModalsWhile(() => click(form, "btnOk_Click")));
+                    Assert.DoesNotContain("Dollars", dm.PropertyConfiguration.IndividualPropertyList.Select(p => p.Name));
+                    get<TextBox>(form, "txtExchangeValue").Text = "2";
+                    click(form, "btnOk_Click");
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                }
+                using (EntryForm form = fill(main, null, "Bread", "3", 0))
+                {
+                    get<Dictionary<Property, Control>>(form, "columnControls").Single(c => c.Key.Name == "Dollars").Value.Text = "x";
+                    Assert.Equal(new[] { Dictionary.getWord("attention") }, closeModalsWhile(() => click(form, "btnOk_Click")));
+                    Assert.NotEqual(DialogResult.OK, form.DialogResult);
+                }
+                Assert.Empty(dm.CurrentAccount.loadSingleEntries(new DateTime(2026, 3, 1), new DateTime(2026, 3, 31)));
+            }
+        }
+
+        [Fact]
         public void Dialogs_ChangeAccountsCategoriesCurrencyColumnsAndPassword()
         {
             using (Form1 main = openMain())
@@ -222,15 +248,6 @@ namespace Tests
                 Assert.Equal(2, reopened.AccountList.Count);
                 Assert.Contains("Shop", reopened.PropertyConfiguration.IndividualPropertyList.Select(p => p.Name));
             }
-        }
-
-        static void closeModalsWhile(Action action)
-        {
-            Timer close = new Timer { Interval = 300 };
-            close.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) f.Close(); };
-            close.Start();
-            action();
-            close.Stop();
         }
 
         [Fact]

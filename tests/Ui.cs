@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.IO.Datasource;
 using MyMicroBalance.UserInterface.Main;
@@ -61,6 +64,20 @@ namespace Tests
                 }
             }
             return dm;
+        }
+
+        /// <summary>
+        /// Runs the action while a timer closes the modal windows (message boxes) it opens; returns their captions.
+        /// </summary>
+        public static List<string> closeModalsWhile(Action action)
+        {
+            List<string> closed = new List<string>();
+            Timer close = new Timer { Interval = 300 };
+            close.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.Modal) { closed.Add(f.Text); f.Close(); } };
+            close.Start();
+            action();
+            close.Stop();
+            return closed;
         }
 
         public static Datamodel model(Form1 main)

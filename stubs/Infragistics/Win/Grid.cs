@@ -133,6 +133,7 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private UltraDataSource dataSource;
         private object plainSource;
+        private DataGridViewCellParsingEventArgs parsed;
 
         public UltraGrid()
         {
@@ -206,8 +207,35 @@ namespace Infragistics.Win.UltraWinGrid
             base.OnDataError(false, e);
         }
 
+        /// <summary>The cells and column headers are drawn in the grid's font, as the grid's own text is.</summary>
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            DefaultCellStyle.Font = ColumnHeadersDefaultCellStyle.Font = Font;
+        }
+
+        /// <summary>
+        /// Mono stores the text of an edited cell right after this without raising CellParsing: it is raised here, and
+        /// a value it applies is stored in place of the text.
+        /// </summary>
+        protected override void OnCellValidated(DataGridViewCellEventArgs e)
+        {
+            base.OnCellValidated(e);
+            DataGridViewCell cell = base.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            DataGridViewCellParsingEventArgs parsing = new DataGridViewCellParsingEventArgs(e.RowIndex, e.ColumnIndex, cell.EditedFormattedValue, cell.ValueType, cell.InheritedStyle);
+            OnCellParsing(parsing);
+            parsed = parsing.ParsingApplied ? parsing : null;
+        }
+
         protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
         {
+            if (parsed != null)
+            {
+                object value = parsed.Value;
+                parsed = null;
+                base.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = value;
+                return;
+            }
             base.OnCellValueChanged(e);
             if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && base.Rows[e.RowIndex].Tag is UltraDataRow row && e.ColumnIndex < row.Values.Length)
                 row[e.ColumnIndex] = base.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;

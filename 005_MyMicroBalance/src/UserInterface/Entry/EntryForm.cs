@@ -416,7 +416,17 @@ namespace MyMicroBalance.UserInterface.Entry
                 MessageBoxes.importantImforation(Dictionary.getWord("selecttimerange"));
                 return null;
             }
-            List<Value> values = collectValues(amount, category);
+            List<Value> values;
+            try
+            {
+                values = collectValues(amount, category);
+            }
+            catch (Exception)
+            {
+                // a column of the amount kind holding no number
+                MessageBoxes.falseAmount();
+                return null;
+            }
             Datamodel.Entry result;
             if (selectedInterval() == Interval.none)
             {

@@ -232,6 +232,13 @@ namespace MyMicroBalance.UserInterface.Main
                 e.Value = new CurrencyClass(typed.Value, old.CurrencySign);
                 e.ParsingApplied = true;
             }
+            else if (old != null)
+            {
+                // a text that is no amount leaves the amount as it was
+                MessageBoxes.falseAmount();
+                e.Value = old;
+                e.ParsingApplied = true;
+            }
         }
     }
 }

@@ -64,9 +64,15 @@ namespace MyMicroBalance.UserInterface.Options.ColumnPropertyManagement
         protected override bool applyTo(Property property)
         {
             AmountProperty amount = (AmountProperty)property;
+            double exchangeValue = parseNumber(txtExchangeValue.Text, 0);
+            if (exchangeValue <= 0)
+            {
+                MessageBoxes.falseDoubleValue();
+                return false;
+            }
             amount.DefaultValue = parseNumber(txtDefault.Text, 0);
             amount.CurrencySign = txtCurrencySign.Text.Trim();
-            amount.CurrencyExchangeValue = parseNumber(txtExchangeValue.Text, 1);
+            amount.CurrencyExchangeValue = exchangeValue;
             Property reference = cmbReference.SelectedItem as Property;
             amount.ReferencingAmountColumn = reference == null ? null : reference.Id;
             return true;
