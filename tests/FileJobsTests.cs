@@ -4,6 +4,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using MyMicroBalance.Datamodel;
 using MyMicroBalance.Function.Error;
@@ -400,20 +401,42 @@ namespace Tests
             Assert.True(PrinterSettings.InstalledPrinters.Count > 0, "no printer: .ci/run installs the CUPS PDF printer");
             openMain();
             answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Bread", "3"));
+            answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Car", "1000000000000000000"));
             Assert.Equal(1, previewPages(get<Button>(get<MainBalanceViewBase>(main, "mainBalanceViewBase"), "btnPrintPreview").PerformClick));
 
-            // the printer prints to a file: the PostScript page holds the entry's text
+            // the printer prints to a file: on the page (in points from its top left) the date, name and amount of each
+            // entry lie in their cells of the expenditures' table, the third frame drawn, whose six columns are equally wide;
+            // the amount too wide for its cell is cut at its end with an ellipsis, not to a shorter number
             string page = Path.Combine(dir, "month.ps");
             answering(get<Button>(get<MainBalanceViewBase>(main, "mainBalanceViewBase"), "btnPrint").PerformClick, dialog<Form>(d =>
             {
                 get<CheckBox>(get<PrintDialog>(d, "owner"), "chkbox_print").Checked = true;
                 d.AcceptButton.PerformClick();
             }), fileDialog(page));
-            System.Diagnostics.Process text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ps2ascii", page) { UseShellExecute = false, RedirectStandardOutput = true });
-            Assert.Contains("Bread", text.StandardOutput.ReadToEnd());
+            System.Diagnostics.Process.Start("ps2pdf", page + " " + page + ".pdf").WaitForExit();
+            System.Diagnostics.Process text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-bbox " + page + ".pdf -") { UseShellExecute = false, RedirectStandardOutput = true });
+            Func<Match, int, float> number = (m, i) => float.Parse(m.Groups[i].Value, System.Globalization.CultureInfo.InvariantCulture);
+            List<Match> words = Regex.Matches(text.StandardOutput.ReadToEnd(), "<word xMin=\"(.+)\" yMin=\"(.+)\" xMax=\"(.+)\" yMax=\"(.+)\">(.*)</word>").Cast<Match>().ToList();
+            Match frame = Regex.Matches(File.ReadAllText(page), @"([\d.]+) ([\d.]+) ([\d.]+) ([\d.]+) re S")[2];
+            foreach (string name in new[] { "Bread", "Car" })
+            {
+                float top = number(words.First(w => w.Groups[5].Value == name), 2);
+                List<Match> row = words.Where(w => number(w, 2) == top).OrderBy(w => number(w, 1)).ToList();
+                for (int column = 0; column < 3; column++)
+                {
+                    float left = number(frame, 1) + number(frame, 3) * column / 6;
+                    Assert.True(number(row[column], 1) >= left && number(row[column], 3) <= left + number(frame, 3) / 6
+                        && top >= number(frame, 2) && number(row[column], 4) <= number(frame, 2) + number(frame, 4), row[column].Groups[5].Value + " outside its cell");
+                }
+                string amount = row[2].Groups[5].Value;
+                Assert.True(name == "Bread" ? amount == 3.0.ToString("N2")
+                    : amount.EndsWith("\u2026") && 1e18.ToString("N2").StartsWith(amount.TrimEnd('\u2026')), amount);
+            }
 
+            // the page setup shows the landscape the print uses
             answering(main.openSetupPrintPage, dialog<Form>(d => d.AcceptButton.PerformClick()));
             Assert.NotEqual("", param.getPrintSettingsPaperName());
+            Assert.True(param.Landscape);
         }
 
         [Fact]

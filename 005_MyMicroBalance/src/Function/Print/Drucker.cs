@@ -445,17 +445,15 @@ public class Drucker
     try
     {
       this.setMargins();
-      // The saved paper name and orientation are loaded into pgSettings before the dialog opens.
+      // The saved paper name is loaded into pgSettings before the dialog opens.
       if (objParameter != null && !objParameter.getPrintSettingsPaperName().Equals(string.Empty))
       {
         int paperKind = this.getPaperKindFromPaperName(pageSetupDialog.PageSettings, this.objParameter.getPrintSettingsPaperName());
         // pageSetupDialog.PageSettings is pgSettings, so the index refers to the same size list.
         pgSettings.PaperSize = pgSettings.PrinterSettings.PaperSizes[paperKind];
-
-        pgSettings.Landscape = this.objParameter.Landscape;
-
-
       }
+      // the orientation the print uses, also before a paper name is saved
+      pgSettings.Landscape = this.objParameter.Landscape;
 
       // übernimmt die aktuellen Print-Parameter
       pageSetupDialog.PageSettings = pgSettings;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Text;
 using System.Windows.Forms;
@@ -369,20 +370,31 @@ namespace MyMicroBalance.Function.Print
         private void drawString(Graphics g, string text, Font font, Brush brush, RectangleF rectangle, StringFormat format)
         {
             // Mono's printer graphics has an empty visible clip and drops every text laid out in a rectangle that is clipped;
-            // there a one-line text is drawn unclipped, cut to the characters that fit as the clip cuts it on screen
+            // there texts are placed in points and measured and sized in pixels (1/96 inch) while lines take 1/100 inch
             string shown = text;
+            GraphicsState state = g.Save();
             using (StringFormat drawFormat = new StringFormat(format))
             {
                 if (g.VisibleClipBounds.IsEmpty)
                 {
                     drawFormat.FormatFlags |= StringFormatFlags.NoClip;
-                    while ((format.FormatFlags & StringFormatFlags.NoWrap) != 0 && shown.Length > 0 && g.MeasureString(shown, font).Width > rectangle.Width)
+                    g.ScaleTransform(0.75f, 0.75f);
+                    rectangle = new RectangleF(rectangle.X * 0.96f, rectangle.Y * 0.96f, rectangle.Width * 0.96f, rectangle.Height * 0.96f);
+                }
+                // a one-line text too wide for its cell is cut at its end with the trimming's ellipsis, so that neither
+                // the clip nor the next column cuts the leading digits of a right-aligned amount
+                if ((format.FormatFlags & StringFormatFlags.NoWrap) != 0 && g.MeasureString(shown, font).Width > rectangle.Width)
+                {
+                    string ellipsis = format.Trimming >= StringTrimming.EllipsisCharacter ? "\u2026" : string.Empty;
+                    while (shown.Length > 0 && g.MeasureString(shown + ellipsis, font).Width > rectangle.Width)
                     {
                         shown = shown.Substring(0, shown.Length - 1);
                     }
+                    shown += ellipsis;
                 }
                 g.DrawString(shown, font, brush, rectangle, drawFormat);
             }
+            g.Restore(state);
             pageTexts[pageTexts.Count - 1].AppendLine(text);
         }
 
