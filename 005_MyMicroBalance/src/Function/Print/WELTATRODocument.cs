@@ -208,7 +208,8 @@ namespace MyMicroBalance.Function.Print
             {
                 using (Brush brush = new SolidBrush(text.getSpecialColoration1()))
                 {
-                    float width = text.calculateTextWidth(e) + cellPadding * 4;
+                    // Mono's printer graphics (empty visible clip) measures in pixels (1/96 inch), not in 1/100 inch
+                    float width = text.calculateTextWidth(e) * (e.Graphics.VisibleClipBounds.IsEmpty ? 100f / 96 : 1) + cellPadding * 4;
                     float x = text.getAlignment() == StringAlignment.Center ? bounds.Left + (bounds.Width - width) / 2
                         : text.getAlignment() == StringAlignment.Far ? bounds.Right - width : bounds.Left;
                     e.Graphics.FillRectangle(brush, x, y, width, height);
