@@ -299,6 +299,11 @@ namespace MyMicroBalance.UserInterface.Main
                 foreach (DataGridViewRow row in ((DataGridView)grid).Rows)
                 {
                     row.Height = rowHeight;
+                    if (row.DefaultCellStyle.Font != null)
+                    {
+                        // the highlighted last entry keeps its bold in the new size
+                        row.DefaultCellStyle.Font = new Font(grid.Font, FontStyle.Bold);
+                    }
                 }
             }
             int buttonHeight = touchmode ? 40 : 26;
