@@ -6,6 +6,8 @@ export MONO_IOMAP=all LANG=C.UTF-8
 dotnet build MyMicroBalance.sln -nologo -v:q
 runner=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 log=$(mktemp)
+# the settings that one run's tests saved beside the tests would be the next run's start: each run starts without
+rm -f tests/bin/Debug/net48/Config.ini
 set +e
 PATH="$PWD/stubs/bin:$PATH" xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none 2>&1 | tee "$log"
 set -e

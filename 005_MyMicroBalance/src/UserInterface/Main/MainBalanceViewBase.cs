@@ -299,7 +299,7 @@ namespace MyMicroBalance.UserInterface.Main
                 foreach (DataGridViewRow row in ((DataGridView)grid).Rows)
                 {
                     row.Height = rowHeight;
-                    if (row.DefaultCellStyle.Font != null)
+                    if (row.HasDefaultCellStyle && row.DefaultCellStyle.Font != null)
                     {
                         // the highlighted last entry keeps its bold in the new size
                         row.DefaultCellStyle.Font = new Font(grid.Font, FontStyle.Bold);
