@@ -53,7 +53,11 @@ namespace MyMicroBalance.UserInterface.Main
             {
                 for (int i = 0; i < Columns.Count && i < widths.Count; i++)
                 {
-                    Columns[i].Width = Convert.ToInt32(widths[i]);
+                    // 0 stands for a width not known yet (the grid of the same kind pads the shared list with it)
+                    if (Convert.ToInt32(widths[i]) > 0)
+                    {
+                        Columns[i].Width = Convert.ToInt32(widths[i]);
+                    }
                 }
             }
             autoColumnHeaderWidthSaving = saving;
