@@ -405,7 +405,7 @@ namespace Tests
             Assert.Equal(1, previewPages(get<Button>(get<MainBalanceViewBase>(main, "mainBalanceViewBase"), "btnPrintPreview").PerformClick));
 
             // the printer prints to a file: on the page (in points from its top left) the date, name and amount of each
-            // entry lie in their cells of the expenditures' table, the third frame drawn, whose six columns are equally wide;
+            // entry lie in their cells of the expenditures' table, the third frame drawn, its columns as wide as the list's share;
             // the amount too wide for its cell is cut at its end with an ellipsis, not to a shorter number
             string page = Path.Combine(dir, "month.ps");
             answering(get<Button>(get<MainBalanceViewBase>(main, "mainBalanceViewBase"), "btnPrint").PerformClick, dialog<Form>(d =>
@@ -418,14 +418,15 @@ namespace Tests
             Func<Match, int, float> number = (m, i) => float.Parse(m.Groups[i].Value, System.Globalization.CultureInfo.InvariantCulture);
             List<Match> words = Regex.Matches(text.StandardOutput.ReadToEnd(), "<word xMin=\"(.+)\" yMin=\"(.+)\" xMax=\"(.+)\" yMax=\"(.+)\">(.*)</word>").Cast<Match>().ToList();
             Match frame = Regex.Matches(File.ReadAllText(page), @"([\d.]+) ([\d.]+) ([\d.]+) ([\d.]+) re S")[2];
+            float[] widths = get<ListView>(main, "listView2").Columns.Cast<ColumnHeader>().Select(c => (float)Math.Max(c.Width, 0)).ToArray();
+            Func<int, float> left = column => number(frame, 1) + number(frame, 3) * widths.Take(column).Sum() / widths.Sum();
             foreach (string name in new[] { "Bread", "Car" })
             {
                 float top = number(words.First(w => w.Groups[5].Value == name), 2);
                 List<Match> row = words.Where(w => number(w, 2) == top).OrderBy(w => number(w, 1)).ToList();
                 for (int column = 0; column < 3; column++)
                 {
-                    float left = number(frame, 1) + number(frame, 3) * column / 6;
-                    Assert.True(number(row[column], 1) >= left && number(row[column], 3) <= left + number(frame, 3) / 6
+                    Assert.True(number(row[column], 1) >= left(column) && number(row[column], 3) <= left(column + 1)
                         && top >= number(frame, 2) && number(row[column], 4) <= number(frame, 2) + number(frame, 4), row[column].Groups[5].Value + " outside its cell");
                 }
                 string amount = row[2].Groups[5].Value;
