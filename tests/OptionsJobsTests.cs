@@ -223,17 +223,7 @@ namespace Tests
         {
             string program = Path.Combine(dir, "program");
             string server = Path.Combine(dir, "server");
-            string stub = Path.Combine(Root, "stubs/UpdateServer");
-            foreach (string source in Directory.GetFiles(stub, "*", SearchOption.AllDirectories))
-            {
-                string copy = server + source.Substring(stub.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(source, copy);
-            }
-            Directory.CreateDirectory(program);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SOLVARA.Update.exe"), Path.Combine(program, "SOLVARA.Update.exe"));
-            File.WriteAllText(Path.Combine(program, "SOLVARA.Update.exe.config"), "<configuration><appSettings><add key=\"installedVersion\" value=\"1\" />"
-                + "<add key=\"updateInfoPath\" value=\"" + Path.Combine(server, "UpdateInfo.xml") + "\" /></appSettings></configuration>");
+            installUpdater(program, server);
             Environment.CurrentDirectory = program;
 
             // automatic check at the start: the updater runs without a window and brings version 2

@@ -80,6 +80,34 @@ namespace Tests
             return closed;
         }
 
+        /// <summary>
+        /// Copies the files below the folder source into the folder target, all but those named skip.
+        /// </summary>
+        public static void copyFolder(string source, string target, string skip = null)
+        {
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string copy = target + Path.GetFullPath(file).Substring(Path.GetFullPath(source).Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                if (Path.GetFileName(file) != skip)
+                {
+                    File.Copy(file, copy);
+                }
+            }
+        }
+
+        /// <summary>
+        /// SOLVARA.Update.exe in the folder program at version 1, reading the copy of stubs/UpdateServer in the folder server.
+        /// </summary>
+        public static void installUpdater(string program, string server)
+        {
+            copyFolder(Path.Combine(Root, "stubs/UpdateServer"), server);
+            Directory.CreateDirectory(program);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SOLVARA.Update.exe"), Path.Combine(program, "SOLVARA.Update.exe"));
+            File.WriteAllText(Path.Combine(program, "SOLVARA.Update.exe.config"), "<configuration><appSettings><add key=\"installedVersion\" value=\"1\" />"
+                + "<add key=\"updateInfoPath\" value=\"" + Path.Combine(server, "UpdateInfo.xml") + "\" /></appSettings></configuration>");
+        }
+
         public static Datamodel model(Form1 main)
         {
             return get<Datamodel>(main, "datamodel");

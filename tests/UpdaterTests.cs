@@ -25,17 +25,7 @@ namespace Tests
         {
             string program = Path.Combine(root, "program");
             string server = Path.Combine(root, "server");
-            string stub = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/UpdateServer");
-            foreach (string file in Directory.GetFiles(stub, "*", SearchOption.AllDirectories))
-            {
-                string copy = server + Path.GetFullPath(file).Substring(Path.GetFullPath(stub).Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
-            Directory.CreateDirectory(program);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SOLVARA.Update.exe"), Path.Combine(program, "SOLVARA.Update.exe"));
-            File.WriteAllText(Path.Combine(program, "SOLVARA.Update.exe.config"), "<configuration><appSettings><add key=\"installedVersion\" value=\"1\" />"
-                + "<add key=\"updateInfoPath\" value=\"" + Path.Combine(server, "UpdateInfo.xml") + "\" /></appSettings></configuration>");
+            Ui.installUpdater(program, server);
 
             runUpdater(program);
             string changes = Path.Combine(program, "docs", "Changes.txt");
@@ -50,16 +40,7 @@ namespace Tests
         [Fact]
         public void TheLanguageTheProgramFallsBackToAtItsFirstStartIsStoredForTheUpdater()
         {
-            string bin = Path.Combine(Ui.Root, "005_MyMicroBalance", "bin", "Debug", "net48");
-            foreach (string file in Directory.GetFiles(bin, "*", SearchOption.AllDirectories))
-            {
-                string copy = root + Path.GetFullPath(file).Substring(Path.GetFullPath(bin).Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                if (Path.GetFileName(file) != "Config.ini")
-                {
-                    File.Copy(file, copy);
-                }
-            }
+            Ui.copyFolder(Path.Combine(Ui.Root, "005_MyMicroBalance", "bin", "Debug", "net48"), root, "Config.ini");
             ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "MyMicroBalance.exe");
             start.WorkingDirectory = root;
             start.UseShellExecute = false;
