@@ -54,9 +54,10 @@ namespace MyMicroBalance.UserInterface.Main
                 for (int i = 0; i < Columns.Count && i < widths.Count; i++)
                 {
                     // 0 stands for a width not known yet (the grid of the same kind pads the shared list with it)
-                    if (Convert.ToInt32(widths[i]) > 0)
+                    int width = Convert.ToInt32(widths[i]);
+                    if (width > 0)
                     {
-                        Columns[i].Width = Convert.ToInt32(widths[i]);
+                        Columns[i].Width = width;
                     }
                 }
             }
