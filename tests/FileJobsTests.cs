@@ -402,6 +402,12 @@ namespace Tests
             openMain();
             answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Bread", "3"));
             answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Car", "1000000000000000000"));
+            // the user narrows the amount column (which else fits its texts) to a width the settings keep
+            while (param.getOutcomeColumnsWidth().Count < 3)
+            {
+                param.getOutcomeColumnsWidth().Add(0);
+            }
+            main.listView2.Columns[2].Width = 60;
             Assert.Equal(1, previewPages(get<Button>(get<MainBalanceViewBase>(main, "mainBalanceViewBase"), "btnPrintPreview").PerformClick));
 
             // the printer prints to a file: on the page (in points from its top left) the date, name and amount of each
@@ -502,6 +508,31 @@ namespace Tests
             Assert.Equal(1, previewPages(get<Button>(main, "buttonCategoryStatsPrintPrev").PerformClick));
             get<TabControl>(main, "tabControl1").SelectedTab = get<TabPage>(main, "tabPageTopTen");
             Assert.Equal(1, previewPages(get<Button>(main, "buttonTopTenPrintPrev").PerformClick));
+        }
+
+        [Fact]
+        public void AComputedAmountColumnIsListedAsTheGridShowsIt_AndAClosedFileTakesNoNewEntry()
+        {
+            openMain();
+            using (MyMicroBalance.UserInterface.Options.ColumnPropertyManagement.PropertyForm form =
+                MyMicroBalance.UserInterface.Options.ColumnPropertyManagement.PropertyFormCreator.createPropertyForm(Dictionary.getWord("AmountProperty"), main, model))
+            {
+                get<TextBox>(form, "txtName").Text = "Dollars";
+                get<TextBox>(form, "txtExchangeValue").Text = "2";
+                get<ComboBox>(form, "cmbReference").SelectedItem = model.PropertyConfiguration.getDefaultProperty(DefaultPropertyKind.Amount);
+                click(form, "btnOk_Click");
+            }
+            answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Bread", "3"));
+            DataGridView grid = get<MainBalanceViewBase>(main, "mainBalanceViewBase").UltraGrid_Expenditures;
+            CurrencyClass gridAmount = (CurrencyClass)grid.Rows[0].Cells["Dollars"].Value;
+            Assert.Equal(6, gridAmount.Value);
+            int column = main.listView2.Columns.Cast<ColumnHeader>().Single(c => c.Text == "Dollars").Index;
+            Assert.Equal(MyMicroBalance.Function.Localisation.AmountLocalisation.convertDoubleToUserLocalisation(gridAmount.Value) + " " + gridAmount.CurrencySign,
+                main.listView2.Items.Cast<ListViewItem>().Single(i => i.Tag is Entry).SubItems[column].Text);
+
+            // Cancel in the open dialog empties the window: the toolbar opens no entry form for the closed file
+            main.clearForNewFile();
+            Assert.Empty(closeModalsWhile(() => get<Button>(main, "button2").PerformClick()));
         }
 
         [Fact]

@@ -135,11 +135,6 @@ namespace MyMicroBalance.Function.MainForm
                         listViews[i] = this.updateSingleListView(listViews[i], colHeaderSortedDict, entryList, listViewType, startDateTime, endDateTime, lastInsertedEntryID);
                     }
 
-                    // Column widths are applied after both lists have been rebuilt, because
-                    // updateSingleListView replaces all columns.
-                    lvwIncome.updateColumnHeadersWidth(objParameter.getIncomeColumnsWidth(), ListViewType.Income, objParameter);
-                    lvwOutcome.updateColumnHeadersWidth(objParameter.getOutcomeColumnsWidth(), ListViewType.Expenditures, objParameter);
-
                     if (showCarriedAmount)
                     {
                         int listViewIndex = 0;
@@ -154,6 +149,11 @@ namespace MyMicroBalance.Function.MainForm
                         }
                         this.listViewHelper.addAmountForwardingItemTo(listViews[listViewIndex], carriedAmount, startDateTime, colHeaderSortedDict, this.dateTimeColumnId, this.datamodel.CurrentAccount.Id);
                     }
+
+                    // Column widths are applied after both lists have been rebuilt, because
+                    // updateSingleListView replaces all columns.
+                    lvwIncome.updateColumnHeadersWidth(objParameter.getIncomeColumnsWidth(), ListViewType.Income, objParameter);
+                    lvwOutcome.updateColumnHeadersWidth(objParameter.getOutcomeColumnsWidth(), ListViewType.Expenditures, objParameter);
                 }
             }
             catch (Exception exc)

@@ -375,14 +375,11 @@ namespace MyMicroBalance.Function.MainForm
         {
             try
             {
-                MyMicroBalance.Datamodel.Value outputValue;
                 double currencyValue = 0;
                 string currencySign = currentProperty.CurrencySign;
                
-                outputValue = currentEntry.getValueByPropertyId(currentProperty.Id);
-                // The parsed value is turned into text and parsed back with the current culture's
-                // format.
-                currencyValue = double.Parse(currentProperty.parseValue(outputValue).ToString());
+                // The entry's amount as the grid shows it, computed for a column that converts another one.
+                currencyValue = ((MyMicroBalance.Datamodel.CurrencyClass)currentProperty.parseValue(currentEntry)).Value;
                 if (listViewType.Equals(ListViewType.Search))
                 {
                     if (currentEntry.Kind.Equals(MyMicroBalance.Datamodel.EntryKind.Expenditure))

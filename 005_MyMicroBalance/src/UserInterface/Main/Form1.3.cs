@@ -449,7 +449,7 @@ namespace MyMicroBalance.UserInterface.Main
 			}
 			_lastInsertedEntry = null;
 			DateTime start = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
-			if (openEntryForm(Datamodel.EntryKind.Income, null, start) && _lastInsertedEntry != null)
+			if (openEntryForm(Datamodel.EntryKind.Income, null, start, true) && _lastInsertedEntry != null)
 			{
 				objParameter.setParameter(ParameterNames.startUpValueId, _lastInsertedEntry, DateTime.UtcNow);
 			}
@@ -667,14 +667,15 @@ namespace MyMicroBalance.UserInterface.Main
 		}
 
 		/// <summary>
-		/// Opens the entry window for a new entry (entry null) or to edit one; true when it was saved.
+		/// Opens the entry window for a new entry (entry null) or to edit one; true when it was saved. Only for the
+		/// file shown, or for the start-up balance of a new file, which is shown after it.
 		/// </summary>
-		private bool openEntryForm(Datamodel.EntryKind kind, Datamodel.Entry entry, DateTime date)
+		private bool openEntryForm(Datamodel.EntryKind kind, Datamodel.Entry entry, DateTime date, bool newFile = false)
 		{
 			bool saved = false;
 			try
 			{
-				if (datamodel.CurrentAccount == null)
+				if (datamodel.CurrentAccount == null || !fileLoaded && !newFile)
 				{
 					return false;
 				}

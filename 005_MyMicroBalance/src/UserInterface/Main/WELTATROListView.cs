@@ -41,27 +41,34 @@ namespace MyMicroBalance.UserInterface.Main
         }
 
         /// <summary>
-        /// Sets the widths saved for this kind of list; later width changes are written back into
-        /// the same list.
+        /// Sets the widths saved for this kind of list, and fits a column without one to its header
+        /// and texts; later width changes are written back into the same list.
         /// </summary>
         public void updateColumnHeadersWidth(IList widths, ListViewType listViewType, Parameter parameter)
         {
             bool saving = autoColumnHeaderWidthSaving;
             autoColumnHeaderWidthSaving = false;
             columnWidths = widths;
-            if (widths != null)
+            for (int i = 0; i < Columns.Count; i++)
             {
-                for (int i = 0; i < Columns.Count && i < widths.Count; i++)
-                {
-                    // 0 stands for a width not known yet (the grid of the same kind pads the shared list with it)
-                    int width = Convert.ToInt32(widths[i]);
-                    if (width > 0)
-                    {
-                        Columns[i].Width = width;
-                    }
-                }
+                // 0 stands for a width not known yet (the grid of the same kind pads the shared list with it)
+                int width = widths != null && i < widths.Count ? Convert.ToInt32(widths[i]) : 0;
+                Columns[i].Width = width > 0 ? width : fittingWidth(i);
             }
             autoColumnHeaderWidthSaving = saving;
+        }
+
+        private int fittingWidth(int column)
+        {
+            int width = TextRenderer.MeasureText(Columns[column].Text, Font).Width;
+            foreach (ListViewItem item in Items)
+            {
+                if (column < item.SubItems.Count)
+                {
+                    width = Math.Max(width, TextRenderer.MeasureText(item.SubItems[column].Text, item.Font).Width);
+                }
+            }
+            return width + 16;
         }
 
         private void columnWidthChanged(object sender, ColumnWidthChangedEventArgs e)
