@@ -53,15 +53,18 @@ namespace MyMicroBalance.UserInterface.Main
             {
                 // 0 stands for a width not known yet (the grid of the same kind pads the shared list with it)
                 int width = widths != null && i < widths.Count ? Convert.ToInt32(widths[i]) : 0;
-                Columns[i].Width = width > 0 ? width : fittingWidth(i);
+                Columns[i].Width = width > 0 ? width : fittingWidth(this, i);
             }
             autoColumnHeaderWidthSaving = saving;
         }
 
-        private int fittingWidth(int column)
+        /// <summary>
+        /// The width that shows the column's header and all its texts.
+        /// </summary>
+        public static int fittingWidth(ListView listView, int column)
         {
-            int width = TextRenderer.MeasureText(Columns[column].Text, Font).Width;
-            foreach (ListViewItem item in Items)
+            int width = TextRenderer.MeasureText(listView.Columns[column].Text, listView.Font).Width;
+            foreach (ListViewItem item in listView.Items)
             {
                 if (column < item.SubItems.Count)
                 {

@@ -50,15 +50,7 @@ namespace MyMicroBalance.UserInterface.Statistics
         {
             for (int i = 0; i < Columns.Count; i++)
             {
-                int width = TextRenderer.MeasureText(Columns[i].Text, Font).Width;
-                foreach (ListViewItem item in Items)
-                {
-                    if (i < item.SubItems.Count)
-                    {
-                        width = Math.Max(width, TextRenderer.MeasureText(item.SubItems[i].Text, Font).Width);
-                    }
-                }
-                Columns[i].Width = Math.Min(width + 16, maxWidth);
+                Columns[i].Width = Math.Min(WELTATROListView.fittingWidth(this, i), maxWidth);
             }
         }
 
