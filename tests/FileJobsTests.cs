@@ -511,28 +511,33 @@ namespace Tests
         }
 
         [Fact]
-        public void AComputedAmountColumnIsListedAsTheGridShowsIt_AndAClosedFileTakesNoNewEntry()
+        public void AComputedAmountColumnIsListedAsTheGridShowsIt_AndAClosedFileTakesNoNewEntry_AndItsRateReadsBackAsSet()
         {
             openMain();
             using (MyMicroBalance.UserInterface.Options.ColumnPropertyManagement.PropertyForm form =
                 MyMicroBalance.UserInterface.Options.ColumnPropertyManagement.PropertyFormCreator.createPropertyForm(Dictionary.getWord("AmountProperty"), main, model))
             {
                 get<TextBox>(form, "txtName").Text = "Dollars";
-                get<TextBox>(form, "txtExchangeValue").Text = "2";
+                get<TextBox>(form, "txtExchangeValue").Text = "1.1";
                 get<ComboBox>(form, "cmbReference").SelectedItem = model.PropertyConfiguration.getDefaultProperty(DefaultPropertyKind.Amount);
                 click(form, "btnOk_Click");
             }
             answering(() => get<Button>(main, "button2").PerformClick(), entryForm("Bread", "3"));
             DataGridView grid = get<MainBalanceViewBase>(main, "mainBalanceViewBase").UltraGrid_Expenditures;
             CurrencyClass gridAmount = (CurrencyClass)grid.Rows[0].Cells["Dollars"].Value;
-            Assert.Equal(6, gridAmount.Value);
+            Assert.Equal(3.3, gridAmount.Value, 6);
             int column = main.listView2.Columns.Cast<ColumnHeader>().Single(c => c.Text == "Dollars").Index;
             Assert.Equal(MyMicroBalance.Function.Localisation.AmountLocalisation.convertDoubleToUserLocalisation(gridAmount.Value) + " " + gridAmount.CurrencySign,
                 main.listView2.Items.Cast<ListViewItem>().Single(i => i.Tag is Entry).SubItems[column].Text);
 
+            Assert.True(main.saveBalance());
             // Cancel in the open dialog empties the window: the toolbar opens no entry form for the closed file
             main.clearForNewFile();
             Assert.Empty(closeModalsWhile(() => get<Button>(main, "button2").PerformClick()));
+
+            // the rate is written and read in the data model's number form
+            Assert.True(main.openFile(file, "pw", null));
+            Assert.Equal(1.1, ((AmountProperty)model.PropertyConfiguration.getPropertyByName("Dollars")).CurrencyExchangeValue);
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
 using SOLVARA.Languages;
 using MyMicroBalance.Datamodel.Function;
@@ -336,8 +337,9 @@ namespace MyMicroBalance.UserInterface.Main
 					listView.Items.Clear();
 					listView.Columns.Clear();
 				}
-				mainBalanceViewBase.UltraGrid_Income.DataSource = null;
-				mainBalanceViewBase.UltraGrid_Expenditures.DataSource = null;
+				// only the rows go: a grid scrolled to the right cannot be drawn without its columns
+				((UltraDataSource)mainBalanceViewBase.UltraGrid_Income.DataSource).Rows.Clear();
+				((UltraDataSource)mainBalanceViewBase.UltraGrid_Expenditures.DataSource).Rows.Clear();
 				mainBalanceViewBase.UpdateBalances();
 				treeViewDiagramByCategory.Nodes.Clear();
 				searchCategoryTreeView.Nodes.Clear();

@@ -76,8 +76,12 @@ namespace MyMicroBalance.UserInterface.Main
 
         private void columnWidthChanged(object sender, ColumnWidthChangedEventArgs e)
         {
-            if (autoColumnHeaderWidthSaving && columnWidths != null && e.ColumnIndex < columnWidths.Count && !columnWidths.IsFixedSize)
+            if (autoColumnHeaderWidthSaving && columnWidths != null && !columnWidths.IsFixedSize)
             {
+                while (columnWidths.Count <= e.ColumnIndex)
+                {
+                    columnWidths.Add(0);
+                }
                 columnWidths[e.ColumnIndex] = Columns[e.ColumnIndex].Width;
             }
         }
