@@ -94,11 +94,6 @@ namespace MyMicroBalance.UserInterface.Main
         public void StartUpdate()
         {
             updating = true;
-            // A grid whose data source was taken away (a closed file) gets a new, empty one.
-            if (!(DataSource is UltraDataSource))
-            {
-                DataSource = new UltraDataSource();
-            }
             SuspendLayout();
         }
 
