@@ -390,6 +390,8 @@ namespace DiagramLibrary
         public void removePointArray(int index)
         {
             list_PointList.RemoveAt(index);
+            list_colorList.RemoveAt(index);
+            list_ValueTitel.RemoveAt(index);
         }
 
         /// <summary>
@@ -1022,10 +1024,9 @@ namespace DiagramLibrary
 
                 if (list_PointList[j] is DoublePoint[])
                 {
-                   // A DoublePoint series is written into an array as long as the longest series,
-                   // and entries past the series' own length stay at (0, 0). A Point series below
-                   // keeps its own length.
-                   newPointList = new Point[newDoublePointList.Length];
+                   // A DoublePoint series is written into an array of its own length, as a Point
+                   // series below is.
+                   newPointList = new Point[((DoublePoint[])list_PointList[j]).Length];
 
                    // berechnet relative koordinaten
                    if (maxPointCount <= 0)
@@ -1687,19 +1688,28 @@ namespace DiagramLibrary
 		/// <seealso cref="getGraphicsAsBMP"/>
         public void saveGraphicsAsBMP(String fileName)
         {
-            // g is replaced by the bitmap's Graphics and is not restored, so later paint calls
-            // draw into this bitmap instead of the panel. Only paintDiagram runs here, so the
+            // g is replaced by the bitmap's Graphics while the image is painted and saved, and is
+            // restored afterwards. Only paintDiagram runs here, so the
             // image holds what it, or an override, paints.
             if (g != null)
             {
                 // The bitmap uses the panel's current size, which may differ from the size
                 // captured at construction.
                 Bitmap paintGraphics = new Bitmap(obj_Panel.Width, obj_Panel.Height);
+                Graphics panelGraphics = g;
                 g=Graphics.FromImage(paintGraphics);
 
-                this.paintDiagram();
+                try
+                {
+                    this.paintDiagram();
 
-				paintGraphics.Save(fileName);
+                    paintGraphics.Save(fileName);
+                }
+                finally
+                {
+                    g.Dispose();
+                    g = panelGraphics;
+                }
             }
         }
 
@@ -1720,10 +1730,13 @@ namespace DiagramLibrary
 			if (g != null)
 			{
 				paintGraphics = new System.Drawing.Bitmap(obj_Panel.Width, obj_Panel.Height);
-				// As in saveGraphicsAsBMP, g stays bound to the returned bitmap after this call.
+				// As in saveGraphicsAsBMP, g is restored to the panel's Graphics after painting.
+				System.Drawing.Graphics panelGraphics = g;
 				g = System.Drawing.Graphics.FromImage(paintGraphics);
 				
 				this.paintDiagram();
+				g.Dispose();
+				g = panelGraphics;
 			}
 			return paintGraphics;
 		}
