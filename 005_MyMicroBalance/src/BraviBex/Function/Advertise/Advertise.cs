@@ -137,11 +137,18 @@ namespace MyMicroBalance.Function.Advertise
                     if (request != null)
                     {
                         request.Proxy = null;
+                        if (response != null)
+                        {
+                            response.Close();
+                        }
                         response = request.GetResponse();
                         if (response != null)
                         {
                             s = response.GetResponseStream();
-                            setAdvertisingToMainForm(Image.FromStream(s), (String)picLinkList[i]);
+                            using (Image streamImage = Image.FromStream(s))
+                            {
+                                setAdvertisingToMainForm(new Bitmap(streamImage), (String)picLinkList[i]);
+                            }
                             Thread.Sleep(threadSleepTime);
                         }
                     }
