@@ -8,7 +8,7 @@ namespace MyMicroBalance.Function.Advertise
 {
     /// <summary>
     /// Owns one background thread that runs Advertise.startAdvertising and shows or hides the
-    /// picture box; the thread is created at most once per instance.
+    /// picture box; a new thread is created only when none exists or the previous one has finished.
     /// </summary>
     public class AdvertisingControler
     {
@@ -45,7 +45,7 @@ namespace MyMicroBalance.Function.Advertise
                 mainFormPictureBox.Visible = true;
 
                 // Only the first call builds the Advertise worker and hands the thread to the main
-                // form; later calls reuse the same Thread object.
+                // form; later calls start a new Thread on the same worker once the previous one has finished.
                 if (advertisingThread == null)
                 {
                     advertiser = new Advertise(main, mainFormPictureBox,
@@ -58,7 +58,11 @@ namespace MyMicroBalance.Function.Advertise
                 }
                 else if (!advertisingThread.IsAlive)
                 {
+                    advertisingThread = new Thread(advertiser.startAdvertising);
+
                     advertisingThread.Start();
+
+                    main.setAdvertisingThread(advertisingThread);
                 }
 
                 mainFormPictureBox.Refresh();
