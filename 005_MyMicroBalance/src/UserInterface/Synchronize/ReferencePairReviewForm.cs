@@ -222,6 +222,7 @@ namespace MyMicroBalance.UserInterface.Synchronize
 				foreach(var row in rows)
 				{
 					var target = local ? row.Local : row.Remote;
+					if(select && !target.Enabled) { continue; }
 					target.Checked = select && target.Enabled;
 					// The opposite side is cleared only when selecting. Clearing leaves the other
 					// column as it was.
