@@ -40,9 +40,13 @@ namespace MyMicroBalance.Datamodel
             this.endDate = new DateTime(endDate.Year, endDate.Month, endDate.Day);
             this.interval = interval;
             kind = drkind;
-            // Assigned through the DateList setter, so checkKind() replaces drkind: a non-empty
-            // list gives UnregularList, an empty or null list gives SimpleInterval.
+            // Assigned through the DateList setter, so checkKind() runs: a non-empty list gives
+            // UnregularList, otherwise drkind is kept.
             DateList = dateList;
+            if (kind == DateRangeKind.SimpleInterval)
+            {
+                kind = drkind;
+            }
         }
 
         public DateRange(List<DateTime> dateList)
@@ -78,7 +82,10 @@ namespace MyMicroBalance.Datamodel
             set
             {
                 startDate = new DateTime(value.Year, value.Month, value.Day);
-                checkKind();
+                if (kind != DateRangeKind.OpenEnd)
+                {
+                    checkKind();
+                }
             }
         }
 
@@ -146,8 +153,8 @@ namespace MyMicroBalance.Datamodel
 
         /// <summary>
         /// A non-empty date list always wins, forcing UnregularList and the unregular interval;
-        /// otherwise the kind falls back to SimpleInterval, which overwrites OpenEnd whenever a
-        /// date or list setter runs.
+        /// otherwise the kind falls back to SimpleInterval, which overwrites OpenEnd whenever the
+        /// end date or list setter runs.
         /// </summary>
         private void checkKind()
         {
