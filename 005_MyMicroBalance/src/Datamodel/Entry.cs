@@ -295,9 +295,12 @@ namespace MyMicroBalance.Datamodel
                     else
                     {
                         // When there is no category value, the list is filled in first and the
-                        // lookup runs again; the retry finds the value added here.
+                        // lookup runs again only if a value was added here.
                         validateValueList();
-                        returnValue = getRelatedCategory();
+                        if (getValueByPropertyId(propCat.Id) != null)
+                        {
+                            returnValue = getRelatedCategory();
+                        }
                     }
                 }
             }
@@ -462,7 +465,7 @@ namespace MyMicroBalance.Datamodel
                 }
 
                 // Only default properties are repaired. A category value that is missing or blank
-                // is set to the current account's default category, and the entry is saved right
+                // is set to the entry's own account's default category, and the entry is saved right
                 // away, so a plain read can write to the data source.
                 if (p.Kind.Equals(PropertyKind.DefaultProperty))
                 {
@@ -474,9 +477,8 @@ namespace MyMicroBalance.Datamodel
                             {
                                 if (((SimpleProperty)p).SimplePropertyKind.Equals(SimplePropertyKind.Category))
                                 {
-                                    // The default comes from the model's current account, which
-                                    // can differ from the account this entry belongs to.
-                                    returnObj = new Value(this.datamodel.CurrentAccount.getDefaultCategory().Id.ToString(), propertyId);
+                                    // The default comes from the account this entry belongs to.
+                                    returnObj = new Value(this.datamodel.getAccountFromAccountList(accountId).getDefaultCategory().Id.ToString(), propertyId);
                                     this.ValueList.Add(returnObj);
                                     this.commonDatasource.updateEntry(this, accountId, this.datamodel, true);
                                 }
@@ -488,7 +490,7 @@ namespace MyMicroBalance.Datamodel
                             {
                                 if (((SimpleProperty)p).SimplePropertyKind.Equals(SimplePropertyKind.Category))
                                 {
-                                    returnObj.ValueObject = this.datamodel.CurrentAccount.getDefaultCategory().Id.ToString();
+                                    returnObj.ValueObject = this.datamodel.getAccountFromAccountList(accountId).getDefaultCategory().Id.ToString();
                                     this.commonDatasource.updateEntry(this, accountId, this.datamodel, true);
                                 }
                             }
