@@ -83,6 +83,8 @@ namespace MyMicroBalance.Datamodel
                     // Both ids are always added, even when they fall back to this property's own
                     // id, so the list can contain the current id and duplicates; Contains in
                     // usesProperty is unaffected by duplicates.
+                    Boolean conjSeen = usedProperties.Contains(conjId);
+                    Boolean secondSeen = usedProperties.Contains(idSecond);
                     usedProperties.Add(conjId);
                     usedProperties.Add(idSecond);
 
@@ -90,26 +92,16 @@ namespace MyMicroBalance.Datamodel
                     Property conjProp = datamodel.PropertyConfiguration.getPropertyById(conjId);
                     Property secondProp = datamodel.PropertyConfiguration.getPropertyById(idSecond);
 
-                    // Only one branch is followed, checked in this order: an AmountProperty
-                    // operand before a MathProperty one, the first operand before the second. If
-                    // both operands are referencing properties, the second one's chain is not
-                    // walked.
-                    if (conjProp != currentProperty && conjProp is AmountProperty)
+                    // Both operand chains are followed, the first operand before the second; an
+                    // id already in the list is not walked again.
+                    if (!conjSeen && conjProp != currentProperty && (conjProp is AmountProperty || conjProp is MathProperty))
                     {
                         // The cast relies on AmountProperty being a ReferencingProperty; if it
                         // were not, the InvalidCastException would be caught and logged below,
                         // leaving the list as collected so far.
                         usedProperties = rekUsesProperty(usedProperties, (ReferencingProperty)conjProp);
                     }
-                    else if (secondProp != currentProperty && secondProp is AmountProperty)
-                    {
-                        usedProperties = rekUsesProperty(usedProperties, (ReferencingProperty)secondProp);
-                    }
-                    else if (conjProp != currentProperty && conjProp is MathProperty)
-                    {
-                        usedProperties = rekUsesProperty(usedProperties, (ReferencingProperty)conjProp);
-                    }
-                    else if (secondProp != currentProperty && secondProp is MathProperty)
+                    if (!secondSeen && secondProp != currentProperty && (secondProp is AmountProperty || secondProp is MathProperty))
                     {
                         usedProperties = rekUsesProperty(usedProperties, (ReferencingProperty)secondProp);
                     }
@@ -129,14 +121,15 @@ namespace MyMicroBalance.Datamodel
                     {
                         nextId = currentProperty.id;
                     }
+                    Boolean nextSeen = usedProperties.Contains(nextId);
                     usedProperties.Add(nextId);
 
                     //naechste property holen
                     Property nextProp = datamodel.PropertyConfiguration.getPropertyById(nextId);
-                    // The comparison with currentProperty only stops a property that points at
-                    // itself; a longer cycle such as A to B to A is not caught here and keeps
-                    // recursing until the call fails.
-                    if (nextProp != currentProperty && nextProp is AmountProperty || nextProp != currentProperty && nextProp is MathProperty)
+                    // The comparison with currentProperty stops a property that points at
+                    // itself; a longer cycle such as A to B to A is stopped by not walking an
+                    // id that is already in the list.
+                    if (!nextSeen && (nextProp != currentProperty && nextProp is AmountProperty || nextProp != currentProperty && nextProp is MathProperty))
                     {
                         usedProperties = rekUsesProperty(usedProperties, (ReferencingProperty)nextProp);
                     }
