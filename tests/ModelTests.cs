@@ -107,6 +107,27 @@ namespace Tests
         }
 
         [Fact]
+        public void OpenEndedRecurringEntryKeepsItsKindWhenReopened_AndCountsOnlyInItsOwnMonths()
+        {
+            Datamodel dm = createFile("secret");
+            Account account = new Account("Giro", dm);
+            Assert.True(dm.addOrUpdateAccount(account, true, true));
+            Assert.True(account.addCategory("Insurance", ""));
+            RegularEntry insurance = new RegularEntry(values(dm, "Insurance", 90, account.getCategoryByName("Insurance")), EntryKind.Expenditure,
+                new DateRange(new DateTime(2024, 1, 10), Interval.every2ndMonth), dm);
+            Assert.NotNull(account.addOrUpdateEntry(insurance, true, false, null, null, EntryTransferType.None));
+            Assert.True(dm.saveData());
+
+            Datamodel reopened = open("secret");
+            Account giro = reopened.AccountList.Single();
+            Assert.True(reopened.loadAccount(giro.Id));
+            RegularEntry loaded = giro.RegularEntryList.Single();
+            Assert.Equal(DateRangeKind.OpenEnd, loaded.DateRange.Kind);
+            Assert.Empty(loaded.calculateCurrentDateInDateTimeRange(new DateTime(2024, 2, 1), new DateTime(2024, 2, 29)));
+            Assert.Equal(new[] { new DateTime(2024, 3, 10) }, loaded.calculateCurrentDateInDateTimeRange(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31)));
+        }
+
+        [Fact]
         public void PasswordChangeReEncryptsAndDeletingAnEntryRecordsIt()
         {
             Datamodel dm = createFile("old");

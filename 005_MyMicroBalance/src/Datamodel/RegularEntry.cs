@@ -423,9 +423,9 @@ namespace MyMicroBalance.Datamodel
             bool isDateTimeInTimeRange = false;
             try
             {
-                // An OpenEnd range is checked only against the window start here. The upper limit
-                // is applied by the caller's loop against endDateTime.
-                if ((dateRangeKind.Equals(DateRangeKind.OpenEnd) && startDateTime <= tmpTime)
+                // An OpenEnd range is checked only against the window here, as it has no EndDate
+                // of its own.
+                if ((dateRangeKind.Equals(DateRangeKind.OpenEnd) && startDateTime <= tmpTime && tmpTime <= endDateTime)
                     || (dateRangeKind.Equals(DateRangeKind.SimpleInterval) && startDateTime <= tmpTime
                     && tmpTime <= endDateTime && tmpTime <= (DateTime)dateRange.EndDate))
                 {
