@@ -62,12 +62,11 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                     ultraChartControl.PieChart.Labels.LeaderLinesVisible = false;
                 }
 
-                // This format string is set on PieChart3D labels, while visibility above is set on
-                // PieChart labels.
+                // This format string is set on PieChart labels, like the visibility above.
                 if (ultraDiagramSettings.ShowChartValuesInPercent)
-                    ultraChartControl.PieChart3D.Labels.FormatString = "<ITEM_LABEL>: <PERCENT_VALUE:0.00>%";
+                    ultraChartControl.PieChart.Labels.FormatString = "<ITEM_LABEL>: <PERCENT_VALUE:0.00>%";
                 else
-                    ultraChartControl.PieChart3D.Labels.FormatString =
+                    ultraChartControl.PieChart.Labels.FormatString =
                         "<ITEM_LABEL>: <DATA_VALUE:0.00> " + ultraDiagramSettings.CurrencySymbol;
 
                 ultraChartControl.PieChart.OthersCategoryText = SOLVARA.Languages.Dictionary.getWord("aggregatedcategories");
