@@ -75,13 +75,13 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                // set labels on and off
                if (ultraDiagramSettings.ShowAllValuesPie)
                {
-                   ultraChartControl.PieChart.Labels.Visible = true;
-                   ultraChartControl.PieChart.Labels.LeaderLinesVisible = true;
+                   ultraChartControl.PieChart3D.Labels.Visible = true;
+                   ultraChartControl.PieChart3D.Labels.LeaderLinesVisible = true;
                }
                else
                {
-                   ultraChartControl.PieChart.Labels.Visible = false;
-                   ultraChartControl.PieChart.Labels.LeaderLinesVisible = false;
+                   ultraChartControl.PieChart3D.Labels.Visible = false;
+                   ultraChartControl.PieChart3D.Labels.LeaderLinesVisible = false;
                }
 
                // set value expression
