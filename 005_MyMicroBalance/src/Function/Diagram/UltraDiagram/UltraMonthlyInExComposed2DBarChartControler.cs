@@ -114,7 +114,8 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 // series A while sharing the same Y scale. The X2 labels are blanked with an empty
                 // format string.
                 x2Axis.OrientationType = AxisNumber.X2_Axis;
-                x2Axis.DataType = AxisDataType.Numeric;
+                x2Axis.DataType = AxisDataType.String;
+                x2Axis.SetLabelAxisType = SetLabelAxisType.GroupBySeries;
                 x2Axis.Labels.ItemFormatString = "";
                 x2Axis.Labels.Orientation = TextOrientation.Horizontal;
                 x2Axis.Extent = 40;
