@@ -66,16 +66,16 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
                 if (ultraDiagramSettings.ShowAllValuesPie)
                 {
                     //Label settings
-                    ultraChartControl.PieChart.Labels.Visible = true;
+                    ultraChartControl.PieChart3D.Labels.Visible = true;
                     // Leader lines are switched together with the labels so no line points to a
                     // hidden label.
-                    ultraChartControl.PieChart.Labels.LeaderLinesVisible = true;
+                    ultraChartControl.PieChart3D.Labels.LeaderLinesVisible = true;
                 }
                 else
                 {
                     //Disable pie labels
-                    ultraChartControl.PieChart.Labels.Visible = false;
-                    ultraChartControl.PieChart.Labels.LeaderLinesVisible = false;
+                    ultraChartControl.PieChart3D.Labels.Visible = false;
+                    ultraChartControl.PieChart3D.Labels.LeaderLinesVisible = false;
                 }
 
                 //Label formatting
