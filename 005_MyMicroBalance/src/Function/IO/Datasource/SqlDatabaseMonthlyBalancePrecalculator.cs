@@ -72,7 +72,7 @@ namespace MyMicroBalance.Function.IO.Datasource
 
         /// <summary>
         /// Both bounds are widened to whole months. Months that end up with no entries get no row
-        /// written, and rows after timeRangeEnd are deleted.
+        /// written and lose any stored row, and rows after timeRangeEnd are deleted.
         /// </summary>
         public bool calculateMonthlyBalancesByDateRange(DateTime timeRangeStart, DateTime timeRangeEnd, Account acnt)
         {
@@ -82,6 +82,7 @@ namespace MyMicroBalance.Function.IO.Datasource
             {
                 Dictionary<String, SqlDatabasesourceMonthlyBalanceValue> monthlyBalanceValueDict = new Dictionary<String, SqlDatabasesourceMonthlyBalanceValue>();                
                 timeRangeStart = new DateTime(timeRangeStart.Year, timeRangeStart.Month, 1); // Set to first of the month
+                DateTime rangeStart = timeRangeStart;
                 timeRangeEnd = new DateTime(timeRangeEnd.Year, timeRangeEnd.Month, DateTime.DaysInMonth(timeRangeEnd.Year, timeRangeEnd.Month)); // Set to the last day of the month
 
                 // Get the amount property from the datamodel
@@ -89,6 +90,10 @@ namespace MyMicroBalance.Function.IO.Datasource
 
                 // Load the RegularEntries
                 monthlyBalanceValueDict = calculateRegularEntryBalances(monthlyBalanceValueDict, timeRangeStart, timeRangeEnd, acnt, amountProperty);
+                if (monthlyBalanceValueDict == null)
+                {
+                    return false;
+                }
 
                 // Load the SingleEntries
                 // The pagination is divided into chunks of 12 months (+1)
@@ -102,8 +107,8 @@ namespace MyMicroBalance.Function.IO.Datasource
                     // Each chunk covers 13 months: from the first of the start month to the end of
                     // the month 12 months later. For example, a chunk starting 2020-01-01 ends
                     // 2021-01-31, and the next starts 2021-02-01.
-                    DateTime toDate = new DateTime(fromDate.Year, fromDate.Month, DateTime.DaysInMonth(fromDate.Year, fromDate.Month));
-                    toDate = toDate.AddMonths(pagingInterval);
+                    DateTime toDate = fromDate.AddMonths(pagingInterval);
+                    toDate = new DateTime(toDate.Year, toDate.Month, DateTime.DaysInMonth(toDate.Year, toDate.Month));
 
                     if ( toDate > timeRangeEnd)
                     {
@@ -111,6 +116,10 @@ namespace MyMicroBalance.Function.IO.Datasource
                         toDate = timeRangeEnd;
                     }
                     monthlyBalanceValueDict = calculateSingleEntryBalances(monthlyBalanceValueDict, fromDate, toDate, acnt, amountProperty);
+                    if (monthlyBalanceValueDict == null)
+                    {
+                        return false;
+                    }
                     // The step of 13 months matches the chunk length, so chunks neither overlap
                     // nor leave gaps and no entry is counted twice.
                     timeRangeStart = timeRangeStart.AddMonths(pagingInterval+1);
@@ -132,6 +141,20 @@ namespace MyMicroBalance.Function.IO.Datasource
                 // **********************************************************
                 if (success)
                 {
+                    using (SqlConnection connection = new SqlConnection(this.connectionString))
+                    {
+                        connection.Open();
+                        DateTime emptyMonth = rangeStart;
+                        while (emptyMonth <= timeRangeEnd)
+                        {
+                            if (!monthlyBalanceValueDict.ContainsKey(generateSortedDateTimeString(emptyMonth.Year, emptyMonth.Month)))
+                            {
+                                deleteSingleBalanceTuple(acnt.Id, emptyMonth.Month, emptyMonth.Year, connection);
+                            }
+                            emptyMonth = emptyMonth.AddMonths(1);
+                        }
+                    }
+
                     // Deletion starts with the month after the range. For example, if the range
                     // ends 2021-12-31, rows from 2022-01 onward are removed.
                     timeRangeEnd = timeRangeEnd.AddMonths(1);
@@ -150,7 +173,7 @@ namespace MyMicroBalance.Function.IO.Datasource
 
         /// <summary>
         /// Adds single entries between from and to onto the given dictionary and returns the same
-        /// instance. Any exception is logged, and the totals gathered so far are returned.
+        /// instance. Any exception is logged, and null is returned.
         /// </summary>
         private Dictionary<String, SqlDatabasesourceMonthlyBalanceValue> calculateSingleEntryBalances(Dictionary<String, SqlDatabasesourceMonthlyBalanceValue> monthlyBalanceValueDict, DateTime from, DateTime to, Account acnt, AmountProperty amountProperty)
         {
@@ -212,6 +235,7 @@ namespace MyMicroBalance.Function.IO.Datasource
             catch (Exception e)
             {
                 this.exceptionHandler.logException("An error occured in calculateSingleEntryBalances(): " + e.ToString());
+                monthlyBalanceValueDictResult = null;
             }
 
             return monthlyBalanceValueDictResult;
@@ -276,6 +300,7 @@ namespace MyMicroBalance.Function.IO.Datasource
             catch (Exception e)
             {
                 this.exceptionHandler.logException("An error occured in precalculateRegularEntryBalances(): " + e.ToString());
+                monthlyBalanceValueDictResult = null;
             }
 
             return monthlyBalanceValueDictResult;
@@ -445,17 +470,23 @@ namespace MyMicroBalance.Function.IO.Datasource
                     selectCommand.Parameters.AddWithValue("@year", year);
                     SqlDataReader reader = selectCommand.ExecuteReader();
 
+                    List<int[]> monthsToDelete = new List<int[]>();
                     while (reader.Read())
                     {
                         if (Convert.ToInt32(reader["year"].ToString()) > year || (Convert.ToInt32(reader["year"].ToString()) == year && Convert.ToInt32(reader["month"].ToString()) >= month))
                         {
-                            // The delete runs on the same connection while the reader is still
-                            // open. success reflects only the last deleted row.
-                            success = deleteSingleBalanceTuple(accountId, Convert.ToInt32(reader["month"].ToString()), Convert.ToInt32(reader["year"].ToString()), connection);
+                            // The deletes run on the same connection after the reader is
+                            // closed. success reflects only the last deleted row.
+                            monthsToDelete.Add(new int[] { Convert.ToInt32(reader["month"].ToString()), Convert.ToInt32(reader["year"].ToString()) });
                         }
                     }
 
                     reader.Close();
+
+                    foreach (int[] monthToDelete in monthsToDelete)
+                    {
+                        success = deleteSingleBalanceTuple(accountId, monthToDelete[0], monthToDelete[1], connection);
+                    }
                 }
                 catch (SqlException e)
                 {
