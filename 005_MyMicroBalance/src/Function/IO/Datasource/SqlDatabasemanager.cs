@@ -30,7 +30,7 @@ namespace MyMicroBalance.Function.IO.Datasource
             try
             {
                 // The connection is only constructed here, not opened. existsDatasource reuses it,
-                // so it must run after this method has succeeded.
+                // or constructs one itself if none exists yet.
                 this.mmbdbConnection = new SqlConnection(connectionString);
                 datasource = new SqlDatabasesource(connectionString, this, datamodel);
                 this.activeDatasource = datasource;
@@ -68,6 +68,8 @@ namespace MyMicroBalance.Function.IO.Datasource
             {
                 // Overwrites the connection string given at load time, so the check targets
                 // whatever string is passed now.
+                if (mmbdbConnection == null)
+                    mmbdbConnection = new SqlConnection();
                 mmbdbConnection.ConnectionString = connectionString;
                 mmbdbConnection.Open();
                 success = true;
