@@ -583,11 +583,11 @@ namespace MyMicroBalance.Function.IO.Datasource {
                             decryptAttributeValue("transferEntryId", partlist).ToString(),
                             decryptAttributeValue("transferAccountId", partlist).ToString());
                         if (deleteEntryReferences) {
-                            succeeded = deleteEntry(tmpSingleEntry.AccountId, tmpSingleEntry, datamodel, false, true);
+                            succeeded &= deleteEntry(tmpSingleEntry.AccountId, tmpSingleEntry, datamodel, false, true);
                         } else {
                             tmpSingleEntry.TransferAccountId = cryptedNullGuid;
                             tmpSingleEntry.TransferEntryId = cryptedNullGuid;
-                            succeeded = updateEntry(tmpSingleEntry, tmpSingleEntry.AccountId, datamodel, true);
+                            succeeded &= updateEntry(tmpSingleEntry, tmpSingleEntry.AccountId, datamodel, true);
                         }
                     }
                     // delete or update related entries
@@ -610,11 +610,11 @@ namespace MyMicroBalance.Function.IO.Datasource {
                             decryptAttributeValue("transferEntryId", partlist).ToString(),
                             decryptAttributeValue("transferAccountId", partlist).ToString());
                         if (deleteEntryReferences) {
-                            succeeded = deleteEntry(tmpRegularEntry.AccountId, tmpRegularEntry, datamodel, false, true);
+                            succeeded &= deleteEntry(tmpRegularEntry.AccountId, tmpRegularEntry, datamodel, false, true);
                         } else {
                             tmpRegularEntry.TransferAccountId = cryptedNullGuid;
                             tmpRegularEntry.TransferEntryId = cryptedNullGuid;
-                            succeeded = updateEntry(tmpRegularEntry, tmpRegularEntry.AccountId, datamodel, true);
+                            succeeded &= updateEntry(tmpRegularEntry, tmpRegularEntry.AccountId, datamodel, true);
                         }
                     }
                 }
