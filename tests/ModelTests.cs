@@ -103,6 +103,9 @@ namespace Tests
             // Before 7 March: the February bonus (stored month balance), the March pay and two rents.
             Assert.Equal(100 + 2500.5 - 2 * 800, giro.getTotalBalanceUntil(new DateTime(2024, 3, 7)), 2);
             Assert.Equal(100 + 2500.5 - 40.25 - 3 * 800, giro.getTotalBalanceUntil(new DateTime(2024, 4, 1)), 2);
+            // Stored month balances computed anew from the first single entry (20 February) to the last (10 March).
+            Assert.True(reopened.recalculateBalancesInAccount(giro));
+            Assert.Equal(100 + 2500.5 - 40.25 - 3 * 800, giro.getTotalBalanceUntil(new DateTime(2024, 4, 1)), 2);
             Assert.Equal(-800 + 2500.5 - 40.25, giro.getBalanceSum(new DateTime(2024, 3, 1), new DateTime(2024, 3, 31)).TotalBalance, 2);
         }
 

@@ -245,8 +245,8 @@ namespace MyMicroBalance.Function.IO.Datasource
         /// Recomputes the stored balance of every calendar month touched by the range, one month
         /// per pass. The loop steps by whole months from the start date, so only the year and month
         /// of each bound matter. Example: start 2021-01-31, end 2021-03-01 gives January, February
-        /// and March, because 31 January plus one month is 28 February, which is still before 1
-        /// March. If the start is later than the end, nothing is written and false is returned.
+        /// and March, because the loop steps through 1 January, 1 February and 1 March, none of
+        /// which is after 1 March. If the start is later than the end, nothing is written and false is returned.
         /// </summary>
         public override bool precalculateMonthlyBalanceByDateRange(DateTime startTimeRange, DateTime endTimeRange, string accountId, Datamodel.Datamodel datamodel)
         {
@@ -255,9 +255,10 @@ namespace MyMicroBalance.Function.IO.Datasource
             {
                 lock (_threadLock)
                 {
-                    // The loop keeps the day of the start date, so AddMonths can pull it back to a
-                    // shorter month's last day. The month being worked on always comes from the
+                    // The loop starts on the first day of the start month, so the end month is
+                    // always reached. The month being worked on always comes from the
                     // year and month alone.
+                    if (startTimeRange <= endTimeRange) startTimeRange = new DateTime(startTimeRange.Year, startTimeRange.Month, 1);
                     while (startTimeRange <= endTimeRange)
                     {
                         DateTime monthStartTime = new DateTime(startTimeRange.Year, startTimeRange.Month, 1);
