@@ -545,8 +545,8 @@ namespace MyMicroBalance.Function.IO.Datasource {
                     // needs both keys at once.
                     rekChangeEncryption(newCryptor, currentWELTATRODocument.ChildNodes);
 
-                    // If the rewrite logged errors inside the recursion, this still runs and
-                    // success stays true, because those errors are not rethrown.
+                    // Errors inside the recursion are logged and rethrown, so this is skipped
+                    // and success becomes false.
                     cryptor.changeKey(newKey);
                 }
             } catch (Exception ex) {
@@ -582,6 +582,7 @@ namespace MyMicroBalance.Function.IO.Datasource {
                 }
             } catch (Exception ex) {
                 exceptionHandler.logException("An error occured when changing the datasource encryption by rekursion: " + ex.ToString());
+                throw;
             }
         }
 
