@@ -145,6 +145,11 @@ namespace Tests
             Assert.StartsWith(Dictionary.getWord("totalearnings") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(2500.5) + ";", line(Dictionary.getWord("totalearnings")));
             Assert.EndsWith(Dictionary.getWord("totalexpenditures") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(40.25 + 800 + 1500), line(Dictionary.getWord("totalearnings")));
             Assert.Equal(Dictionary.getWord("totalbalance") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(100 + 2500.5 - 40.25 - 3 * 800), line(Dictionary.getWord("totalbalance")));
+
+            // A range from 25 February to 20 March holds all of March's entries, not only those from the 25th.
+            string later = Path.Combine(root, "late-february.csv");
+            Assert.True(new Export().exportToCSV(new DateTime(2024, 2, 25), new DateTime(2024, 3, 20, 23, 59, 59), later, dm, true));
+            Assert.Contains(File.ReadAllLines(later), l => l.Contains("Pay;") && l.Contains("Dinner;"));
         }
 
         [Fact]

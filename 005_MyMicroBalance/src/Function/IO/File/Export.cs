@@ -76,16 +76,17 @@ namespace MyMicroBalance.Function.IO.File
             return result;
         }
         /// <summary>
-        /// Counts steps of one month from start while still before the end. The start's day of
-        /// month is kept. For example, 15 Jan to 15 Mar gives 2 (15 Jan and 15 Feb), and 15 Jan to
-        /// 16 Mar gives 3. If start is on or after end, the result is 0 and nothing is exported.
+        /// Counts steps of one month from the first day of the start's month while still before
+        /// the end, as the export steps through the months. For example, 15 Jan to 10 Mar gives 3
+        /// (January, February and March). If start is on or after end, the result is 0 and nothing
+        /// is exported.
         /// </summary>
         private int calcNumberOfMonthToExport(DateTime startTimeRange, DateTime endTimeRange)
         {
             int result = 0;
             try
             {
-                for (DateTime t = startTimeRange; t < endTimeRange; t = t.AddMonths(1))
+                for (DateTime t = new DateTime(startTimeRange.Year, startTimeRange.Month, 1); startTimeRange < endTimeRange && t < endTimeRange; t = t.AddMonths(1))
                 {
                     result++;
                 }
@@ -334,7 +335,7 @@ namespace MyMicroBalance.Function.IO.File
                     streamWriter.Write(Environment.NewLine);
                     streamWriter.Write(Dictionary.getWord("totalbalance") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(num5));
                     streamWriter.Write(Environment.NewLine + Environment.NewLine);
-                    dateTime = dateTime.AddMonths(1);
+                    dateTime = new DateTime(dateTime.Year, dateTime.Month, 1).AddMonths(1);
                 }
             }
             catch (Exception ex)
@@ -511,7 +512,7 @@ namespace MyMicroBalance.Function.IO.File
                         }
                     }
                     // next month
-                    dateTime = dateTime.AddMonths(1);
+                    dateTime = new DateTime(dateTime.Year, dateTime.Month, 1).AddMonths(1);
                 }
             }
             catch (Exception ex)
