@@ -504,7 +504,7 @@ namespace MyMicroBalance.Function.IO.File
                             }
                             else
                             {
-                                if (entry == null && entry is RegularEntry)
+                                if (entry == null && id < 0)
                                 {
                                     // Keys from these counters are kept clear of the file's ids.
                                     // The counters are static, so they are shared by all instances
@@ -776,6 +776,10 @@ namespace MyMicroBalance.Function.IO.File
                         if (!decryptedParamName.Equals("startUpValueId"))
                         {
                             setterReturnValue = param.setParameter(decryptedParamName, decryptedParamValue, valueDateTime);
+                        }
+                        else
+                        {
+                            setterReturnValue = true;
                         }
                     }
 
