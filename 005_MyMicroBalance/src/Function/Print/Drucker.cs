@@ -372,7 +372,10 @@ public class Drucker
         if (!(printDoc is WELTATRODocument))
         {
           if (this.drawMonthToDocument())
+          {
+            this.printDoc.PrinterSettings = prntDlg.PrinterSettings;
             this.printDoc.Print();
+          }
         }
         else
         {
