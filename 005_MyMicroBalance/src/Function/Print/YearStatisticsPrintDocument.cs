@@ -304,7 +304,9 @@ namespace MyMicroBalance.Function.Print {
       try {
         List<TextBlock> page = new List<TextBlock>();
         y = bounds.Top;
-        addHeading(graphics, page, title, titleFont, bounds, ref y);
+        addHeading(graphics, page, bandCount > 1
+          ? tableTitle + " (" + (bandIndex + 1) + " / " + bandCount + ")" : tableTitle,
+          titleFont, bounds, ref y);
         float x = bounds.Left;
         for (int i = 0; i < headers.Length; i++) {
           page.Add(new TextBlock(string.Join("\n", headers[i]),
