@@ -516,8 +516,12 @@ namespace MyMicroBalance.Function.Synchronize
                 {
                     foreach (SyncEntity syncRemoteEntity in auxUncheckedRemoteEntities)
                     {
-                        // A remote entity removed from the unchecked list is still in the copy and
-                        // can be matched again by a later local entity.
+                        // A remote entity removed from the unchecked list is still in the copy, so
+                        // it is skipped here to keep a later local entity from matching it again.
+                        if (!this.uncheckedRemoteEntities.Contains(syncRemoteEntity))
+                        {
+                            continue;
+                        }
                         match = syncLocaleEntity.match(syncRemoteEntity);
                         bool gotNotMatch = false;
 
