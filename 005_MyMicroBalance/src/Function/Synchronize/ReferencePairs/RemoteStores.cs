@@ -104,9 +104,10 @@ namespace MyMicroBalance.Function.Synchronize.ReferencePairs {
                 }
                 ownAccountIds=ids;
             }
-            // Matching ignores case, but a query must be in the normalized Guid form to match;
-            // braced or unhyphenated ids are never found.
-            return ownAccountIds.Contains(accountId);
+            // The query is brought into the same normalized Guid form before matching, so
+            // braced or unhyphenated ids are found as well.
+            Guid queried;
+            return Guid.TryParse(accountId,out queried)&&ownAccountIds.Contains(queried.ToString());
         }
     }
 }
