@@ -863,6 +863,19 @@ namespace MyMicroBalance.Function.Synchronize
                             logReferenceWarning(username, password, diagnosticSummary, "failed");
                             this.logSyncError(username, password, _SYNC_NOT_SUCCESSFUL, diagnosticSummary.toLogMessage("sync not successful"));
                         }
+                        if (alwaysSync)
+                        {
+                            var sleepStep = threadSleepTime / 500;
+                            for (var step = 0; step < 500; step++)
+                            {
+                                alwaysSync = mainForm != null && mainForm.IsDisposed != true && mainForm.objParameter.mmbmAlwaysSync;
+                                if (!alwaysSync)
+                                {
+                                    break;
+                                }
+                                Thread.Sleep(sleepStep);
+                            } //sleep to avoid overload
+                        }
                     }
 
                 }
