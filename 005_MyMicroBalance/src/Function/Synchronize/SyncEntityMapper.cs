@@ -122,7 +122,7 @@ namespace MyMicroBalance.Function.Synchronize
                     }
                     else
                     {
-                        // Unlike the other remote lists, a failed account fetch throws. An empty
+                        // Unlike the property and balance lists, a failed account fetch throws. An empty
                         // list here could otherwise be treated as if all remote accounts were
                         // gone.
                         throw new Exception("Getting Account Entities from Remote not successfull!");
@@ -180,6 +180,10 @@ namespace MyMicroBalance.Function.Synchronize
                     if (res.success)
                     {
                         categoryEntities = (List<SyncEntity>)res.resultobject;
+                    }
+                    else
+                    {
+                        throw new Exception("Getting Category Entities from Remote not successfull!");
                     }
                 }
 
@@ -261,6 +265,10 @@ namespace MyMicroBalance.Function.Synchronize
                     if (res.success)
                     {
                         enryEntites = (List<SyncEntity>)res.resultobject;
+                    }
+                    else
+                    {
+                        throw new Exception("Getting Entry Entities from Remote not successfull!");
                     }
                 }
                 
@@ -388,6 +396,10 @@ namespace MyMicroBalance.Function.Synchronize
                     if (res.success)
                     {
                         settingsEntities = (List<SyncEntity>)res.resultobject;
+                    }
+                    else
+                    {
+                        throw new Exception("Getting Settings Entities from Remote not successfull!");
                     }
                 }
             }
