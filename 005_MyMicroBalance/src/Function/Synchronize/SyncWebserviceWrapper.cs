@@ -546,7 +546,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (Exception)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
                 wsResult = new Result();
                 wsResult.success = false;
                 wsResult.msg = noConnectionDefaultMsg;
@@ -618,6 +618,10 @@ namespace MyMicroBalance.Function.Synchronize
                 exceptionHandler.logException("An error occured when pushProperty():" + e.ToString());
 
                 bIsSuccess = false;
+            }
+            finally
+            {
+                if (mmbmSyncService.State != CommunicationState.Closed) mmbmSyncService.Abort();
             }
 
             return bIsSuccess;
@@ -782,6 +786,10 @@ namespace MyMicroBalance.Function.Synchronize
                 exceptionHandler.logException("An error occured when pushSetting():" + e.ToString());
 
                 bIsSuccess = false;
+            }
+            finally
+            {
+                if (mmbmSyncService.State != CommunicationState.Closed) mmbmSyncService.Abort();
             }
 
             return bIsSuccess;
@@ -1190,6 +1198,10 @@ namespace MyMicroBalance.Function.Synchronize
 
                 bIsSuccess = false;
             }
+            finally
+            {
+                if (mmbmSyncService.State != CommunicationState.Closed) mmbmSyncService.Abort();
+            }
 
             return bIsSuccess;
         }
@@ -1288,7 +1300,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (Exception)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
                 wsResult = new Result();
                 wsResult.success = false;
                 wsResult.msg = noConnectionDefaultMsg;
@@ -1353,10 +1365,14 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (Exception ex)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
                 exceptionHandler.logException("An error occured when pushEntry():" + ex.ToString());
 
                 bIsSuccess = false;
+            }
+            finally
+            {
+                if (mmbmSyncService.State != CommunicationState.Closed) mmbmSyncService.Abort();
             }
 
             return bIsSuccess;
@@ -1417,6 +1433,10 @@ namespace MyMicroBalance.Function.Synchronize
             {
                 mmbmSyncService.Close();
                 exceptionHandler.logException("An error occured when pullEntry():" + e.ToString());
+            }
+            finally
+            {
+                if (mmbmSyncService.State != CommunicationState.Closed) mmbmSyncService.Abort();
             }
 
             return dataEntry;
