@@ -83,6 +83,9 @@ namespace MyMicroBalance.Log
                         case WeltatroLogLevels.Info:
                             logger.Log(LogLevel.Info, logMessage);
                             break;
+                        case WeltatroLogLevels.Warn:
+                            logger.Log(LogLevel.Warn, logMessage);
+                            break;
                         case WeltatroLogLevels.Error:
                             logger.Log(LogLevel.Error, logMessage);
                             break;
