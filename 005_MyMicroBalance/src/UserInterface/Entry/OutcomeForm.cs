@@ -311,6 +311,10 @@ namespace MyMicroBalance.UserInterface.Entry
                 // parameters.
                 this.label7.Text = param.getFirstSymbol();
                 this.id = null;
+                // The range follows the year currently selected in the main window.
+                this.dateTimePicker1.MinDate = DateTimePicker.MinimumDateTime;
+                this.dateTimePicker1.MaxDate = new DateTime(main.getJahr(), 12, 31);
+                this.dateTimePicker1.MinDate = new DateTime(main.getJahr(), 1, 1);
                 this.dateTimePicker1.Value = new DateTime(main.getJahr(), (DateTime.Now.Month), DateTime.Now.Day);
                 // Index 0 of main.comboBox1 is January. If the month chosen in the main window
                 // differs from today's month, the date becomes the 1st of that month. Otherwise it
@@ -451,8 +455,8 @@ namespace MyMicroBalance.UserInterface.Entry
                     {
                         ok = false;
                         MessageBoxes.noGroupSelected();
+                        return ok;
                     }
-                    return ok;
                 }
                 if (((intervallCbx.SelectedItem) == null))
                 {
@@ -516,16 +520,16 @@ namespace MyMicroBalance.UserInterface.Entry
                 this.objDateTime = new DateTime(a.jahr, MonthOperations.getMonthNumber(a.monat), a.tag);
                 this.dateTimePicker1.Value = objDateTime;
 
-                // Each match overwrites SelectedIndex, so the last matching item wins. The
-                // translated "Sonstiges" is picked as a fallback, but a.gruppe replaces it only if
-                // it appears later in the list.
+                // The translated "Sonstiges" is picked as a fallback. A match for a.gruppe ends
+                // the search, so it always takes precedence over the fallback.
                 for (int i = 0; i < this.groupCbx.Items.Count; i++)
                 {
-                    if (this.groupCbx.Items[i].Equals(Dictionary.getWord("Sonstiges")))
+                    if (this.groupCbx.Items[i].Equals(a.gruppe))
                     {
                         this.groupCbx.SelectedIndex = i;
+                        break;
                     }
-                    else if (this.groupCbx.Items[i].Equals(a.gruppe))
+                    else if (this.groupCbx.Items[i].Equals(Dictionary.getWord("Sonstiges")))
                     {
                         this.groupCbx.SelectedIndex = i;
                     }
