@@ -23,9 +23,9 @@ namespace MyMicroBalance.UserInterface.Main
             CurrencyClass valueY = null;
             try
             {
-                // Both cells must hold a CurrencyClass in their Value for the cast to succeed.
-                valueX = (CurrencyClass)((Infragistics.Win.UltraWinGrid.UltraGridCell)x).Value;
-                valueY = (CurrencyClass)((Infragistics.Win.UltraWinGrid.UltraGridCell)y).Value;
+                // A cell whose Value is not a CurrencyClass is treated as empty.
+                valueX = ((Infragistics.Win.UltraWinGrid.UltraGridCell)x).Value as CurrencyClass;
+                valueY = ((Infragistics.Win.UltraWinGrid.UltraGridCell)y).Value as CurrencyClass;
             }
             catch (Exception e)
             {
@@ -34,6 +34,8 @@ namespace MyMicroBalance.UserInterface.Main
                 handler.logException("An error occured while comparing currency values: " + e.ToString());
             }
             // Orders by the numeric amount inside each CurrencyClass, not by its displayed text.
+            if (valueX == null || valueY == null)
+                return (valueX == null ? 0 : 1) - (valueY == null ? 0 : 1);
             return valueX.Value.CompareTo(valueY.Value);
         }
     }
