@@ -19,19 +19,18 @@ namespace MyMicroBalance.UserInterface.Main
         {
             ExceptionHandler handler = ExceptionHandler.getInstance();
             int valueX = 0;
-            // Different defaults mean that if neither value parses, x sorts before y.
-            int valueY = 1;
+            // Both values default to 0, so a cell without digits compares as 0.
+            int valueY = 0;
             try
             {
                 // Only the first run of digits counts, so "Rank 12b" compares as 12 and "3 of 10"
                 // as 3.
-                valueX = int.Parse(Regex.Match(((Infragistics.Win.UltraWinGrid.UltraGridCell)x).Value.ToString(), @"\d+").Value);
-                valueY = int.Parse(Regex.Match(((Infragistics.Win.UltraWinGrid.UltraGridCell)y).Value.ToString(), @"\d+").Value);
+                int.TryParse(Regex.Match(Convert.ToString(((Infragistics.Win.UltraWinGrid.UltraGridCell)x).Value), @"\d+").Value, out valueX);
+                int.TryParse(Regex.Match(Convert.ToString(((Infragistics.Win.UltraWinGrid.UltraGridCell)y).Value), @"\d+").Value, out valueY);
             }
             catch (Exception e)
             {
-                // A cell without digits fails int.Parse and keeps its default, 0 for x and 1 for
-                // y.
+                // A cell without digits fails int.TryParse and compares as 0.
                 handler.logException("An error occured while comparing currency values: " + e.ToString());
             }
             return valueX.CompareTo(valueY);
