@@ -608,7 +608,7 @@ namespace MyMicroBalance.UserInterface.Main {
 
         private void setMainFormSize() {
             // Both handlers are detached while the saved state is applied, because changing
-            // WindowState and ClientSize raises SizeChanged and Move, and those handlers would
+            // WindowState and Size raises SizeChanged and Move, and those handlers would
             // write half-restored values back into the parameters. They are attached again at the
             // end, but only if nothing in between throws.
             try {
@@ -637,7 +637,7 @@ namespace MyMicroBalance.UserInterface.Main {
                         if (this.MinimumSize.Height <= this.objParameter.MainFormHeight && this.MinimumSize.Width <= this.objParameter.MainFormWidth) {
 
                             this.WindowState = FormWindowState.Normal;
-                            this.ClientSize = new System.Drawing.Size(objParameter.MainFormWidth, objParameter.MainFormHeight);
+                            this.Size = new System.Drawing.Size(objParameter.MainFormWidth, objParameter.MainFormHeight);
                             // The position is restored only while the saved corner lies within 80%
                             // of the primary screen. For example, a 1920x1080 screen gives limits
                             // of 1536 and 864, which keeps the title bar reachable.
