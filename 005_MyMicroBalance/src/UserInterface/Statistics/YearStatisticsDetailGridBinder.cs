@@ -254,10 +254,10 @@ namespace MyMicroBalance.UserInterface.Statistics
             try
             {
                 grid.Rows.Clear();
-                // Columns are created only once; later binds just relabel them, so the header
-                // count must not exceed the column count from the first bind.
-                if(grid.Columns.Count == 0)
-                    for(int i = 0; i < headers.Length; i++) grid.Columns.Add(new DataGridViewTextBoxColumn{ Name = "column" + i, Width = i == 0 ? 300 : 135, MinimumWidth = 60, SortMode = DataGridViewColumnSortMode.Automatic });
+                // Existing columns are kept and relabelled; missing ones are added and extra
+                // ones removed so the column count matches the headers.
+                for(int i = grid.Columns.Count; i < headers.Length; i++) grid.Columns.Add(new DataGridViewTextBoxColumn{ Name = "column" + i, Width = i == 0 ? 300 : 135, MinimumWidth = 60, SortMode = DataGridViewColumnSortMode.Automatic });
+                while(grid.Columns.Count > headers.Length) grid.Columns.RemoveAt(grid.Columns.Count - 1);
                 // Null cells, such as a missing share, show "-".
                 for(int i = 0; i < headers.Length; i++) { grid.Columns[i].HeaderText = headers[i]; grid.Columns[i].DefaultCellStyle.NullValue = "-"; }
             }
