@@ -612,6 +612,7 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             this.rdbExpenditures3.TabStop = true;
             this.rdbExpenditures3.Text = "Ausgaben";
             this.rdbExpenditures3.UseVisualStyleBackColor = true;
+            this.rdbExpenditures3.CheckedChanged += new System.EventHandler(this.rdbInEx_CheckedChanged);
             //
             // rdbIncome3
             //
@@ -622,6 +623,7 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             this.rdbIncome3.TabIndex = 0;
             this.rdbIncome3.Text = "Einnahmen";
             this.rdbIncome3.UseVisualStyleBackColor = true;
+            this.rdbIncome3.CheckedChanged += new System.EventHandler(this.rdbInEx_CheckedChanged);
             //
             // grbxDisplayValues8
             //
