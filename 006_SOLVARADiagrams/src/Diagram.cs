@@ -201,6 +201,10 @@ namespace SOLVARA.Diagrams
 		{
 			// An index outside the list throws ArgumentOutOfRangeException.
 			list_PointList.RemoveAt(index);
+
+			list_colorList.RemoveAt(index);
+
+			list_ValueTitel.RemoveAt(index);
 		}
 
 		/// <summary>
@@ -1428,10 +1432,13 @@ namespace SOLVARA.Diagrams
 			
 				// This points g at the bitmap so paintDiagram, which is virtual, draws the chart
 				// of any subclass into it.
+				Graphics panelG = g;
 				g = Graphics.FromImage(bit);
 			
 				paintDiagram();
 			
+				g.Dispose();
+				g = panelG;
 				bit.Save(fileName);
 			}
 		}
@@ -1448,9 +1455,12 @@ namespace SOLVARA.Diagrams
 			{
 				 bit = new Bitmap(this.obj_Panel.Width, this.obj_Panel.Height);
 
+				 Graphics panelG = g;
 				 g = Graphics.FromImage(bit);
 
 				 paintDiagram();
+				 g.Dispose();
+				 g = panelG;
 			}
 			
 			return bit;
