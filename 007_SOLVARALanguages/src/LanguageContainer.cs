@@ -102,6 +102,7 @@ namespace SOLVARA.Languages
 				readed = true;
 			}
 
+			if (words != null)
 			foreach (Word word in words)
 			{
 				try
