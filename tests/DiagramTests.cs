@@ -39,7 +39,7 @@ namespace Tests
 
         public DiagramTests()
         {
-            Dictionary.loadFile(Path.Combine(Root, "005_MyMicroBalance/LanguageFile.xml"));
+            Dictionary.loadFile(Path.Combine(Root, "MyMicroBalance/LanguageFile.xml"));
             Dictionary.loadLanguage("en");
             ExceptionHandler.getInstance().Output = ExceptionOutput.Console;
             parameter.AutoBackup = false;

@@ -34,7 +34,7 @@ namespace Tests
 
         public FileJobsTests()
         {
-            Dictionary.loadFile(Path.Combine(Root, "005_MyMicroBalance/LanguageFile.xml"));
+            Dictionary.loadFile(Path.Combine(Root, "MyMicroBalance/LanguageFile.xml"));
             Dictionary.loadLanguage("en");
             ExceptionHandler.getInstance().Output = ExceptionOutput.Console;
             Directory.CreateDirectory(dir);

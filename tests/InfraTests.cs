@@ -29,7 +29,7 @@ namespace Tests
         public InfraTests()
         {
             Directory.CreateDirectory(root);
-            Dictionary.loadFile(Path.Combine(Root, "005_MyMicroBalance/LanguageFile.xml"));
+            Dictionary.loadFile(Path.Combine(Root, "MyMicroBalance/LanguageFile.xml"));
             Dictionary.loadLanguage("en");
             ExceptionHandler.getInstance().Output = ExceptionOutput.Console;
         }

@@ -24,7 +24,7 @@ namespace Tests
 
         public ModelTests()
         {
-            Dictionary.loadFile(Path.Combine(Root, "005_MyMicroBalance/LanguageFile.xml"));
+            Dictionary.loadFile(Path.Combine(Root, "MyMicroBalance/LanguageFile.xml"));
             Dictionary.loadLanguage("en");
             ExceptionHandler.getInstance().Output = ExceptionOutput.Console;
             Parameter.getInstance().AutoBackup = false;

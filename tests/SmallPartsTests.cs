@@ -14,7 +14,7 @@ namespace Tests
 {
     /// <summary>
     /// Step 1's small parts: the uninstallers, the Style libraries, SOLVARA.Languages with its
-    /// editor and 005's language file, and the SOLVARA.Diagrams description.
+    /// editor and MyMicroBalance's language file, and the SOLVARA.Diagrams description.
     /// </summary>
     public class SmallPartsTests
     {
@@ -61,7 +61,7 @@ namespace Tests
         [Fact]
         public void DictionaryLoadsTheProgramsLanguagesAndGivesWords()
         {
-            Dictionary.loadFile(Path.Combine(Root, "005_MyMicroBalance/LanguageFile.xml"));
+            Dictionary.loadFile(Path.Combine(Root, "MyMicroBalance/LanguageFile.xml"));
             Assert.True(Dictionary.loadLanguage("de"));
             Assert.Equal("Achtung", Dictionary.getWord("attention"));
             Assert.True(Dictionary.loadLanguage("en"));
@@ -72,8 +72,8 @@ namespace Tests
         [Fact]
         public void LanguageFileHoldsEveryKeyTheProgramAsksFor()
         {
-            var container = new LanguageContainer(Path.Combine(Root, "005_MyMicroBalance/LanguageFile.xml"));
-            string[] keys = Directory.GetFiles(Path.Combine(Root, "005_MyMicroBalance/src"), "*.cs", SearchOption.AllDirectories)
+            var container = new LanguageContainer(Path.Combine(Root, "MyMicroBalance/LanguageFile.xml"));
+            string[] keys = Directory.GetFiles(Path.Combine(Root, "MyMicroBalance/src"), "*.cs", SearchOption.AllDirectories)
                 .SelectMany(file => Regex.Matches(File.ReadAllText(file), "getWord\\(\"([^\"]+)\"\\s*[,)]").Cast<Match>())
                 .Select(match => match.Groups[1].Value).Distinct().ToArray();
             foreach (string language in new[] { "de", "en" })

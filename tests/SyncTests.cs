@@ -37,7 +37,7 @@ namespace Tests
 
         public SyncTests()
         {
-            Dictionary.loadFile(Path.Combine(Root, "005_MyMicroBalance/LanguageFile.xml"));
+            Dictionary.loadFile(Path.Combine(Root, "MyMicroBalance/LanguageFile.xml"));
             Dictionary.loadLanguage("en");
             ExceptionHandler.getInstance().Output = ExceptionOutput.Console;
             Parameter.getInstance().AutoBackup = false;

@@ -8,8 +8,8 @@ using ConfigReader = SOLVARAUpdate::SOLVARA.Update.ConfigReader;
 namespace Tests
 {
     /// <summary>
-    /// SOLVARA.Update.exe (010) run in a program folder made for the test against a copy of stubs/UpdateServer
-    /// (the language from a Config.ini that 005's Parameter wrote: InfraTests).
+    /// SOLVARA.Update.exe (SOLVARA.Update) run in a program folder made for the test against a copy of stubs/UpdateServer
+    /// (the language from a Config.ini that MyMicroBalance's Parameter wrote: InfraTests).
     /// </summary>
     public class UpdaterTests : IDisposable
     {
@@ -40,7 +40,7 @@ namespace Tests
         [Fact]
         public void TheLanguageTheProgramFallsBackToAtItsFirstStartIsStoredForTheUpdater()
         {
-            Ui.copyFolder(Path.Combine(Ui.Root, "005_MyMicroBalance", "bin", "Debug", "net48"), root, "Config.ini");
+            Ui.copyFolder(Path.Combine(Ui.Root, "MyMicroBalance", "bin", "Debug", "net48"), root, "Config.ini");
             ProcessStartInfo start = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName, "MyMicroBalance.exe");
             start.WorkingDirectory = root;
             start.UseShellExecute = false;

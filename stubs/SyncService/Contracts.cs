@@ -1,5 +1,5 @@
 // Stand-in for the MyMicroBalance synchronisation web service: the server side of its wire
-// contracts. The client side is 005_MyMicroBalance/src/MmbmSyncService/*.cs (the proxy and its
+// contracts. The client side is MyMicroBalance/src/MmbmSyncService/*.cs (the proxy and its
 // transfer objects) and Function/Synchronize/ReferencePairs/*.cs (the V2 contract); this file
 // declares the server's own copies. Data contract names and namespaces come from the CLR
 // namespaces below, as on the client: the transfer objects in MyMicroBalance.MmbmSyncService, the

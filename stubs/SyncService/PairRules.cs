@@ -1,5 +1,5 @@
 // Stand-in for the MyMicroBalance synchronisation web service: the server's copy of the client's
-// ReferencePairRules (005 Function/Synchronize/ReferencePairs/ReferencePairProtocol.cs) as far as
+// ReferencePairRules (MyMicroBalance Function/Synchronize/ReferencePairs/ReferencePairProtocol.cs) as far as
 // the server needs it (keys, stamps, the expected-state check), and the conversion between the
 // stored entries and the reference-pair entry data.
 using System;
