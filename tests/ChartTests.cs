@@ -21,7 +21,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 8: the chart tab (V1 UltraDiagramBase), the year diagram V2 and the year statistics V2,
+    /// The chart tab (V1 UltraDiagramBase), the year diagram V2 and the year statistics V2,
     /// on a data file holding February 2024 (Pay 900, Lunch 100) and March 2024 (Pay 1000, Dinner 500, Cinema 250).
     /// </summary>
     public class ChartTests : IDisposable

@@ -25,7 +25,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 4: diagrams, chart tables, statistics lists and the month printout, on a data file
+    /// Diagrams, chart tables, statistics lists and the month printout, on a data file
     /// holding March 2024: income Pay 1000 (Salary), expenditures Dinner 500 (Food) and Cinema 250 (Fun).
     /// </summary>
     public class DiagramTests : IDisposable

@@ -23,7 +23,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 7: the entry window and the dialogs the main window opens, driven as a user fills them, on a data
+    /// The entry window and the dialogs the main window opens, driven as a user fills them, on a data
     /// file opened through Form1; and the CSV reader of the import wizard.
     /// </summary>
     public class EntryDialogsTests : IDisposable

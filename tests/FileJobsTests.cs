@@ -20,7 +20,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 9: the file and entry jobs of the main window, run through Form1 as the menu, toolbar, grids and lists call
+    /// The file and entry jobs of the main window, run through Form1 as the menu, toolbar, grids and lists call
     /// them; the dialogs they open are answered from a timer as a user would answer them.
     /// </summary>
     public class FileJobsTests : IDisposable

@@ -20,7 +20,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 3a: settings (Config.ini), backup on load, CSV export and the statistics of 005.
+    /// Settings (Config.ini), backup on load, CSV export and the statistics of MyMicroBalance.
     /// </summary>
     public class InfraTests : IDisposable
     {

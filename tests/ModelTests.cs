@@ -14,7 +14,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 3's data model: a password-encrypted data file made, filled, saved and opened again
+    /// The data model: a password-encrypted data file made, filled, saved and opened again
     /// through the Datamodel as the program uses it.
     /// </summary>
     public class ModelTests : IDisposable

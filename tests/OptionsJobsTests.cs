@@ -19,7 +19,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 9, the options of the main window run as a user runs them through Form1 and the dialogs it opens: the
+    /// The options of the main window, run as a user runs them through Form1 and the dialogs it opens: the
     /// new file with its start-up balance, the trial reminder and the licence input, the update check, font size and
     /// touch mode, the second currency, accounts, columns and categories.
     /// </summary>

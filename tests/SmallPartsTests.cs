@@ -13,7 +13,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 1's small parts: the uninstallers, the Style libraries, SOLVARA.Languages with its
+    /// Small parts: the uninstallers, the Style libraries, SOLVARA.Languages with its
     /// editor and MyMicroBalance's language file, and the SOLVARA.Diagrams description.
     /// </summary>
     public class SmallPartsTests

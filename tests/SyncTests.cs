@@ -25,7 +25,7 @@ using static Tests.Ui;
 namespace Tests
 {
     /// <summary>
-    /// Step 9: synchronisation of data files through the stand-in server (started here on a free
+    /// Synchronisation of data files through the stand-in server (started here on a free
     /// loopback port, the program's configured endpoint pointed at it), from SyncController on,
     /// behind the licence check; and the AI assistant tab.
     /// </summary>
