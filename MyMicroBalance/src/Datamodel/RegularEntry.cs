@@ -110,9 +110,7 @@ namespace MyMicroBalance.Datamodel
                     {
                         intervalAmountInYears = getAmountOfIntervalAsInteger();
                     }
-                    // StartDate is nullable, and the branch condition above has already checked
-                    // that it is set.
-                    DateTime currentDate = (DateTime)dateRange.StartDate;
+                    DateTime currentDate = dateRange.StartDate;
                     if (intervalAmountInDays > 0)
                     {
                         // Step forward from StartDate until the first occurrence at or after the
@@ -132,7 +130,7 @@ namespace MyMicroBalance.Datamodel
                                 currentDate = currentDate.AddDays(intervalAmountInDays);
                                 // Keep going while the next occurrence is inside both the window
                                 // and the bounded range.
-                                if (currentDate <= endDateTime && currentDate <= (DateTime)dateRange.EndDate)
+                                if (currentDate <= endDateTime && currentDate <= dateRange.EndDate)
                                 {
                                     continue;
                                 }
@@ -206,7 +204,7 @@ namespace MyMicroBalance.Datamodel
                                 {
                                     currentDate = new DateTime(currentDate.Year, currentDate.Month, DateTime.DaysInMonth(currentDate.Year, currentDate.Month) - 1);
                                 }
-                                if (currentDate <= endDateTime && currentDate <= (DateTime)dateRange.EndDate)
+                                if (currentDate <= endDateTime && currentDate <= dateRange.EndDate)
                                 {
                                     continue;
                                 }
@@ -230,7 +228,7 @@ namespace MyMicroBalance.Datamodel
                             {
                                 dateList.Add(currentDate);
                                 currentDate = currentDate.AddYears(intervalAmountInYears);
-                                if (currentDate <= endDateTime && currentDate <= (DateTime)dateRange.EndDate)
+                                if (currentDate <= endDateTime && currentDate <= dateRange.EndDate)
                                 {
                                     continue;
                                 }
@@ -253,12 +251,12 @@ namespace MyMicroBalance.Datamodel
                         }
                     }
                 }
-                else if ((DateTime)dateRange.StartDate == (DateTime)dateRange.EndDate && isDateTimeInTimeRange(
-                    (DateTime)dateRange.StartDate, startDateTime, endDateTime, dateRange.Kind))
+                else if (dateRange.StartDate == dateRange.EndDate && isDateTimeInTimeRange(
+                    dateRange.StartDate, startDateTime, endDateTime, dateRange.Kind))
                 {
                     // Add only the single occurrence, and only if it lies inside the requested
                     // window.
-                    dateList.Add((DateTime)dateRange.StartDate);
+                    dateList.Add(dateRange.StartDate);
                 }
             }
             catch (Exception ex)
@@ -291,7 +289,7 @@ namespace MyMicroBalance.Datamodel
                 }
                 else
                 {
-                    firstDateTime = (DateTime)dateRange.StartDate;
+                    firstDateTime = dateRange.StartDate;
                 }
             }
             catch (Exception ex)
@@ -324,7 +322,7 @@ namespace MyMicroBalance.Datamodel
                 }
                 else
                 {
-                    lastDateTime = (DateTime)dateRange.EndDate;
+                    lastDateTime = dateRange.EndDate;
                 }
             }
             catch (Exception ex)
@@ -427,7 +425,7 @@ namespace MyMicroBalance.Datamodel
                 // of its own.
                 if ((dateRangeKind.Equals(DateRangeKind.OpenEnd) && startDateTime <= tmpTime && tmpTime <= endDateTime)
                     || (dateRangeKind.Equals(DateRangeKind.SimpleInterval) && startDateTime <= tmpTime
-                    && tmpTime <= endDateTime && tmpTime <= (DateTime)dateRange.EndDate))
+                    && tmpTime <= endDateTime && tmpTime <= dateRange.EndDate))
                 {
                     isDateTimeInTimeRange = true;
                 }
@@ -450,7 +448,7 @@ namespace MyMicroBalance.Datamodel
                 // start and, for a SimpleInterval, also before EndDate.
                 if ((dateRangeKind.Equals(DateRangeKind.OpenEnd) && tmpTime < startDateTime)
                     || (dateRangeKind.Equals(DateRangeKind.SimpleInterval) && tmpTime < startDateTime
-                    && tmpTime < (DateTime)dateRange.EndDate))
+                    && tmpTime < dateRange.EndDate))
                 {
                     hasTimeRangeBeenReached = false;
                 }

@@ -97,8 +97,8 @@ namespace MyMicroBalance.UserInterface
             // Switching to Dpi mode first makes CurrentAutoScaleDimensions report the monitor DPI
             // instead of font cell sizes.
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
-            float proportionWidth = (float)this.CurrentAutoScaleDimensions.Width;
-            float proportionHeight = (float)this.CurrentAutoScaleDimensions.Height;
+            float proportionWidth = this.CurrentAutoScaleDimensions.Width;
+            float proportionHeight = this.CurrentAutoScaleDimensions.Height;
             // Guards against a zero DPI, which would make the divisions below produce infinity.
             if (proportionHeight > 0 && proportionWidth > 0)
             {

@@ -58,7 +58,7 @@ namespace MyMicroBalance.Function.Diagram
             {
                 if (styleColors != null && parameter.PrintDiagramBackground)
                 {
-                    backColor1 = (Color)styleColors.listViewBack[parameter.getStyleNumber()];
+                    backColor1 = styleColors.listViewBack[parameter.getStyleNumber()];
                     backColor2 = Color.White;
                 }
                 else

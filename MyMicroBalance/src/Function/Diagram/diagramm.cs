@@ -135,7 +135,7 @@ public class Diagramm
 		{
 			if (styleColors != null && param.printDiagramBackground)
 			{
-				backColor1 = (Color) styleColors.listViewBack[param.getStyleNumber()];
+				backColor1 = styleColors.listViewBack[param.getStyleNumber()];
 				backColor2 = Color.White;
 			}
 			else
@@ -345,7 +345,7 @@ public class Diagramm
 		dash = DORROLIX.Languages.Dictionary.getWord("earningsandexpenditures")+" - ";
 
 		paintList1 = cratePointListMonth(listEin, paintList1, false);
-		paintList2 = cratePointListMonth((ArrayList)listAus, paintList2, negative);
+		paintList2 = cratePointListMonth(listAus, paintList2, negative);
 		if (eintrag != null)
 			prepareDescription("", "", dash+MonthOperations.getLocalizedMonthString(MonthOperations.getMonthNumber(eintrag.monat)-1));
 		objDiag = new LineDiagram(pnlDraw);

@@ -73,7 +73,7 @@ namespace MyMicroBalance.UserInterface.Forms{
                 // 
                 // editMenuItem
                 // 
-                this.editMenuItem.Image = (Bitmap) new Icon(Installation.checkFilePath(@"icons/edit2.ico")).ToBitmap();
+                this.editMenuItem.Image = new Icon(Installation.checkFilePath(@"icons/edit2.ico")).ToBitmap();
                 this.editMenuItem.Name = "editMenuItem";
                 if (enableShortCuts){
                     this.editMenuItem.ShortcutKeys = Keys.T | Keys.Control;
@@ -91,7 +91,7 @@ namespace MyMicroBalance.UserInterface.Forms{
                 // 
                 // cutMenuItem
                 // 
-                this.cutMenuItem.Image = (Bitmap)new Icon(Installation.checkFilePath(@"icons/cut.ico")).ToBitmap();
+                this.cutMenuItem.Image = new Icon(Installation.checkFilePath(@"icons/cut.ico")).ToBitmap();
                 this.cutMenuItem.Name = "cutMenuItem";
                 if (enableShortCuts){
                     this.cutMenuItem.ShortcutKeys = Keys.X | Keys.Control;
@@ -103,7 +103,7 @@ namespace MyMicroBalance.UserInterface.Forms{
                 // 
                 // copyMenuItem
                 // 
-                this.copyMenuItem.Image = (Bitmap)new Icon(Installation.checkFilePath(@"icons/copy.ico")).ToBitmap();
+                this.copyMenuItem.Image = new Icon(Installation.checkFilePath(@"icons/copy.ico")).ToBitmap();
                 this.copyMenuItem.Name = "copyMenuItem";
                 if (enableShortCuts){
                     this.copyMenuItem.ShortcutKeys = Keys.C | Keys.Control;    
@@ -115,7 +115,7 @@ namespace MyMicroBalance.UserInterface.Forms{
                 // 
                 // pasteMenuItem
                 // 
-                this.pasteMenuItem.Image = (Bitmap)new Icon(Installation.checkFilePath(@"icons/edit2.ico")).ToBitmap();
+                this.pasteMenuItem.Image = new Icon(Installation.checkFilePath(@"icons/edit2.ico")).ToBitmap();
                 this.pasteMenuItem.Name = "pasteMenuItem";
                 if (enableShortCuts){
                     this.pasteMenuItem.ShortcutKeys = Keys.V | Keys.Control;
@@ -132,7 +132,7 @@ namespace MyMicroBalance.UserInterface.Forms{
                 // 
                 // deleteMenuItem
                 // 
-                this.deleteMenuItem.Image = (Bitmap)new Icon(Installation.checkFilePath(@"icons/exitSmall2.ico")).ToBitmap();
+                this.deleteMenuItem.Image = new Icon(Installation.checkFilePath(@"icons/exitSmall2.ico")).ToBitmap();
                 this.deleteMenuItem.Name = "deleteMenuItem";
                 if (enableShortCuts){
                     this.deleteMenuItem.ShortcutKeys = Keys.Delete;
@@ -149,7 +149,7 @@ namespace MyMicroBalance.UserInterface.Forms{
                 // 
                 // newMenuItem
                 // 
-                this.newMenuItem.Image = (Bitmap)new Icon(Installation.checkFilePath(@"icons/add.ico")).ToBitmap();
+                this.newMenuItem.Image = new Icon(Installation.checkFilePath(@"icons/add.ico")).ToBitmap();
                 this.newMenuItem.Name = "newMenuItem";
                 if (enableShortCuts){
                     this.newMenuItem.ShortcutKeys = Keys.N | Keys.Control;

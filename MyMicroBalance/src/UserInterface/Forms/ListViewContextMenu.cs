@@ -77,7 +77,7 @@ namespace MyMicroBalance.UserInterface.Forms
                 //
                 // insertMenuItem
                 //
-                this.insertMenuItem.Image = (System.Drawing.Bitmap)new System.Drawing.Icon(Installation.checkFilePath(@"icons/paste.ico")).ToBitmap();
+                this.insertMenuItem.Image = new System.Drawing.Icon(Installation.checkFilePath(@"icons/paste.ico")).ToBitmap();
                 this.insertMenuItem.Name = "insertMenuItem";
                 this.insertMenuItem.Size = new System.Drawing.Size(126, 22);
                 this.insertMenuItem.Text = Dictionary.getWord("paste");
@@ -89,7 +89,7 @@ namespace MyMicroBalance.UserInterface.Forms
                 //
                 // copyMenuItem
                 //
-                this.copyMenuItem.Image = (System.Drawing.Bitmap)new System.Drawing.Icon(Installation.checkFilePath(@"icons/copy.ico")).ToBitmap();                
+                this.copyMenuItem.Image = new System.Drawing.Icon(Installation.checkFilePath(@"icons/copy.ico")).ToBitmap();                
                 this.copyMenuItem.Name = "copyMenuItem";
                 this.copyMenuItem.Size = new System.Drawing.Size(126, 22);
                 this.copyMenuItem.Text = Dictionary.getWord("copy");
@@ -104,7 +104,7 @@ namespace MyMicroBalance.UserInterface.Forms
                 //
                 // deleteMenuItem
                 //
-                this.deleteMenuItem.Image = (System.Drawing.Bitmap)new System.Drawing.Icon(Installation.checkFilePath(@"icons/delete.ico")).ToBitmap();                
+                this.deleteMenuItem.Image = new System.Drawing.Icon(Installation.checkFilePath(@"icons/delete.ico")).ToBitmap();                
                 this.deleteMenuItem.Name = "deleteMenuItem";
                 this.deleteMenuItem.Size = new System.Drawing.Size(126, 22);
                 this.deleteMenuItem.Text = Dictionary.getWord("delete");
@@ -117,7 +117,7 @@ namespace MyMicroBalance.UserInterface.Forms
                 //
                 // editMenuItem
                 //
-                this.editMenuItem.Image = (System.Drawing.Bitmap)new System.Drawing.Icon(Installation.checkFilePath(@"icons/edit2.ico")).ToBitmap();                
+                this.editMenuItem.Image = new System.Drawing.Icon(Installation.checkFilePath(@"icons/edit2.ico")).ToBitmap();                
                 this.editMenuItem.Name = "editMenuItem";
                 this.editMenuItem.Size = new System.Drawing.Size(126, 22);
                 this.editMenuItem.Text = Dictionary.getWord("edit");
@@ -131,7 +131,7 @@ namespace MyMicroBalance.UserInterface.Forms
                 //
                 // newMenuItem
                 //
-                this.newMenuItem.Image = (System.Drawing.Bitmap)new System.Drawing.Icon(Installation.checkFilePath(@"icons/add.ico")).ToBitmap();
+                this.newMenuItem.Image = new System.Drawing.Icon(Installation.checkFilePath(@"icons/add.ico")).ToBitmap();
                 this.newMenuItem.Name = "newMenuItem";
                 this.newMenuItem.Size = new System.Drawing.Size(126, 22);
                 this.newMenuItem.Text = Dictionary.getWord("new");

@@ -146,7 +146,7 @@ namespace MyMicroBalance.UserInterface.UltraDiagram
 
                     // Expects styleColorNumber to be a valid index into listViewBack; setToDefault
                     // stores both before this is used.
-                    ultraDiagramSettings.BackgroundColor = (Color)styleColors.listViewBack[styleColorNumber];
+                    ultraDiagramSettings.BackgroundColor = styleColors.listViewBack[styleColorNumber];
                 }
             }
             catch (Exception ex)

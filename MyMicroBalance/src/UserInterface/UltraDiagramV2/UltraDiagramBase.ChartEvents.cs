@@ -252,7 +252,7 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
 
           // Background colour comes from the style table at styleColorNumber; a number outside
           // that table throws and is logged, and the settings are still returned.
-          ultraDiagramSettings.BackgroundColor = (Color)styleColors.listViewBack[styleColorNumber];
+          ultraDiagramSettings.BackgroundColor = styleColors.listViewBack[styleColorNumber];
         }
       }
       catch (Exception exception)

@@ -593,7 +593,7 @@ namespace MyMicroBalance.Function.IO.Datasource {
                     // If this is an element or attribute and we can modify the name
                     if (node.NodeType == XmlNodeType.Element) {
                         // Create a new node
-                        XmlElement newNode = (XmlElement)node.OwnerDocument.CreateElement(newCryptor.encryptText(cryptor.decryptText(qualifiedName)), namespaceURI);
+                        XmlElement newNode = node.OwnerDocument.CreateElement(newCryptor.encryptText(cryptor.decryptText(qualifiedName)), namespaceURI);
 
                         // Attributes are moved one at a time from index 0, because each removal
                         // shifts the rest down.
