@@ -52,7 +52,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 // labels
                 this.ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = true;
                 this.ultraChartControl.Axis.X.Labels.SeriesLabels.Orientation = TextOrientation.Custom;
-                this.ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = 64;
+                this.ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = xAxesOrientationAngel;
                 // Series labels are shown at 64 degrees, while the item labels are hidden.
                 this.ultraChartControl.Axis.X.Labels.SeriesLabels.FormatString = "<SERIES_LABEL>";
                 this.ultraChartControl.Axis.X.Labels.Visible = false;

@@ -53,7 +53,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 this.ultraChartControl.Axis.X.Labels.Orientation = TextOrientation.Custom;
                 // The angle only applies because the orientation is Custom. At 64 degrees, long
                 // day labels do not overlap.
-                this.ultraChartControl.Axis.X.Labels.OrientationAngle = 64;
+                this.ultraChartControl.Axis.X.Labels.OrientationAngle = xAxesOrientationAngel;
                 this.ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = false;
 
                 this.ultraChartControl.Axis.X.Labels.ItemFormatString = "<ITEM_LABEL>";

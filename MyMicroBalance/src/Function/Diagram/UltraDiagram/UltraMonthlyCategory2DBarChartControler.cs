@@ -68,7 +68,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                     ultraChartControl.Axis.X.Labels.ItemFormatString = "<DATA_VALUE:00.##> " +
                                                                        ultraDiagramSettings.CurrencySymbol;
                     ultraChartControl.Axis.X.Labels.Orientation = TextOrientation.Custom;
-                    ultraChartControl.Axis.X.Labels.OrientationAngle = 64;
+                    ultraChartControl.Axis.X.Labels.OrientationAngle = xAxesOrientationAngel;
                     ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = false;
                 }
                 else

@@ -60,7 +60,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                     // "07.5" followed by the currency symbol.
                     this.ultraChartControl.Axis.X.Labels.ItemFormatString = "<DATA_VALUE:00.##> " + ultraDiagramSettings.CurrencySymbol;
                     this.ultraChartControl.Axis.X.Labels.Orientation = TextOrientation.Custom;
-                    this.ultraChartControl.Axis.X.Labels.OrientationAngle = 64;
+                    this.ultraChartControl.Axis.X.Labels.OrientationAngle = xAxesOrientationAngel;
                     this.ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = false;
                 }
                 else

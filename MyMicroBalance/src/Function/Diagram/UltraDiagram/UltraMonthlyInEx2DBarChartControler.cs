@@ -78,7 +78,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 ultraChartControl.Axis.X.Labels.SeriesLabels.Orientation = TextOrientation.Custom;
                 // Here the series labels are tilted by 64 degrees and the item labels are hidden,
                 // so only one label row appears under the columns.
-                ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = 64;
+                ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = xAxesOrientationAngel;
                 ultraChartControl.Axis.X.Labels.Visible = false;
                 
                 // rotate labels in Y Axis

@@ -115,7 +115,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 // rotate labels in x axis
                 ultraChartControl.Axis.X.Labels.Orientation = TextOrientation.Custom;
                 // X labels are tilted by 64 degrees so that many time steps fit on the axis.
-                ultraChartControl.Axis.X.Labels.OrientationAngle = 64;
+                ultraChartControl.Axis.X.Labels.OrientationAngle = xAxesOrientationAngel;
 
                 ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = false;
                 if (ultraDiagramSettings.CompareMode)

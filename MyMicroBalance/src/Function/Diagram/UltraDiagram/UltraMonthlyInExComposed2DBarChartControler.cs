@@ -194,7 +194,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 ultraChartControl.Axis.X.Labels.SeriesLabels.HorizontalAlign = StringAlignment.Center;
                 ultraChartControl.Axis.X.Labels.SeriesLabels.Layout.Behavior = AxisLabelLayoutBehaviors.None;
                 ultraChartControl.Axis.X.Labels.SeriesLabels.Orientation = TextOrientation.Custom;
-                ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = 64;
+                ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = xAxesOrientationAngel;
                 ultraChartControl.Axis.X.Labels.SeriesLabels.VerticalAlign = StringAlignment.Center;
                 ultraChartControl.Axis.X.Labels.VerticalAlign = StringAlignment.Center;
                 ultraChartControl.Axis.X.Labels.Visible = false;

@@ -49,7 +49,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 
                 this.ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = true;
                 this.ultraChartControl.Axis.X.Labels.SeriesLabels.Orientation = TextOrientation.Custom;
-                this.ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = 64;
+                this.ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = xAxesOrientationAngel;
                 this.ultraChartControl.Axis.X.Labels.SeriesLabels.FormatString = "<SERIES_LABEL>";
 
                 this.ultraChartControl.Axis.X.Labels.Visible = false;

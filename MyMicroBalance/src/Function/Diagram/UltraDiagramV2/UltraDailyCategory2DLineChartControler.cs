@@ -44,7 +44,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
                 base.performDiagramSettings();
 
                 this.ultraChartControl.Axis.X.Labels.Orientation = TextOrientation.Custom;
-                this.ultraChartControl.Axis.X.Labels.OrientationAngle = 64;
+                this.ultraChartControl.Axis.X.Labels.OrientationAngle = xAxesOrientationAngel;
                 this.ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = false;
                 this.ultraChartControl.Axis.X.Labels.ItemFormatString = "<ITEM_LABEL>";
 

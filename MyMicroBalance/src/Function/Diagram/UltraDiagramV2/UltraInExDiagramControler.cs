@@ -333,7 +333,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
                     // so 5 shows as 05.
                     this.ultraChartControl.Axis.X.Labels.ItemFormatString = "<DATA_VALUE:00.##> " + ultraDiagramSettings.CurrencySymbol;
                     this.ultraChartControl.Axis.X.Labels.Orientation = TextOrientation.Custom;
-                    this.ultraChartControl.Axis.X.Labels.OrientationAngle = 64;
+                    this.ultraChartControl.Axis.X.Labels.OrientationAngle = xAxesOrientationAngel;
                     this.ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = false;
                 }
                 else
@@ -610,7 +610,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
                     this.ultraChartControl.Axis.X.Labels.Visible = true;
                     this.ultraChartControl.Axis.X.Labels.ItemFormatString = "<DATA_VALUE:00.##> " + ultraDiagramSettings.CurrencySymbol;
                     this.ultraChartControl.Axis.X.Labels.Orientation = TextOrientation.Custom;
-                    this.ultraChartControl.Axis.X.Labels.OrientationAngle = 64;
+                    this.ultraChartControl.Axis.X.Labels.OrientationAngle = xAxesOrientationAngel;
                     this.ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = false;
                 }
                 else

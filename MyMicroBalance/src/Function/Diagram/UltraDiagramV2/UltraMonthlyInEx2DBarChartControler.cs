@@ -64,7 +64,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 
                 //Display month names as x axis texts
                 ultraChartControl.Axis.X.Labels.SeriesLabels.Orientation = Infragistics.UltraChart.Shared.Styles.TextOrientation.Custom;
-                ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = 64;
+                ultraChartControl.Axis.X.Labels.SeriesLabels.OrientationAngle = xAxesOrientationAngel;
                 // Only the rotated series labels carry the month names; the item labels are
                 // hidden.
                 ultraChartControl.Axis.X.Labels.Visible = false;

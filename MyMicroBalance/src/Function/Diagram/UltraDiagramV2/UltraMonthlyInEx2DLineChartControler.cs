@@ -115,7 +115,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 
                 //Display month names as x axis texts
                 ultraChartControl.Axis.X.Labels.Orientation = Infragistics.UltraChart.Shared.Styles.TextOrientation.Custom;
-                ultraChartControl.Axis.X.Labels.OrientationAngle = 64;
+                ultraChartControl.Axis.X.Labels.OrientationAngle = xAxesOrientationAngel;
                 ultraChartControl.Axis.X.Labels.SeriesLabels.Visible = false;
                 //Extent for the x axis CompareMode descriptions
                 if (ultraDiagramSettings.CompareMode)
