@@ -70,36 +70,31 @@ namespace MyMicroBalance.Function.Localisation
 			CultureInfo myCulture = MyMicroBalanceBaseCultur.getUserLocalisationCultureInfo();
 			// "N2" always gives two decimals with group separators, rounding. For example,
 			// 1234.567 becomes "1.234,57" under de-AT.
-			string tempStr = d.ToString("N2", myCulture);
-			return tempStr;
+			return d.ToString("N2", myCulture);
 		}
 
 		public static string convertDoubleToInvariantAmount(double d)
 		{
 
 			CultureInfo myCulture = MyMicroBalanceBaseCultur.getInvariantCultureInfo();
-			string tempStr = d.ToString("N2", myCulture);
-			return tempStr;
+			return d.ToString("N2", myCulture);
 		}	
 
 		public static string convertDoubleToSpecificAmount(double d, System.Globalization.CultureInfo specificCulturInfo)
 		{
-			string tempStr = d.ToString("N2", specificCulturInfo);
-			return tempStr;
+			return d.ToString("N2", specificCulturInfo);
 		}
 
 		public static string convertDoubleToWELTATROStandard(double d)
 		{
 
 			CultureInfo myCulture = MyMicroBalanceBaseCultur.getDatamodelCultureInfo();
-			string tempStr = d.ToString("N2", myCulture);
-			return tempStr;
+			return d.ToString("N2", myCulture);
 		}
 
 		public CultureInfo getUserCultureInfo()
 		{
-			CultureInfo myCulture = MyMicroBalanceBaseCultur.getUserLocalisationCultureInfo();
-			return myCulture;
+			return MyMicroBalanceBaseCultur.getUserLocalisationCultureInfo();
 		}
 	}
 

@@ -65,8 +65,7 @@ namespace MyMicroBalance.Function.Statistics
                 foreach (SingleEntry singleEntry in singleEntries)
                 {
                     Value defaultValue = singleEntry.getValueByPropertyId(defaultProperty.Id);
-                    Object valueObject = defaultValue.ValueObject;
-                    entryValue = Convert.ToDouble(valueObject);
+                    entryValue = Convert.ToDouble(defaultValue.ValueObject);
                     // Entries of any other kind are neither summed nor counted.
                     if (singleEntry.Kind.Equals(EntryKind.Income))
                     {

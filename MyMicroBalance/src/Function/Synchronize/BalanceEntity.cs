@@ -93,8 +93,7 @@ namespace MyMicroBalance.Function.Synchronize
         public override bool harmonize(SyncEntity remoteEntity)
         {
             // Balances have no ids of their own to replace, so harmonizing always succeeds.
-            bool success = true;
-            return success;
+            return true;
         }
     }
 }

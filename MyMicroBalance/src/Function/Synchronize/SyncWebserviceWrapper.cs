@@ -574,20 +574,17 @@ namespace MyMicroBalance.Function.Synchronize
                 if (p.GetType() == typeof(Datamodel.SimpleProperty))
                 {
                     Datamodel.SimpleProperty simpleprop = (Datamodel.SimpleProperty)p;
-                    MyMicroBalance.MmbmSyncService.SimpleProperty msimpleProp = new MyMicroBalance.MmbmSyncService.SimpleProperty(simpleprop);
-                    prop = msimpleProp;
+                    prop = new MyMicroBalance.MmbmSyncService.SimpleProperty(simpleprop);
                 }
                 else if (p.GetType() == typeof(Datamodel.MathProperty))
                 {
                     Datamodel.MathProperty mathprop = (Datamodel.MathProperty)p;
-                    MyMicroBalance.MmbmSyncService.MathProperty mmathProp = new MyMicroBalance.MmbmSyncService.MathProperty(mathprop);
-                    prop = mmathProp;
+                    prop = new MyMicroBalance.MmbmSyncService.MathProperty(mathprop);
                 }
                 else if (p.GetType() == typeof(Datamodel.AmountProperty))
                 {
                     Datamodel.AmountProperty amountprop = (Datamodel.AmountProperty)p;
-                    MyMicroBalance.MmbmSyncService.AmountProperty mamountProp = new MyMicroBalance.MmbmSyncService.AmountProperty(amountprop);
-                    prop = mamountProp;
+                    prop = new MyMicroBalance.MmbmSyncService.AmountProperty(amountprop);
                 }
                 // Retries only when the server answers with success = false, up to 4 attempts. A
                 // thrown exception ends the loop at once.

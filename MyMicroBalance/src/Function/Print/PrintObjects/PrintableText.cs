@@ -66,10 +66,7 @@ namespace MyMicroBalance.Function.Print.PrintObjects {
     }
 
     public virtual float calculateTextHeight(PrintPageEventArgs e) {
-      Graphics g = e.Graphics;
-      double result = g.MeasureString(text, printFont).Height;
-
-      return (float)result;
+      return e.Graphics.MeasureString(text, printFont).Height;
     }
 
     /// <summary>
@@ -77,17 +74,11 @@ namespace MyMicroBalance.Function.Print.PrintObjects {
     /// height.
     /// </summary>
     public float calculateTextHeightWithoutSpace(PrintPageEventArgs e) {
-      Graphics g = e.Graphics;
-      double result = g.MeasureString(text, printFont).Height;
-
-      return (float)result;
+      return e.Graphics.MeasureString(text, printFont).Height;
     }
 
     public virtual float calculateTextWidth(PrintPageEventArgs e) {
-      Graphics g = e.Graphics;
-      double result = g.MeasureString(text, printFont).Width;
-
-      return (float)result;
+      return e.Graphics.MeasureString(text, printFont).Width;
     }
 
     public virtual float calculateTextYSpace(PrintPageEventArgs e) {
