@@ -16,48 +16,48 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
         /// </summary>
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
-            Infragistics.Win.Appearance a = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance b = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance c = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance d = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance e = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance f = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance g = new Infragistics.Win.Appearance();
-            Infragistics.UltraChart.Resources.Appearance.PaintElement h = new Infragistics.UltraChart.Resources.Appearance.PaintElement();
-            Infragistics.UltraChart.Resources.Appearance.ColumnLineChartAppearance i = new Infragistics.UltraChart.Resources.Appearance.ColumnLineChartAppearance();
-            Infragistics.UltraChart.Resources.Appearance.DoughnutChartAppearance j = new Infragistics.UltraChart.Resources.Appearance.DoughnutChartAppearance();
-            Infragistics.UltraChart.Resources.Appearance.GradientEffect k = new Infragistics.UltraChart.Resources.Appearance.GradientEffect();
-            Infragistics.UltraChart.Resources.Appearance.GanttChartAppearance m = new Infragistics.UltraChart.Resources.Appearance.GanttChartAppearance();
-            Infragistics.UltraChart.Resources.Appearance.PaintElement n = new Infragistics.UltraChart.Resources.Appearance.PaintElement();
-            Infragistics.UltraChart.Resources.Appearance.PaintElement o = new Infragistics.UltraChart.Resources.Appearance.PaintElement();
-            Infragistics.UltraChart.Resources.Appearance.RadarChartAppearance p = new Infragistics.UltraChart.Resources.Appearance.RadarChartAppearance();
-            Infragistics.UltraChart.Resources.Appearance.SplineAreaChart3DAppearance q = new Infragistics.UltraChart.Resources.Appearance.SplineAreaChart3DAppearance();
-            Infragistics.UltraChart.Resources.Appearance.SplineChart3DAppearance r = new Infragistics.UltraChart.Resources.Appearance.SplineChart3DAppearance();
-            Infragistics.UltraChart.Resources.Appearance.View3DAppearance s = new Infragistics.UltraChart.Resources.Appearance.View3DAppearance();
-            Infragistics.UltraChart.Resources.Appearance.TreeMapChartAppearance t = new Infragistics.UltraChart.Resources.Appearance.TreeMapChartAppearance();
-            Infragistics.Win.Appearance v = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinTabControl.UltraTab x = new Infragistics.Win.UltraWinTabControl.UltraTab();
-            Infragistics.Win.Appearance y = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance ac = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinTabControl.UltraTab @as = new Infragistics.Win.UltraWinTabControl.UltraTab();
-            Infragistics.Win.Appearance bb = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance bg = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinTabControl.UltraTab bv = new Infragistics.Win.UltraWinTabControl.UltraTab();
-            Infragistics.Win.Appearance by = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance ca = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinTabControl.UltraTab @do = new Infragistics.Win.UltraWinTabControl.UltraTab();
-            Infragistics.Win.Appearance dt = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance ex = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinTabControl.UltraTab fg = new Infragistics.Win.UltraWinTabControl.UltraTab();
-            Infragistics.Win.Appearance id = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance @if = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinTabControl.UltraTab @in = new Infragistics.Win.UltraWinTabControl.UltraTab();
-            Infragistics.Win.Appearance @is = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance lv = new Infragistics.Win.Appearance();
-            Infragistics.Win.UltraWinTabControl.UltraTab on = new Infragistics.Win.UltraWinTabControl.UltraTab();
-            Infragistics.Win.Appearance or = new Infragistics.Win.Appearance();
-            Infragistics.Win.Appearance ov = new Infragistics.Win.Appearance();
-            System.ComponentModel.ComponentResourceManager pc = new System.ComponentModel.ComponentResourceManager(typeof(MyMicroBalance.UserInterface.UltraDiagramV2.UltraDiagramBase));
+            Infragistics.Win.Appearance appearance1 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance2 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance3 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance4 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance5 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance6 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance7 = new Infragistics.Win.Appearance();
+            Infragistics.UltraChart.Resources.Appearance.PaintElement paintElement1 = new Infragistics.UltraChart.Resources.Appearance.PaintElement();
+            Infragistics.UltraChart.Resources.Appearance.ColumnLineChartAppearance columnLineChartAppearance1 = new Infragistics.UltraChart.Resources.Appearance.ColumnLineChartAppearance();
+            Infragistics.UltraChart.Resources.Appearance.DoughnutChartAppearance doughnutChartAppearance1 = new Infragistics.UltraChart.Resources.Appearance.DoughnutChartAppearance();
+            Infragistics.UltraChart.Resources.Appearance.GradientEffect gradientEffect1 = new Infragistics.UltraChart.Resources.Appearance.GradientEffect();
+            Infragistics.UltraChart.Resources.Appearance.GanttChartAppearance ganttChartAppearance1 = new Infragistics.UltraChart.Resources.Appearance.GanttChartAppearance();
+            Infragistics.UltraChart.Resources.Appearance.PaintElement paintElement2 = new Infragistics.UltraChart.Resources.Appearance.PaintElement();
+            Infragistics.UltraChart.Resources.Appearance.PaintElement paintElement3 = new Infragistics.UltraChart.Resources.Appearance.PaintElement();
+            Infragistics.UltraChart.Resources.Appearance.RadarChartAppearance radarChartAppearance1 = new Infragistics.UltraChart.Resources.Appearance.RadarChartAppearance();
+            Infragistics.UltraChart.Resources.Appearance.SplineAreaChart3DAppearance splineAreaChart3DAppearance1 = new Infragistics.UltraChart.Resources.Appearance.SplineAreaChart3DAppearance();
+            Infragistics.UltraChart.Resources.Appearance.SplineChart3DAppearance splineChart3DAppearance1 = new Infragistics.UltraChart.Resources.Appearance.SplineChart3DAppearance();
+            Infragistics.UltraChart.Resources.Appearance.View3DAppearance view3DAppearance1 = new Infragistics.UltraChart.Resources.Appearance.View3DAppearance();
+            Infragistics.UltraChart.Resources.Appearance.TreeMapChartAppearance treeMapChartAppearance1 = new Infragistics.UltraChart.Resources.Appearance.TreeMapChartAppearance();
+            Infragistics.Win.Appearance appearance8 = new Infragistics.Win.Appearance();
+            Infragistics.Win.UltraWinTabControl.UltraTab ultraTab1 = new Infragistics.Win.UltraWinTabControl.UltraTab();
+            Infragistics.Win.Appearance appearance9 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance10 = new Infragistics.Win.Appearance();
+            Infragistics.Win.UltraWinTabControl.UltraTab ultraTab2 = new Infragistics.Win.UltraWinTabControl.UltraTab();
+            Infragistics.Win.Appearance appearance11 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance12 = new Infragistics.Win.Appearance();
+            Infragistics.Win.UltraWinTabControl.UltraTab ultraTab3 = new Infragistics.Win.UltraWinTabControl.UltraTab();
+            Infragistics.Win.Appearance appearance13 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance14 = new Infragistics.Win.Appearance();
+            Infragistics.Win.UltraWinTabControl.UltraTab ultraTab4 = new Infragistics.Win.UltraWinTabControl.UltraTab();
+            Infragistics.Win.Appearance appearance15 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance16 = new Infragistics.Win.Appearance();
+            Infragistics.Win.UltraWinTabControl.UltraTab ultraTab5 = new Infragistics.Win.UltraWinTabControl.UltraTab();
+            Infragistics.Win.Appearance appearance17 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance18 = new Infragistics.Win.Appearance();
+            Infragistics.Win.UltraWinTabControl.UltraTab ultraTab6 = new Infragistics.Win.UltraWinTabControl.UltraTab();
+            Infragistics.Win.Appearance appearance19 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance20 = new Infragistics.Win.Appearance();
+            Infragistics.Win.UltraWinTabControl.UltraTab ultraTab7 = new Infragistics.Win.UltraWinTabControl.UltraTab();
+            Infragistics.Win.Appearance appearance21 = new Infragistics.Win.Appearance();
+            Infragistics.Win.Appearance appearance22 = new Infragistics.Win.Appearance();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MyMicroBalance.UserInterface.UltraDiagramV2.UltraDiagramBase));
             this.tabPageIEBarChart = new Infragistics.Win.UltraWinTabControl.UltraTabPageControl();
             this.grbxCompareTo = new Infragistics.Win.Misc.UltraGroupBox();
             this.cmbxMonth = new Infragistics.Win.UltraWinEditors.UltraComboEditor();
@@ -235,8 +235,8 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             //
             // grbxCompareTo
             //
-            a.BackColor = System.Drawing.Color.Transparent;
-            this.grbxCompareTo.Appearance = a;
+            appearance1.BackColor = System.Drawing.Color.Transparent;
+            this.grbxCompareTo.Appearance = appearance1;
             this.grbxCompareTo.BorderStyle = Infragistics.Win.Misc.GroupBoxBorderStyle.RoundedSoft;
             this.grbxCompareTo.Controls.Add(this.cmbxMonth);
             this.grbxCompareTo.Controls.Add(this.cmbxYear);
@@ -278,8 +278,8 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             //
             // grbxRepresent
             //
-            b.BackColor = System.Drawing.Color.Transparent;
-            this.grbxRepresent.Appearance = b;
+            appearance2.BackColor = System.Drawing.Color.Transparent;
+            this.grbxRepresent.Appearance = appearance2;
             this.grbxRepresent.BorderStyle = Infragistics.Win.Misc.GroupBoxBorderStyle.RoundedSoft;
             this.grbxRepresent.Controls.Add(this.chbxShowAllValues);
             this.grbxRepresent.Controls.Add(this.chbxShowNegativeValues);
@@ -311,8 +311,8 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             //
             // grbxDisplayValues
             //
-            c.BackColor = System.Drawing.Color.Transparent;
-            this.grbxDisplayValues.Appearance = c;
+            appearance3.BackColor = System.Drawing.Color.Transparent;
+            this.grbxDisplayValues.Appearance = appearance3;
             this.grbxDisplayValues.BorderStyle = Infragistics.Win.Misc.GroupBoxBorderStyle.RoundedSoft;
             this.grbxDisplayValues.Controls.Add(this.chbxShowIncome);
             this.grbxDisplayValues.Controls.Add(this.chbxShowCarryOver);
@@ -367,9 +367,9 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             //
             // grbxCompareTo2
             //
-            d.BackColor = System.Drawing.Color.Transparent;
-            d.BackColor2 = System.Drawing.Color.Transparent;
-            this.grbxCompareTo2.Appearance = d;
+            appearance4.BackColor = System.Drawing.Color.Transparent;
+            appearance4.BackColor2 = System.Drawing.Color.Transparent;
+            this.grbxCompareTo2.Appearance = appearance4;
             this.grbxCompareTo2.BorderStyle = Infragistics.Win.Misc.GroupBoxBorderStyle.RoundedSoft;
             this.grbxCompareTo2.Controls.Add(this.cmbxMonth2);
             this.grbxCompareTo2.Controls.Add(this.cmbxYear2);
@@ -411,9 +411,9 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             //
             // grbxRepresent2
             //
-            e.BackColor = System.Drawing.Color.Transparent;
-            e.BackColor2 = System.Drawing.Color.Transparent;
-            this.grbxRepresent2.Appearance = e;
+            appearance5.BackColor = System.Drawing.Color.Transparent;
+            appearance5.BackColor2 = System.Drawing.Color.Transparent;
+            this.grbxRepresent2.Appearance = appearance5;
             this.grbxRepresent2.BorderStyle = Infragistics.Win.Misc.GroupBoxBorderStyle.RoundedSoft;
             this.grbxRepresent2.Controls.Add(this.chbxShowAllValues2);
             this.grbxRepresent2.Controls.Add(this.chbxShowNegativeValues2);
@@ -445,9 +445,9 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             //
             // grbxDisplayValues2
             //
-            f.BackColor = System.Drawing.Color.Transparent;
-            f.BackColor2 = System.Drawing.Color.Transparent;
-            this.grbxDisplayValues2.Appearance = f;
+            appearance6.BackColor = System.Drawing.Color.Transparent;
+            appearance6.BackColor2 = System.Drawing.Color.Transparent;
+            this.grbxDisplayValues2.Appearance = appearance6;
             this.grbxDisplayValues2.BorderStyle = Infragistics.Win.Misc.GroupBoxBorderStyle.RoundedSoft;
             this.grbxDisplayValues2.Controls.Add(this.chbxShowIncome2);
             this.grbxDisplayValues2.Controls.Add(this.chbxShowCarryOver2);
@@ -502,9 +502,9 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             // grbxDisplayValues3
             //
             this.grbxDisplayValues3.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            g.BackColor = System.Drawing.Color.Transparent;
-            g.BackColor2 = System.Drawing.Color.Transparent;
-            this.grbxDisplayValues3.Appearance = g;
+            appearance7.BackColor = System.Drawing.Color.Transparent;
+            appearance7.BackColor2 = System.Drawing.Color.Transparent;
+            this.grbxDisplayValues3.Appearance = appearance7;
             this.grbxDisplayValues3.BorderStyle = Infragistics.Win.Misc.GroupBoxBorderStyle.RoundedSoft;
             this.grbxDisplayValues3.Controls.Add(this.chBxSubcatSeparate6);
             this.grbxDisplayValues3.Controls.Add(this.chbxShowIncome3);
@@ -1044,9 +1044,9 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.ultraChartPanel.Axis.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(248)))), ((int)(((byte)(220)))));
-            h.ElementType = Infragistics.UltraChart.Shared.Styles.PaintElementType.None;
-            h.Fill = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(248)))), ((int)(((byte)(220)))));
-            this.ultraChartPanel.Axis.PE = h;
+            paintElement1.ElementType = Infragistics.UltraChart.Shared.Styles.PaintElementType.None;
+            paintElement1.Fill = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(248)))), ((int)(((byte)(220)))));
+            this.ultraChartPanel.Axis.PE = paintElement1;
             this.ultraChartPanel.Axis.X.Extent = 54;
             this.ultraChartPanel.Axis.X.Labels.Font = new System.Drawing.Font("Verdana", 7F);
             this.ultraChartPanel.Axis.X.Labels.FontColor = System.Drawing.Color.DimGray;
@@ -1212,25 +1212,25 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             this.ultraChartPanel.ColorModel.ColorEnd = System.Drawing.Color.DarkRed;
             this.ultraChartPanel.ColorModel.ModelStyle = Infragistics.UltraChart.Shared.Styles.ColorModels.LinearRange;
             this.ultraChartPanel.ColorModel.Scaling = Infragistics.UltraChart.Shared.Styles.ColorScaling.Oscillating;
-            i.Column.SeriesSpacing = 0;
-            this.ultraChartPanel.ColumnLineChart = i;
-            this.ultraChartPanel.DoughnutChart3D = j;
-            this.ultraChartPanel.Effects.Effects.Add(k);
-            n.Fill = System.Drawing.Color.Yellow;
-            m.CompletePercentagesPE = n;
-            o.Fill = System.Drawing.Color.White;
-            m.EmptyPercentagesPE = o;
-            m.LinkLineStyle.EndStyle = Infragistics.UltraChart.Shared.Styles.LineCapStyle.ArrowAnchor;
-            m.OwnersLabelStyle.Font = new System.Drawing.Font("Microsoft Sans Serif", 7.8F);
-            this.ultraChartPanel.GanttChart = m;
+            columnLineChartAppearance1.Column.SeriesSpacing = 0;
+            this.ultraChartPanel.ColumnLineChart = columnLineChartAppearance1;
+            this.ultraChartPanel.DoughnutChart3D = doughnutChartAppearance1;
+            this.ultraChartPanel.Effects.Effects.Add(gradientEffect1);
+            paintElement2.Fill = System.Drawing.Color.Yellow;
+            ganttChartAppearance1.CompletePercentagesPE = paintElement2;
+            paintElement3.Fill = System.Drawing.Color.White;
+            ganttChartAppearance1.EmptyPercentagesPE = paintElement3;
+            ganttChartAppearance1.LinkLineStyle.EndStyle = Infragistics.UltraChart.Shared.Styles.LineCapStyle.ArrowAnchor;
+            ganttChartAppearance1.OwnersLabelStyle.Font = new System.Drawing.Font("Microsoft Sans Serif", 7.8F);
+            this.ultraChartPanel.GanttChart = ganttChartAppearance1;
             this.ultraChartPanel.Legend.Visible = true;
             this.ultraChartPanel.Location = new System.Drawing.Point(1, 45);
             this.ultraChartPanel.Name = "ultraChartPanel";
-            p.SplineTension = 0F;
-            this.ultraChartPanel.RadarChart = p;
+            radarChartAppearance1.SplineTension = 0F;
+            this.ultraChartPanel.RadarChart = radarChartAppearance1;
             this.ultraChartPanel.Size = new System.Drawing.Size(653, 241);
-            this.ultraChartPanel.SplineAreaChart3D = q;
-            this.ultraChartPanel.SplineChart3D = r;
+            this.ultraChartPanel.SplineAreaChart3D = splineAreaChart3DAppearance1;
+            this.ultraChartPanel.SplineChart3D = splineChart3DAppearance1;
             this.ultraChartPanel.TabIndex = 0;
             this.ultraChartPanel.TitleBottom.HorizontalAlign = System.Drawing.StringAlignment.Center;
             this.ultraChartPanel.TitleBottom.Text = "Zeitverlauf";
@@ -1241,23 +1241,23 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             this.ultraChartPanel.TitleTop.Text = "Titel";
             this.ultraChartPanel.Tooltips.HighlightFillColor = System.Drawing.Color.DimGray;
             this.ultraChartPanel.Tooltips.HighlightOutlineColor = System.Drawing.Color.DarkGray;
-            s.XRotation = 140;
-            s.YRotation = 0;
-            s.ZRotation = 360;
-            this.ultraChartPanel.Transform3D = s;
-            t.IndexOrder = null;
-            t.LabelStyle.Font = new System.Drawing.Font("Microsoft Sans Serif", 7.8F);
-            t.LabelStyle.VerticalAlign = System.Drawing.StringAlignment.Near;
-            this.ultraChartPanel.TreeMapChart = t;
+            view3DAppearance1.XRotation = 140;
+            view3DAppearance1.YRotation = 0;
+            view3DAppearance1.ZRotation = 360;
+            this.ultraChartPanel.Transform3D = view3DAppearance1;
+            treeMapChartAppearance1.IndexOrder = null;
+            treeMapChartAppearance1.LabelStyle.Font = new System.Drawing.Font("Microsoft Sans Serif", 7.8F);
+            treeMapChartAppearance1.LabelStyle.VerticalAlign = System.Drawing.StringAlignment.Near;
+            this.ultraChartPanel.TreeMapChart = treeMapChartAppearance1;
             this.ultraChartPanel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.ultraChartPanel_MouseMove);
             //
             // mainTabControl
             //
             this.mainTabControl.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            v.BackColor = System.Drawing.Color.Transparent;
-            v.BackColor2 = System.Drawing.Color.Transparent;
-            this.mainTabControl.Appearance = v;
+            appearance8.BackColor = System.Drawing.Color.Transparent;
+            appearance8.BackColor2 = System.Drawing.Color.Transparent;
+            this.mainTabControl.Appearance = appearance8;
             this.mainTabControl.Controls.Add(this.ultraTabSharedControlsPage1);
             this.mainTabControl.Controls.Add(this.tabPageIEBarChart);
             this.mainTabControl.Controls.Add(this.ultraTabPageControl2);
@@ -1274,63 +1274,63 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             this.mainTabControl.TabIndex = 2;
             this.mainTabControl.TabLayoutStyle = Infragistics.Win.UltraWinTabs.TabLayoutStyle.SingleRowFixed;
             this.mainTabControl.TabOrientation = Infragistics.Win.UltraWinTabs.TabOrientation.BottomLeft;
-            y.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_ea;
-            x.Appearance = y;
-            x.Key = "eabartab";
-            ac.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_ea;
-            x.SelectedAppearance = ac;
-            x.TabPage = this.tabPageIEBarChart;
-            x.Text = "E/A Balkendiagramm";
-            bb.Image = global::MyMicroBalance.Properties.Resources.icons8_liniendiagramm_16;
-            @as.Appearance = bb;
-            @as.Key = "ealinetab";
-            bg.Image = global::MyMicroBalance.Properties.Resources.icons8_liniendiagramm_16;
-            @as.SelectedAppearance = bg;
-            @as.TabPage = this.ultraTabPageControl2;
-            @as.Text = "E/A Liniendiagramm";
-            by.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_gruppen_quer;
-            bv.Appearance = by;
-            bv.Key = "catPMBar";
-            ca.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_gruppen_quer;
-            bv.SelectedAppearance = ca;
-            bv.TabPage = this.ultraTabPageControl4;
-            bv.Text = "Gruppen gesamt (Balkendiag.)";
-            dt.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_gruppen;
-            @do.Appearance = dt;
-            @do.Key = "catPDBar";
-            ex.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_gruppen;
-            @do.SelectedAppearance = ex;
-            @do.TabPage = this.ultraTabPageControl1;
-            @do.Text = "Gruppen einzeln (Balkendiag.)";
-            id.Image = global::MyMicroBalance.Properties.Resources.icons8_liniendiagramm_16;
-            fg.Appearance = id;
-            fg.Key = "catPDLine";
-            @if.Image = global::MyMicroBalance.Properties.Resources.icons8_liniendiagramm_16;
-            fg.SelectedAppearance = @if;
-            fg.TabPage = this.ultraTabPageControl5;
-            fg.Text = "Gruppen einzeln (Liniendiag.)";
-            @is.Image = global::MyMicroBalance.Properties.Resources.icons8_kreisdiagramm_16;
-            @in.Appearance = @is;
-            @in.Key = "catPMPie";
-            lv.Image = global::MyMicroBalance.Properties.Resources.icons8_kreisdiagramm_16;
-            @in.SelectedAppearance = lv;
-            @in.TabPage = this.ultraTabPageControl3;
-            @in.Text = "Gruppen gesamt (Kreisdiag.)";
-            or.Image = global::MyMicroBalance.Properties.Resources.icons8_filter_16;
-            on.Appearance = or;
-            on.Key = "catFunnel";
-            ov.Image = global::MyMicroBalance.Properties.Resources.icons8_filter_16;
-            on.SelectedAppearance = ov;
-            on.TabPage = this.ultraTabPageControl6;
-            on.Text = "Gruppentrichter";
+            appearance9.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_ea;
+            ultraTab1.Appearance = appearance9;
+            ultraTab1.Key = "eabartab";
+            appearance10.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_ea;
+            ultraTab1.SelectedAppearance = appearance10;
+            ultraTab1.TabPage = this.tabPageIEBarChart;
+            ultraTab1.Text = "E/A Balkendiagramm";
+            appearance11.Image = global::MyMicroBalance.Properties.Resources.icons8_liniendiagramm_16;
+            ultraTab2.Appearance = appearance11;
+            ultraTab2.Key = "ealinetab";
+            appearance12.Image = global::MyMicroBalance.Properties.Resources.icons8_liniendiagramm_16;
+            ultraTab2.SelectedAppearance = appearance12;
+            ultraTab2.TabPage = this.ultraTabPageControl2;
+            ultraTab2.Text = "E/A Liniendiagramm";
+            appearance13.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_gruppen_quer;
+            ultraTab3.Appearance = appearance13;
+            ultraTab3.Key = "catPMBar";
+            appearance14.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_gruppen_quer;
+            ultraTab3.SelectedAppearance = appearance14;
+            ultraTab3.TabPage = this.ultraTabPageControl4;
+            ultraTab3.Text = "Gruppen gesamt (Balkendiag.)";
+            appearance15.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_gruppen;
+            ultraTab4.Appearance = appearance15;
+            ultraTab4.Key = "catPDBar";
+            appearance16.Image = global::MyMicroBalance.Properties.Resources.icons8_balkendiagramm_16_gruppen;
+            ultraTab4.SelectedAppearance = appearance16;
+            ultraTab4.TabPage = this.ultraTabPageControl1;
+            ultraTab4.Text = "Gruppen einzeln (Balkendiag.)";
+            appearance17.Image = global::MyMicroBalance.Properties.Resources.icons8_liniendiagramm_16;
+            ultraTab5.Appearance = appearance17;
+            ultraTab5.Key = "catPDLine";
+            appearance18.Image = global::MyMicroBalance.Properties.Resources.icons8_liniendiagramm_16;
+            ultraTab5.SelectedAppearance = appearance18;
+            ultraTab5.TabPage = this.ultraTabPageControl5;
+            ultraTab5.Text = "Gruppen einzeln (Liniendiag.)";
+            appearance19.Image = global::MyMicroBalance.Properties.Resources.icons8_kreisdiagramm_16;
+            ultraTab6.Appearance = appearance19;
+            ultraTab6.Key = "catPMPie";
+            appearance20.Image = global::MyMicroBalance.Properties.Resources.icons8_kreisdiagramm_16;
+            ultraTab6.SelectedAppearance = appearance20;
+            ultraTab6.TabPage = this.ultraTabPageControl3;
+            ultraTab6.Text = "Gruppen gesamt (Kreisdiag.)";
+            appearance21.Image = global::MyMicroBalance.Properties.Resources.icons8_filter_16;
+            ultraTab7.Appearance = appearance21;
+            ultraTab7.Key = "catFunnel";
+            appearance22.Image = global::MyMicroBalance.Properties.Resources.icons8_filter_16;
+            ultraTab7.SelectedAppearance = appearance22;
+            ultraTab7.TabPage = this.ultraTabPageControl6;
+            ultraTab7.Text = "Gruppentrichter";
             this.mainTabControl.Tabs.AddRange(new Infragistics.Win.UltraWinTabControl.UltraTab[] {
-            x,
-            @as,
-            bv,
-            @do,
-            fg,
-            @in,
-            on});
+            ultraTab1,
+            ultraTab2,
+            ultraTab3,
+            ultraTab4,
+            ultraTab5,
+            ultraTab6,
+            ultraTab7});
             this.mainTabControl.TabSize = new System.Drawing.Size(0, 45);
             this.mainTabControl.ActiveTabChanged += new Infragistics.Win.UltraWinTabControl.ActiveTabChangedEventHandler(this.mainTabControl_ActiveTabChanged);
             this.mainTabControl.SelectedTabChanged += new Infragistics.Win.UltraWinTabControl.SelectedTabChangedEventHandler(this.ultraChartTabControl_SelectedTabChanged);
@@ -1343,7 +1343,7 @@ namespace MyMicroBalance.UserInterface.UltraDiagramV2
             //
             // imageListCharts
             //
-            this.imageListCharts.ImageStream = ((System.Windows.Forms.ImageListStreamer)(pc.GetObject("imageListCharts.ImageStream")));
+            this.imageListCharts.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageListCharts.ImageStream")));
             this.imageListCharts.TransparentColor = System.Drawing.Color.Transparent;
             this.imageListCharts.Images.SetKeyName(0, "Chart16.png");
             this.imageListCharts.Images.SetKeyName(1, "ChartBar16.png");
