@@ -111,24 +111,24 @@ namespace MyMicroBalance.Function.IO.File
             try
             {
                 ListViewItem lvi = null;
-                ListViewType item = ListViewType.Income;
-                foreach (Entry current in entryList)
+                ListViewType listViewType = ListViewType.Income;
+                foreach (Entry entry in entryList)
                 {
-                    if (current.Kind.Equals(EntryKind.Income))
+                    if (entry.Kind.Equals(EntryKind.Income))
                     {
-                        item = ListViewType.Income;
+                        listViewType = ListViewType.Income;
                     }
                     else
                     {
-                        item = ListViewType.Expenditures;
+                        listViewType = ListViewType.Expenditures;
                     }
                     // The date test runs only for single entries. Any other entry type falls
                     // through to the regular entry branch or is dropped.
-                    if (current is SingleEntry && ((SingleEntry)current).Date >= startDateTime && ((SingleEntry)current).Date <= endDateTime)
+                    if (entry is SingleEntry && ((SingleEntry)entry).Date >= startDateTime && ((SingleEntry)entry).Date <= endDateTime)
                     {
-                        SingleEntry singleEntry = (SingleEntry)current;
+                        SingleEntry singleEntry = (SingleEntry)entry;
                         lvi = new ListViewItem();
-                        lvi = this.listViewHelper.createSingleListViewItem(sortedColumnHeaders, item, lvi, singleEntry, singleEntry.Date, this.dateTimeColumnId);
+                        lvi = this.listViewHelper.createSingleListViewItem(sortedColumnHeaders, listViewType, lvi, singleEntry, singleEntry.Date, this.dateTimeColumnId);
                         if (singleEntry.Kind.Equals(EntryKind.Income))
                         {
                             listViewItemIncomeList.Add(lvi);
@@ -138,14 +138,14 @@ namespace MyMicroBalance.Function.IO.File
                             listViewItemExpendituresList.Add(lvi);
                         }
                     }
-                    else if (current is RegularEntry)
+                    else if (entry is RegularEntry)
                     {
-                        RegularEntry regularEntry = (RegularEntry)current;
-                        List<DateTime> list = regularEntry.calculateCurrentDateInDateTimeRange(startDateTime, endDateTime);
-                        foreach (DateTime current2 in list)
+                        RegularEntry regularEntry = (RegularEntry)entry;
+                        List<DateTime> occurrenceDates = regularEntry.calculateCurrentDateInDateTimeRange(startDateTime, endDateTime);
+                        foreach (DateTime occurrenceDate in occurrenceDates)
                         {
                             lvi = new ListViewItem();
-                            lvi = listViewHelper.createSingleListViewItem(sortedColumnHeaders, item, lvi, regularEntry, current2, this.dateTimeColumnId);
+                            lvi = listViewHelper.createSingleListViewItem(sortedColumnHeaders, listViewType, lvi, regularEntry, occurrenceDate, this.dateTimeColumnId);
                             if (regularEntry.Kind.Equals(EntryKind.Income))
                             {
                                 listViewItemIncomeList.Add(lvi);
@@ -191,19 +191,19 @@ namespace MyMicroBalance.Function.IO.File
         /// the paired rows, an optional carry-over line, and totals. Returns false after showing a
         /// message if writing fails. The file is always closed.
         /// </summary>
-        public bool exportToCSV(DateTime startTimeRange, DateTime endTimeRange, string fileName, Datamodel.Datamodel datamodel, bool amountC)
+        public bool exportToCSV(DateTime startTimeRange, DateTime endTimeRange, string fileName, Datamodel.Datamodel datamodel, bool withCarryOver)
         {
-            double num = 0.0;
+            double carryOver = 0.0;
             StreamWriter streamWriter = null;
-            string text = "";
+            string carryOverLine = "";
             bool result = true;
-            List<Entry> list = new List<Entry>();
-            SortedDictionary<int, ColumnHeader> sortedDictionary = new SortedDictionary<int, ColumnHeader>();
+            List<Entry> monthEntries = new List<Entry>();
+            SortedDictionary<int, ColumnHeader> sortedColumnHeaders = new SortedDictionary<int, ColumnHeader>();
             this.listViewHelper = new ListViewsHelperClass(datamodel);
             try
             {
-                sortedDictionary = this.listViewHelper.generateSortedColumnHeaders(datamodel.PropertyConfiguration.AllPropertiesList, this.dateTimeColumnId, this.temporaryDatePropertyName);
-                int num2 = this.calcNumberOfMonthToExport(startTimeRange, endTimeRange);
+                sortedColumnHeaders = this.listViewHelper.generateSortedColumnHeaders(datamodel.PropertyConfiguration.AllPropertiesList, this.dateTimeColumnId, this.temporaryDatePropertyName);
+                int numberOfMonthToExport = this.calcNumberOfMonthToExport(startTimeRange, endTimeRange);
                 DateTime dateTime = startTimeRange;
                 // Existing files are overwritten. Encoding.UTF8 writes a byte order mark at the
                 // start.
@@ -213,16 +213,16 @@ namespace MyMicroBalance.Function.IO.File
                 streamWriter.Write(Dictionary.getWord("year") + ";" + dateTime.Year.ToString());
                 streamWriter.Write(Environment.NewLine);
                 streamWriter.Write(Environment.NewLine);
-                for (int i = 0; i < num2; i++)
+                for (int i = 0; i < numberOfMonthToExport; i++)
                 {
                     // Single entries are loaded from the current step date to the end of that
                     // month. If the start date is not the 1st, days before it in the first month
                     // are not loaded.
                     datamodel.CurrentAccount.loadSingleEntries(dateTime, new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month)));
-                    list = new List<Entry>();
-                    list.AddRange(datamodel.CurrentAccount.SingleIncomeList.ToArray());
-                    list.AddRange(datamodel.CurrentAccount.SingleExpendituresList.ToArray());
-                    list.AddRange(datamodel.CurrentAccount.RegularEntryList.ToArray());
+                    monthEntries = new List<Entry>();
+                    monthEntries.AddRange(datamodel.CurrentAccount.SingleIncomeList.ToArray());
+                    monthEntries.AddRange(datamodel.CurrentAccount.SingleExpendituresList.ToArray());
+                    monthEntries.AddRange(datamodel.CurrentAccount.RegularEntryList.ToArray());
                     // A new year heading is written when the export reaches January, unless that
                     // January is the first month exported.
                     if (dateTime > startTimeRange && dateTime.Month == 1)
@@ -236,30 +236,30 @@ namespace MyMicroBalance.Function.IO.File
                     // Count dividers plus one more put the expenses label above the first expense
                     // column. For example, with 3 columns: "earnings;;;;expenditures", where
                     // income uses cells 0 to 2, cell 3 is the gap, and expenses start at cell 4.
-                    streamWriter.Write(Dictionary.getWord("earnings") + this.createASpecificAmountOfDividers(";", sortedDictionary.Count) + ";" + Dictionary.getWord("expenditures"));
+                    streamWriter.Write(Dictionary.getWord("earnings") + this.createASpecificAmountOfDividers(";", sortedColumnHeaders.Count) + ";" + Dictionary.getWord("expenditures"));
                     streamWriter.Write(Environment.NewLine);
-                    string text2 = "";
+                    string headerString = "";
                     ColumnHeader colHeader = null;
-                    foreach (KeyValuePair<int, ColumnHeader> keyValuePair in sortedDictionary)
+                    foreach (KeyValuePair<int, ColumnHeader> keyValuePair in sortedColumnHeaders)
                     {
                         colHeader = keyValuePair.Value;
-                        text2 = text2 + colHeader.Name.ToString() + ";";
+                        headerString = headerString + colHeader.Name.ToString() + ";";
                     }
                     // This is the gap column. It matches the trailing extra divider on every data
                     // row.
-                    text2 += ";";
-                    foreach (KeyValuePair<int, ColumnHeader> keyValuePair in sortedDictionary)
+                    headerString += ";";
+                    foreach (KeyValuePair<int, ColumnHeader> keyValuePair in sortedColumnHeaders)
                     {
                         colHeader = keyValuePair.Value;
-                        text2 = text2 + colHeader.Name.ToString() + ";";
+                        headerString = headerString + colHeader.Name.ToString() + ";";
                     }
-                    streamWriter.Write(text2);
+                    streamWriter.Write(headerString);
                     List<ListViewItem> listViewItemIncomeList = new List<ListViewItem>();
                     List<ListViewItem> listViewItemExpendituresList = new List<ListViewItem>();
-                    seperateEntriesBySide(list, sortedDictionary, dateTime, new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month)), out listViewItemIncomeList, out listViewItemExpendituresList);
+                    seperateEntriesBySide(monthEntries, sortedColumnHeaders, dateTime, new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month)), out listViewItemIncomeList, out listViewItemExpendituresList);
                     // clean list;
-                    listViewItemExpendituresList = this.cleanAmountValues(listViewItemExpendituresList, sortedDictionary);
-                    listViewItemIncomeList = this.cleanAmountValues(listViewItemIncomeList, sortedDictionary);
+                    listViewItemExpendituresList = this.cleanAmountValues(listViewItemExpendituresList, sortedColumnHeaders);
+                    listViewItemIncomeList = this.cleanAmountValues(listViewItemIncomeList, sortedColumnHeaders);
                     listViewItemIncomeList.Sort(new Comparison<ListViewItem>(CompareListViewItemsByDate));
                     listViewItemExpendituresList.Sort(new Comparison<ListViewItem>(CompareListViewItemsByDate));
                     // Rows are paired by index after each side has been sorted by date, so each
@@ -268,10 +268,10 @@ namespace MyMicroBalance.Function.IO.File
                     for (int  j = 0; j < listViewItemIncomeList.Count || j < listViewItemExpendituresList.Count; j++)
                     {
                         streamWriter.Write(Environment.NewLine);
-                        string text3 = string.Empty;
+                        string rowString = string.Empty;
                         if (j < listViewItemIncomeList.Count)
                         {
-                            text3 += this.createCsvStringFromListViewItem(listViewItemIncomeList[j], ";");
+                            rowString += this.createCsvStringFromListViewItem(listViewItemIncomeList[j], ";");
                         }
                         if (j < listViewItemExpendituresList.Count)
                         {
@@ -280,68 +280,67 @@ namespace MyMicroBalance.Function.IO.File
                             // columns.
                             if (j >= listViewItemIncomeList.Count)
                             {
-                                text3 += this.createASpecificAmountOfDividers(";", sortedDictionary.Count + 1);
+                                rowString += this.createASpecificAmountOfDividers(";", sortedColumnHeaders.Count + 1);
                             }
-                            text3 += this.createCsvStringFromListViewItem(listViewItemExpendituresList[j], ";");
+                            rowString += this.createCsvStringFromListViewItem(listViewItemExpendituresList[j], ";");
                         }
-                        streamWriter.Write(text3);
+                        streamWriter.Write(rowString);
                     }
                     // The carry-over is the total balance before this month. A positive
                     // or zero carry-over is written on the income side. A negative one is written
                     // on the expense side as a positive amount.
-                    if (amountC)
+                    if (withCarryOver)
                     {
-                        text = "";
-                        num = 0.0;
-                        // num is set only here. When the carry-over is off it stays 0, so the
+                        carryOverLine = "";
+                        carryOver = 0.0;
+                        // carryOver is set only here. When the carry-over is off it stays 0, so the
                         // totals below then use the month's sums alone.
-                        num = datamodel.CurrentAccount.getTotalBalanceUntil(new DateTime(dateTime.Year, dateTime.Month, 1));
-                        if (num >= 0.0)
+                        carryOver = datamodel.CurrentAccount.getTotalBalanceUntil(new DateTime(dateTime.Year, dateTime.Month, 1));
+                        if (carryOver >= 0.0)
                         {
-                            text = dateTime.ToShortDateString() + ";" + AmountLocalisation.convertDoubleToUserLocalisation(num) + ";" + Dictionary.getWord("carryofmonth") + MonthOperations.getLocalizedMonthString(dateTime.Month - 1);
+                            carryOverLine = dateTime.ToShortDateString() + ";" + AmountLocalisation.convertDoubleToUserLocalisation(carryOver) + ";" + Dictionary.getWord("carryofmonth") + MonthOperations.getLocalizedMonthString(dateTime.Month - 1);
                         }
                         else
                         {
-                            text = this.createASpecificAmountOfDividers(";", sortedDictionary.Count + 1);
-                            text = text + dateTime.ToShortDateString() + ";" + AmountLocalisation.convertDoubleToUserLocalisation(num * -1.0) + ";" + Dictionary.getWord("carryofmonth") + MonthOperations.getLocalizedMonthString(dateTime.Month - 1);
+                            carryOverLine = this.createASpecificAmountOfDividers(";", sortedColumnHeaders.Count + 1);
+                            carryOverLine = carryOverLine + dateTime.ToShortDateString() + ";" + AmountLocalisation.convertDoubleToUserLocalisation(carryOver * -1.0) + ";" + Dictionary.getWord("carryofmonth") + MonthOperations.getLocalizedMonthString(dateTime.Month - 1);
                         }
                         streamWriter.Write(Environment.NewLine);
-                        streamWriter.Write(text);
+                        streamWriter.Write(carryOverLine);
                     }
                     BalanceSum balanceSum = datamodel.CurrentAccount.getBalanceSum(dateTime, new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month)));
-                    string text4 = "";
+                    string totalsLine = "";
                     // The carry-over is added to the side it was written on: income when it is
                     // zero or more, expenses with its sign flipped when it is negative. For
                     // example, income 100, expenses 40, carry -30 gives totals 100 and 70.
-                    double num3 = balanceSum.TotalIncome;
-                    if (num >= 0.0)
+                    double totalIncome = balanceSum.TotalIncome;
+                    if (carryOver >= 0.0)
                     {
-                        num3 += num;
+                        totalIncome += carryOver;
                     }
-                    double num4 = balanceSum.TotalExpenditures;
-                    if (num < 0.0)
+                    double totalExpenditures = balanceSum.TotalExpenditures;
+                    if (carryOver < 0.0)
                     {
-                        num4 += num * -1.0;
+                        totalExpenditures += carryOver * -1.0;
                     }
                     // The balance adds the signed carry-over. For example, a balance of 60 with a
                     // carry of -30 gives 30.
-                    double num5 = balanceSum.TotalBalance + num;
-                    text4 = text4 + Dictionary.getWord("totalearnings") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(num3);
+                    double totalBalance = balanceSum.TotalBalance + carryOver;
+                    totalsLine = totalsLine + Dictionary.getWord("totalearnings") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(totalIncome);
                     // Padding so the expense total lines up roughly under the expense block.
-                    text4 += this.createASpecificAmountOfDividers(";", sortedDictionary.Count);
-                    text4 = text4 + Dictionary.getWord("totalexpenditures") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(num4);
+                    totalsLine += this.createASpecificAmountOfDividers(";", sortedColumnHeaders.Count);
+                    totalsLine = totalsLine + Dictionary.getWord("totalexpenditures") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(totalExpenditures);
                     streamWriter.Write(Environment.NewLine);
-                    streamWriter.Write(text4);
+                    streamWriter.Write(totalsLine);
                     streamWriter.Write(Environment.NewLine);
-                    streamWriter.Write(Dictionary.getWord("totalbalance") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(num5));
+                    streamWriter.Write(Dictionary.getWord("totalbalance") + ";" + AmountLocalisation.convertDoubleToUserLocalisation(totalBalance));
                     streamWriter.Write(Environment.NewLine + Environment.NewLine);
                     dateTime = new DateTime(dateTime.Year, dateTime.Month, 1).AddMonths(1);
                 }
             }
             catch (Exception ex)
             {
-                string messageString = Dictionary.getWord("badexportmsg");
-                this.exceptionHandler.showIndividualException(messageString);
+                this.exceptionHandler.showIndividualException(Dictionary.getWord("badexportmsg"));
                 result = false;
             }
             finally
@@ -365,25 +364,24 @@ namespace MyMicroBalance.Function.IO.File
             try
             {
                 streamWriter = new StreamWriter(fileName, false, System.Text.Encoding.UTF8);
-                string text = "";
+                string headerString = "";
                 foreach (ColumnHeader columnHeader in lvw.Columns)
                 {
-                    text = text + columnHeader.Text + ";";
+                    headerString = headerString + columnHeader.Text + ";";
                 }
-                streamWriter.Write(text); ;
+                streamWriter.Write(headerString); ;
                 for (int i = 0; i < lvw.Items.Count; i++)
                 {
                     ListViewItem currentItem = lvw.Items[i];
                     streamWriter.Write(Environment.NewLine);
-                    string text3 = string.Empty;
-                    text3 += this.createCsvStringFromListViewItem(currentItem, ";");
-                    streamWriter.Write(text3);
+                    string rowString = string.Empty;
+                    rowString += this.createCsvStringFromListViewItem(currentItem, ";");
+                    streamWriter.Write(rowString);
                 }
             }
             catch (Exception ex)
             {
-                string messageString = Dictionary.getWord("badexportmsg");
-                this.exceptionHandler.showIndividualException(messageString);
+                this.exceptionHandler.showIndividualException(Dictionary.getWord("badexportmsg"));
                 result = false;
             }
             finally
@@ -404,12 +402,12 @@ namespace MyMicroBalance.Function.IO.File
         {
             StreamWriter streamWriter = null;
             bool result = true;
-            List<Entry> list = new List<Entry>();
-            SortedDictionary<int, ColumnHeader> sortedDictionary = new SortedDictionary<int, ColumnHeader>();
+            List<Entry> monthEntries = new List<Entry>();
+            SortedDictionary<int, ColumnHeader> sortedColumnHeaders = new SortedDictionary<int, ColumnHeader>();
             this.listViewHelper = new ListViewsHelperClass(datamodel);
             try
             {
-                sortedDictionary = this.listViewHelper.generateSortedColumnHeaders(datamodel.PropertyConfiguration.AllPropertiesList, this.dateTimeColumnId, this.temporaryDatePropertyName);
+                sortedColumnHeaders = this.listViewHelper.generateSortedColumnHeaders(datamodel.PropertyConfiguration.AllPropertiesList, this.dateTimeColumnId, this.temporaryDatePropertyName);
                 streamWriter = new StreamWriter(fileName, false, System.Text.Encoding.UTF8);
                 streamWriter.Write("MyMicroBalance Export" + Environment.NewLine);
                 string headerString = "";
@@ -417,11 +415,11 @@ namespace MyMicroBalance.Function.IO.File
                 // layout has one block of columns.
                 if (sideBySide)
                 {
-                    streamWriter.Write(Dictionary.getWord("earnings") + this.createASpecificAmountOfDividers(";", sortedDictionary.Count) + ";" + Dictionary.getWord("expenditures"));
+                    streamWriter.Write(Dictionary.getWord("earnings") + this.createASpecificAmountOfDividers(";", sortedColumnHeaders.Count) + ";" + Dictionary.getWord("expenditures"));
                     streamWriter.Write(Environment.NewLine);
                 }
                 ColumnHeader colHeader = null;
-                foreach (KeyValuePair<int, ColumnHeader> keyValuePair in sortedDictionary)
+                foreach (KeyValuePair<int, ColumnHeader> keyValuePair in sortedColumnHeaders)
                 {
                     colHeader = keyValuePair.Value;
                     headerString = headerString + colHeader.Name.ToString() + ";";
@@ -429,7 +427,7 @@ namespace MyMicroBalance.Function.IO.File
                 if (sideBySide)
                 {
                     headerString += ";";
-                    foreach (KeyValuePair<int, ColumnHeader> keyValuePair in sortedDictionary)
+                    foreach (KeyValuePair<int, ColumnHeader> keyValuePair in sortedColumnHeaders)
                     {
                         colHeader = keyValuePair.Value;
                         headerString = headerString + colHeader.Name.ToString() + ";";
@@ -440,24 +438,24 @@ namespace MyMicroBalance.Function.IO.File
                 DateTime dateTime = startTimeRange;
                 for (int i = 0; i < numberOfMonthToExport; i++)
                 {
-                    list = new List<Entry>();
+                    monthEntries = new List<Entry>();
                     // Regular entries are taken as they are. Single entries are reloaded for each
                     // month, from the current step date to the end of that month.
-                    list.AddRange(datamodel.CurrentAccount.RegularEntryList.ToArray());
+                    monthEntries.AddRange(datamodel.CurrentAccount.RegularEntryList.ToArray());
                     datamodel.CurrentAccount.loadSingleEntries(dateTime, new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month)));
-                    list.AddRange(datamodel.CurrentAccount.SingleIncomeList.ToArray());
-                    list.AddRange(datamodel.CurrentAccount.SingleExpendituresList.ToArray());
-                    int num2 = 0;
+                    monthEntries.AddRange(datamodel.CurrentAccount.SingleIncomeList.ToArray());
+                    monthEntries.AddRange(datamodel.CurrentAccount.SingleExpendituresList.ToArray());
+                    int rowIndex = 0;
                     List<ListViewItem> listViewItemIncomeList = new List<ListViewItem>();
                     List<ListViewItem> listViewItemExpendituresList = new List<ListViewItem>();
-                    List<ListViewItem> entryList = new List<ListViewItem>();
-                    seperateEntriesBySide(list, sortedDictionary, dateTime, new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month)), out listViewItemIncomeList, out listViewItemExpendituresList);
+                    List<ListViewItem> mergedItemList = new List<ListViewItem>();
+                    seperateEntriesBySide(monthEntries, sortedColumnHeaders, dateTime, new DateTime(dateTime.Year, dateTime.Month, DateTime.DaysInMonth(dateTime.Year, dateTime.Month)), out listViewItemIncomeList, out listViewItemExpendituresList);
                     // clean list;
-                    listViewItemExpendituresList = this.cleanAmountValues(listViewItemExpendituresList, sortedDictionary);
-                    listViewItemIncomeList = this.cleanAmountValues(listViewItemIncomeList, sortedDictionary);
+                    listViewItemExpendituresList = this.cleanAmountValues(listViewItemExpendituresList, sortedColumnHeaders);
+                    listViewItemIncomeList = this.cleanAmountValues(listViewItemIncomeList, sortedColumnHeaders);
                     // Expenses get a negative sign after their currency sign is removed. Negation
                     // needs plain numbers, so the cleaning must run first.
-                    listViewItemExpendituresList = this.convertToNegativeValues(listViewItemExpendituresList, sortedDictionary);
+                    listViewItemExpendituresList = this.convertToNegativeValues(listViewItemExpendituresList, sortedColumnHeaders);
                     listViewItemIncomeList.Sort(new Comparison<ListViewItem>(CompareListViewItemsByDate));
                     listViewItemExpendituresList.Sort(new Comparison<ListViewItem>(CompareListViewItemsByDate));
                     streamWriter.Write(Environment.NewLine);
@@ -468,22 +466,22 @@ namespace MyMicroBalance.Function.IO.File
                     {
                         // as the entries are not separated by side:
                         // Add all entries and sort them afterwards by date
-                        entryList.AddRange(listViewItemIncomeList.ToArray());
-                        entryList.AddRange(listViewItemExpendituresList.ToArray());
-                        entryList.Sort(new Comparison<ListViewItem>(CompareListViewItemsByDate));
-                        string text3;
-                        foreach (ListViewItem currentItem in entryList)
+                        mergedItemList.AddRange(listViewItemIncomeList.ToArray());
+                        mergedItemList.AddRange(listViewItemExpendituresList.ToArray());
+                        mergedItemList.Sort(new Comparison<ListViewItem>(CompareListViewItemsByDate));
+                        string rowString;
+                        foreach (ListViewItem currentItem in mergedItemList)
                         {
-                            text3 = string.Empty;
-                            if (num2 < entryList.Count)
+                            rowString = string.Empty;
+                            if (rowIndex < mergedItemList.Count)
                             {
-                                text3 += this.createCsvStringFromListViewItem(currentItem, ";");
+                                rowString += this.createCsvStringFromListViewItem(currentItem, ";");
                             }
-                            if (text3 != string.Empty)
+                            if (rowString != string.Empty)
                             {
-                                streamWriter.Write(text3);
+                                streamWriter.Write(rowString);
                                 streamWriter.Write(Environment.NewLine);
-                                text3 = string.Empty;
+                                rowString = string.Empty;
                             }
                         }
                     }
@@ -491,24 +489,24 @@ namespace MyMicroBalance.Function.IO.File
                     {
                         // Pairs the nth income with the nth expense, as in exportToCSV, and pads
                         // the income block when that side has run out.
-                        while (num2 < Math.Max(listViewItemIncomeList.Count, listViewItemExpendituresList.Count))
+                        while (rowIndex < Math.Max(listViewItemIncomeList.Count, listViewItemExpendituresList.Count))
                         {
                             streamWriter.Write(Environment.NewLine);
-                            string text3 = string.Empty;
-                            if (num2 < listViewItemIncomeList.Count)
+                            string rowString = string.Empty;
+                            if (rowIndex < listViewItemIncomeList.Count)
                             {
-                                text3 += this.createCsvStringFromListViewItem(listViewItemIncomeList[num2], ";");
+                                rowString += this.createCsvStringFromListViewItem(listViewItemIncomeList[rowIndex], ";");
                             }
-                            if (num2 < listViewItemExpendituresList.Count)
+                            if (rowIndex < listViewItemExpendituresList.Count)
                             {
-                                if (num2 >= listViewItemIncomeList.Count)
+                                if (rowIndex >= listViewItemIncomeList.Count)
                                 {
-                                    text3 += this.createASpecificAmountOfDividers(";", sortedDictionary.Count + 1);
+                                    rowString += this.createASpecificAmountOfDividers(";", sortedColumnHeaders.Count + 1);
                                 }
-                                text3 += this.createCsvStringFromListViewItem(listViewItemExpendituresList[num2], ";");
+                                rowString += this.createCsvStringFromListViewItem(listViewItemExpendituresList[rowIndex], ";");
                             }
-                            streamWriter.Write(text3);
-                            num2++; // increment counter
+                            streamWriter.Write(rowString);
+                            rowIndex++; // increment counter
                         }
                     }
                     // next month
@@ -517,8 +515,7 @@ namespace MyMicroBalance.Function.IO.File
             }
             catch (Exception ex)
             {
-                string messageString = Dictionary.getWord("badexportmsg");
-                this.exceptionHandler.showIndividualException(messageString);
+                this.exceptionHandler.showIndividualException(Dictionary.getWord("badexportmsg"));
                 result = false;
             }
             finally
@@ -541,40 +538,40 @@ namespace MyMicroBalance.Function.IO.File
         {
             try
             {
-                int num = 0;
-                foreach (KeyValuePair<int, ColumnHeader> current in sortedColumnHeaders)
+                int columnIndex = 0;
+                foreach (KeyValuePair<int, ColumnHeader> columnHeader in sortedColumnHeaders)
                 {
-                    if (current.Value.Tag != null && current.Value.Tag is Property)
+                    if (columnHeader.Value.Tag != null && columnHeader.Value.Tag is Property)
                     {
-                        Property property = (Property)current.Value.Tag;
+                        Property property = (Property)columnHeader.Value.Tag;
                         if (property is AmountProperty)
                         {
                             AmountProperty amountProperty = (AmountProperty)property;
-                            foreach (ListViewItem current2 in itemList)
+                            foreach (ListViewItem item in itemList)
                             {
-                                current2.SubItems[num].Text = current2.SubItems[num].Text.Replace(amountProperty.CurrencySign, string.Empty);
-                                current2.SubItems[num].Text = current2.SubItems[num].Text.Trim();
-                                current2.SubItems[num].Text = Convert.ToString(Convert.ToDouble(current2.SubItems[num].Text) * -1.0);
+                                item.SubItems[columnIndex].Text = item.SubItems[columnIndex].Text.Replace(amountProperty.CurrencySign, string.Empty);
+                                item.SubItems[columnIndex].Text = item.SubItems[columnIndex].Text.Trim();
+                                item.SubItems[columnIndex].Text = Convert.ToString(Convert.ToDouble(item.SubItems[columnIndex].Text) * -1.0);
                             }
                         }
                         else if (property is MathProperty)
                         {
                             MathProperty mathProperty = (MathProperty)property;
-                            string text = mathProperty.checkUnderlyingPropertiesForCurrencySigns();
+                            string currencySign = mathProperty.checkUnderlyingPropertiesForCurrencySigns();
                             // Formula columns without a currency sign are left as they are.
-                            if (!text.Equals(string.Empty))
+                            if (!currencySign.Equals(string.Empty))
                             {
-                                foreach (ListViewItem current3 in itemList)
+                                foreach (ListViewItem item in itemList)
                                 {
-                                    current3.SubItems[num].Text = current3.SubItems[num].Text.Replace(text, string.Empty);
-                                    current3.SubItems[num].Text = current3.SubItems[num].Text.Trim();
-                                    current3.SubItems[num].Text = Convert.ToString(Convert.ToDouble(current3.SubItems[num].Text) * -1.0);
+                                    item.SubItems[columnIndex].Text = item.SubItems[columnIndex].Text.Replace(currencySign, string.Empty);
+                                    item.SubItems[columnIndex].Text = item.SubItems[columnIndex].Text.Trim();
+                                    item.SubItems[columnIndex].Text = Convert.ToString(Convert.ToDouble(item.SubItems[columnIndex].Text) * -1.0);
                                 }
                             }
                         }
 
                     }
-                    num++;
+                    columnIndex++;
                 }
             }
             catch (Exception ex)
@@ -592,19 +589,19 @@ namespace MyMicroBalance.Function.IO.File
         {
             try
             {
-                int num = 0;
-                foreach (KeyValuePair<int, ColumnHeader> current in sortedColumnHeaders)
+                int columnIndex = 0;
+                foreach (KeyValuePair<int, ColumnHeader> columnHeader in sortedColumnHeaders)
                 {
-                    if (current.Value.Tag != null && current.Value.Tag is Property)
+                    if (columnHeader.Value.Tag != null && columnHeader.Value.Tag is Property)
                     {
-                        Property property = (Property)current.Value.Tag;
+                        Property property = (Property)columnHeader.Value.Tag;
                         if (property is AmountProperty)
                         {
                             AmountProperty amountProperty = (AmountProperty)property;
-                            foreach (ListViewItem current2 in itemList)
+                            foreach (ListViewItem item in itemList)
                             {
-                                current2.SubItems[num].Text = current2.SubItems[num].Text.Replace(amountProperty.CurrencySign, string.Empty);
-                                current2.SubItems[num].Text = current2.SubItems[num].Text.Trim();
+                                item.SubItems[columnIndex].Text = item.SubItems[columnIndex].Text.Replace(amountProperty.CurrencySign, string.Empty);
+                                item.SubItems[columnIndex].Text = item.SubItems[columnIndex].Text.Trim();
                             }
                         }
                         else
@@ -612,19 +609,19 @@ namespace MyMicroBalance.Function.IO.File
                             if (property is MathProperty)
                             {
                                 MathProperty mathProperty = (MathProperty)property;
-                                string text = mathProperty.checkUnderlyingPropertiesForCurrencySigns();
-                                if (!text.Equals(string.Empty))
+                                string currencySign = mathProperty.checkUnderlyingPropertiesForCurrencySigns();
+                                if (!currencySign.Equals(string.Empty))
                                 {
-                                    foreach (ListViewItem current3 in itemList)
+                                    foreach (ListViewItem item in itemList)
                                     {
-                                        current3.SubItems[num].Text = current3.SubItems[num].Text.Replace(text, string.Empty);
-                                        current3.SubItems[num].Text = current3.SubItems[num].Text.Trim();
+                                        item.SubItems[columnIndex].Text = item.SubItems[columnIndex].Text.Replace(currencySign, string.Empty);
+                                        item.SubItems[columnIndex].Text = item.SubItems[columnIndex].Text.Trim();
                                     }
                                 }
                             }
                         }
                     }
-                    num++;
+                    columnIndex++;
                 }
             }
             catch (Exception ex)
