@@ -27,7 +27,7 @@ namespace MyMicroBalance.Function.SearchEngine
         /// </summary>
         private List<Entry> selectEntriesByTimeRange(DateTime startDateTime, DateTime endDateTime, EntryKind entryKind)
         {
-            List<Entry> l = new List<Entry>();
+            List<Entry> entryList = new List<Entry>();
             try
             {
                 // Must run before the lists are read, because it fills them for the requested
@@ -35,17 +35,17 @@ namespace MyMicroBalance.Function.SearchEngine
                 datamodel.CurrentAccount.loadSingleEntries(startDateTime, endDateTime);
                 if (entryKind.Equals(EntryKind.Income))
                 {
-                    l.AddRange(datamodel.CurrentAccount.SingleIncomeList.ToArray());
+                    entryList.AddRange(datamodel.CurrentAccount.SingleIncomeList.ToArray());
                 }
                 else if (entryKind.Equals(EntryKind.Expenditure))
                 {
-                    l.AddRange(datamodel.CurrentAccount.SingleExpendituresList.ToArray());
+                    entryList.AddRange(datamodel.CurrentAccount.SingleExpendituresList.ToArray());
                 }
                 foreach(RegularEntry entry in datamodel.CurrentAccount.RegularEntryList)
                 {
                     if (entry.Kind.Equals(entryKind))
                     {
-                        l.Add(entry);
+                        entryList.Add(entry);
                     }
                 }
             }
@@ -54,15 +54,15 @@ namespace MyMicroBalance.Function.SearchEngine
                 // On failure the error is logged and whatever was gathered so far is returned.
                 exceptionHandler.logException("An error occured when creating a list of entries to search: " + e.ToString());
             }
-            return l;
+            return entryList;
         }
 
         /// <summary>
         /// Removes from the given list, in place, every entry with no string property value
-        /// matching n. Exact mode needs the whole value to equal n and is case-sensitive; otherwise
+        /// matching nameText. Exact mode needs the whole value to equal nameText and is case-sensitive; otherwise
         /// any substring matches, ignoring case.
         /// </summary>
-        private List<Entry> searchName(List<Entry> list, string n, bool exact)
+        private List<Entry> searchName(List<Entry> list, string nameText, bool exact)
         {
             try
             {
@@ -77,14 +77,14 @@ namespace MyMicroBalance.Function.SearchEngine
                         if (p is SimpleProperty && ((SimpleProperty)p).SimplePropertyKind.Equals(SimplePropertyKind.String))
                         {
                             string s = p.parseValue(v).ToString();
-                            // The loop only runs when the value is at least as long as n, so in
+                            // The loop only runs when the value is at least as long as nameText, so in
                             // exact mode a shorter value never matches, and an exact match is
                             // tested the same way on every pass.
-                            for (int j = 0; j <= s.Length - n.Length; j++)
+                            for (int j = 0; j <= s.Length - nameText.Length; j++)
                             {
                                 if (exact)
                                 {
-                                    if (s.Equals(n))
+                                    if (s.Equals(nameText))
                                     {
                                         found = true;
                                         break;
@@ -92,7 +92,7 @@ namespace MyMicroBalance.Function.SearchEngine
                                 }
                                 else
                                 {
-                                    if (s.Substring(j, n.Length).ToLower().Equals(n.ToLower()))
+                                    if (s.Substring(j, nameText.Length).ToLower().Equals(nameText.ToLower()))
                                     {
                                         found = true;
                                         break;
@@ -124,9 +124,9 @@ namespace MyMicroBalance.Function.SearchEngine
 
         /// <summary>
         /// Keeps entries with an amount property inside the bounds. A bound of 0 means unbounded,
-        /// so with bv 10 and bb 0 every amount of at least 10 matches.
+        /// so with amountFrom 10 and amountTo 0 every amount of at least 10 matches.
         /// </summary>
-        private List<Entry> searchAmount(List<Entry> list, double bv, double bb)
+        private List<Entry> searchAmount(List<Entry> list, double amountFrom, double amountTo)
         {
             try
             {
@@ -140,26 +140,26 @@ namespace MyMicroBalance.Function.SearchEngine
                         Property p = datamodel.PropertyConfiguration.getPropertyById(v.PropertyId);
                         if (p is AmountProperty)
                         {
-                            double d = Convert.ToDouble(v.ValueObject);
-                            if (bv != 0 && bb != 0)
+                            double amount = Convert.ToDouble(v.ValueObject);
+                            if (amountFrom != 0 && amountTo != 0)
                             {
-                                if (d >= bv && d <= bb)
+                                if (amount >= amountFrom && amount <= amountTo)
                                 {
                                     found = true;
                                     break;
                                 }
                             }
-                            else if (bv != 0)
+                            else if (amountFrom != 0)
                             {
-                                if (d >= bv)
+                                if (amount >= amountFrom)
                                 {
                                     found = true;
                                     break;
                                 }
                             }
-                            else if (bb != 0)
+                            else if (amountTo != 0)
                             {
-                                if (d <= bb)
+                                if (amount <= amountTo)
                                 {
                                     found = true;
                                     break;
@@ -227,11 +227,11 @@ namespace MyMicroBalance.Function.SearchEngine
         }
 
         /// <summary>
-        /// The filters run in order: time range and kind, categories, then text when n is not
-        /// empty, then amount when a bound is non-zero. Every step narrows the same list. A null n
+        /// The filters run in order: time range and kind, categories, then text when nameText is not
+        /// empty, then amount when a bound is non-zero. Every step narrows the same list. A null nameText
         /// throws, and the error is logged.
         /// </summary>
-        public List<Entry> newSearch(DateTime startDateTime, DateTime endDateTime, List<Category> categoryList, string n, double bv, double bb, EntryKind entryKind, bool exact)
+        public List<Entry> newSearch(DateTime startDateTime, DateTime endDateTime, List<Category> categoryList, string nameText, double amountFrom, double amountTo, EntryKind entryKind, bool exact)
         {
             List<Entry> entryList = new List<Entry>();
             try
@@ -240,13 +240,13 @@ namespace MyMicroBalance.Function.SearchEngine
                 // account's own lists.
                 entryList.AddRange(selectEntriesByTimeRange(startDateTime, endDateTime, entryKind));
                 entryList = searchGroup(entryList, categoryList);
-                if (!n.Equals(string.Empty))
+                if (!nameText.Equals(string.Empty))
                 {
-                    entryList = searchName(entryList, n, exact);
+                    entryList = searchName(entryList, nameText, exact);
                 }
-                if ((bv != 0) || (bb != 0))
+                if ((amountFrom != 0) || (amountTo != 0))
                 {
-                    entryList = searchAmount(entryList, bv, bb);
+                    entryList = searchAmount(entryList, amountFrom, amountTo);
                 }
             }
             catch (Exception e)
