@@ -144,9 +144,9 @@ namespace MyMicroBalance.Function.IO.Datasource
                     if (entry is SingleEntry)
                     {
                         //insert into SingleEntry section
-                        String aString = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
+                        String singleEntriesPath = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
                                                             cryptor.encryptText("Entries") + "/" + cryptor.encryptText("SingleEntries");
-                        nodeIterator = currentWELTATRONavigator.Select(aString);
+                        nodeIterator = currentWELTATRONavigator.Select(singleEntriesPath);
 
                         SingleEntry sEntry = (SingleEntry)entry;
                         if (nodeIterator.MoveNext())
@@ -218,9 +218,9 @@ namespace MyMicroBalance.Function.IO.Datasource
                     moveNavigatorToRoot();
                     currentWELTATRONavigator.MoveToChild(XPathNodeType.Element);
 
-                    String aString = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
+                    String balancesPath = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
                                                         cryptor.encryptText("MonthSingleEntryTotalBalances");
-                    XPathNodeIterator nodeIterator = currentWELTATRONavigator.Select(aString);
+                    XPathNodeIterator nodeIterator = currentWELTATRONavigator.Select(balancesPath);
 
                     if (nodeIterator.MoveNext())
                     {
@@ -286,12 +286,12 @@ namespace MyMicroBalance.Function.IO.Datasource
                         int year = monthStartTime.Year;
                         int month = monthStartTime.Month;
 
-                        String aString = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
+                        String balancesPath = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
                                                             cryptor.encryptText("MonthSingleEntryTotalBalances");
-                        String bString = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
+                        String yearPath = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
                                                             cryptor.encryptText("MonthSingleEntryTotalBalances") +
                                                             "/" + cryptor.encryptText("Year") + "[" + "@" + cryptor.encryptText("number") + "='" + cryptor.encryptText(year.ToString()) + "']";
-                        String cString = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
+                        String monthPath = cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']/" +
                                                             cryptor.encryptText("MonthSingleEntryTotalBalances") +
                                                             "/" + cryptor.encryptText("Year") + "[" + "@" + cryptor.encryptText("number") + "='" + cryptor.encryptText(year.ToString()) + "']" +
                                                             "/" + cryptor.encryptText("Month") + "[" + "@" + cryptor.encryptText("number") + "='" + cryptor.encryptText(month.ToString()) + "']";
@@ -299,68 +299,68 @@ namespace MyMicroBalance.Function.IO.Datasource
                         // All three selects run before any node is created. The branches below
                         // test them in order, from the outermost missing level to the innermost,
                         // so that only the missing part of the path is built.
-                        XPathNodeIterator ni1 = currentWELTATRONavigator.Select(aString);
-                        XPathNodeIterator ni2 = currentWELTATRONavigator.Select(bString);
-                        XPathNodeIterator ni3 = currentWELTATRONavigator.Select(cString);
+                        XPathNodeIterator balancesIt = currentWELTATRONavigator.Select(balancesPath);
+                        XPathNodeIterator yearIt = currentWELTATRONavigator.Select(yearPath);
+                        XPathNodeIterator monthIt = currentWELTATRONavigator.Select(monthPath);
 
                         if (sEntryList.Count > 0)//wenn es in dem monat saldo gibt
                         {
                             // There is no balance container for this account yet. The container,
                             // the year and the month are created in one step, each prepended and
                             // then entered.
-                            if (!ni1.MoveNext())
+                            if (!balancesIt.MoveNext())
                             {
-                                XPathNodeIterator ni1aux = currentWELTATRONavigator.Select(cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']");
-                                if (ni1aux.MoveNext())
+                                XPathNodeIterator accountIt = currentWELTATRONavigator.Select(cryptor.encryptText("AccountList") + "/" + cryptor.encryptText("Account") + "[" + "@" + cryptor.encryptText("id") + "='" + cryptor.encryptText(accountId.ToString()) + "']");
+                                if (accountIt.MoveNext())
                                 {
-                                    ni1aux.Current.PrependChildElement(string.Empty, cryptor.encryptText("MonthSingleEntryTotalBalances"), string.Empty, string.Empty);
-                                    ni1aux.Current.MoveToFirstChild();
-                                    ni1aux.Current.PrependChildElement(string.Empty, cryptor.encryptText("Year"), string.Empty, string.Empty);
-                                    ni1aux.Current.MoveToFirstChild();
-                                    ni1aux.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(year.ToString()));
-                                    ni1aux.Current.PrependChildElement(string.Empty, cryptor.encryptText("Month"), string.Empty, string.Empty);
-                                    ni1aux.Current.MoveToFirstChild();
-                                    ni1aux.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(month.ToString()));
+                                    accountIt.Current.PrependChildElement(string.Empty, cryptor.encryptText("MonthSingleEntryTotalBalances"), string.Empty, string.Empty);
+                                    accountIt.Current.MoveToFirstChild();
+                                    accountIt.Current.PrependChildElement(string.Empty, cryptor.encryptText("Year"), string.Empty, string.Empty);
+                                    accountIt.Current.MoveToFirstChild();
+                                    accountIt.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(year.ToString()));
+                                    accountIt.Current.PrependChildElement(string.Empty, cryptor.encryptText("Month"), string.Empty, string.Empty);
+                                    accountIt.Current.MoveToFirstChild();
+                                    accountIt.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(month.ToString()));
 
                                     // After the last MoveToFirstChild the navigator sits on the
                                     // new Month element. The value therefore becomes that month's
                                     // text.
-                                    ni1aux.Current.SetValue(cryptor.encryptText(AmountLocalisation.convertDoubleToWELTATROStandard(totalBalance)));
+                                    accountIt.Current.SetValue(cryptor.encryptText(AmountLocalisation.convertDoubleToWELTATROStandard(totalBalance)));
                                 }
                             }
-                            else if (!ni2.MoveNext())
+                            else if (!yearIt.MoveNext())
                             {
-                                ni1.Current.PrependChildElement(string.Empty, cryptor.encryptText("Year"), string.Empty, string.Empty);
-                                ni1.Current.MoveToFirstChild();
-                                ni1.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(year.ToString()));
-                                ni1.Current.PrependChildElement(string.Empty, cryptor.encryptText("Month"), string.Empty, string.Empty);
-                                ni1.Current.MoveToFirstChild();
-                                ni1.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(month.ToString()));
+                                balancesIt.Current.PrependChildElement(string.Empty, cryptor.encryptText("Year"), string.Empty, string.Empty);
+                                balancesIt.Current.MoveToFirstChild();
+                                balancesIt.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(year.ToString()));
+                                balancesIt.Current.PrependChildElement(string.Empty, cryptor.encryptText("Month"), string.Empty, string.Empty);
+                                balancesIt.Current.MoveToFirstChild();
+                                balancesIt.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(month.ToString()));
 
-                                ni1.Current.SetValue(cryptor.encryptText(AmountLocalisation.convertDoubleToWELTATROStandard(totalBalance)));
+                                balancesIt.Current.SetValue(cryptor.encryptText(AmountLocalisation.convertDoubleToWELTATROStandard(totalBalance)));
                             }
-                            else if (!ni3.MoveNext())
+                            else if (!monthIt.MoveNext())
                             {
-                                ni2.Current.PrependChildElement(string.Empty, cryptor.encryptText("Month"), string.Empty, string.Empty);
-                                ni2.Current.MoveToFirstChild();
-                                ni2.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(month.ToString()));
+                                yearIt.Current.PrependChildElement(string.Empty, cryptor.encryptText("Month"), string.Empty, string.Empty);
+                                yearIt.Current.MoveToFirstChild();
+                                yearIt.Current.CreateAttribute(string.Empty, cryptor.encryptText("number"), string.Empty, cryptor.encryptText(month.ToString()));
 
-                                ni2.Current.SetValue(cryptor.encryptText(AmountLocalisation.convertDoubleToWELTATROStandard(totalBalance)));
+                                yearIt.Current.SetValue(cryptor.encryptText(AmountLocalisation.convertDoubleToWELTATROStandard(totalBalance)));
                             }
                             else
                             {
-                                ni3.Current.SetValue(cryptor.encryptText(AmountLocalisation.convertDoubleToWELTATROStandard(totalBalance)));
+                                monthIt.Current.SetValue(cryptor.encryptText(AmountLocalisation.convertDoubleToWELTATROStandard(totalBalance)));
                             }
                         }
                         else if (sEntryList.Count == 0)//wenn es in dem monat keinen saldo gibt, dann löschen
                         {
-                            if (ni3.MoveNext())
+                            if (monthIt.MoveNext())
                             {
                                 // The name check guards against deleting a node of any other kind
                                 // if the path ever matched one.
-                                if (ni3.Current.Name.Equals(cryptor.encryptText("Month")))
+                                if (monthIt.Current.Name.Equals(cryptor.encryptText("Month")))
                                 {
-                                    XPathNavigator selMonthTotalBalanceNav = ni3.Current.CreateNavigator();
+                                    XPathNavigator selMonthTotalBalanceNav = monthIt.Current.CreateNavigator();
                                     selMonthTotalBalanceNav.DeleteSelf();
                                 }
                             }
