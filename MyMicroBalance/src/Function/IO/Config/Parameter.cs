@@ -243,19 +243,19 @@ namespace MyMicroBalance.Function.IO.Config
             return result;
         }
 
-        public string getParameterNameFromIndividuelParamList(ArrayList[] list, int index)
+        public string getParameterNameFromIndividuelParamList(ArrayList[] individualParameters, int index)
         {
-            return (string)list[0][index];
+            return (string)individualParameters[0][index];
         }
 
-        public string getParameterValueAsStringFromIndividuelParamList(ArrayList[] list, int index)
+        public string getParameterValueAsStringFromIndividuelParamList(ArrayList[] individualParameters, int index)
         {
-            return valueToString(list[1][index]);
+            return valueToString(individualParameters[1][index]);
         }
 
-        public DateTime getParameterDataFromIndividuelParamList(ArrayList[] list, int index)
+        public DateTime getParameterDataFromIndividuelParamList(ArrayList[] individualParameters, int index)
         {
-            return (DateTime)list[2][index];
+            return (DateTime)individualParameters[2][index];
         }
 
         /// <summary>

@@ -126,23 +126,23 @@ namespace MyMicroBalance.Function.IO.Datasource
             string now = DateTime.UtcNow.ToString(MyMicroBalanceBaseCultur.getBaseDateFormat(), MyMicroBalanceBaseCultur.getDatamodelCultureInfo());
             writer.WriteStartElement(cryptor.encryptText("IndividualParameter"));
             writer.WriteAttributeString(cryptor.encryptText("updated"), cryptor.encryptText(now));
-            ArrayList[] list = parameter.getIndividualParameters(true);
-            for (int i = 0; i < list[0].Count; i++)
+            ArrayList[] individualParameters = parameter.getIndividualParameters(true);
+            for (int i = 0; i < individualParameters[0].Count; i++)
             {
-                string name = parameter.getParameterNameFromIndividuelParamList(list, i);
+                string name = parameter.getParameterNameFromIndividuelParamList(individualParameters, i);
                 writer.WriteStartElement(cryptor.encryptText(name));
-                writer.WriteAttributeString(cryptor.encryptText("updated"), cryptor.encryptText(parameter.getParameterDataFromIndividuelParamList(list, i)
+                writer.WriteAttributeString(cryptor.encryptText("updated"), cryptor.encryptText(parameter.getParameterDataFromIndividuelParamList(individualParameters, i)
                     .ToString(MyMicroBalanceBaseCultur.getBaseDateFormat(), MyMicroBalanceBaseCultur.getDatamodelCultureInfo())));
-                if (list[1][i] is ArrayList)
+                if (individualParameters[1][i] is ArrayList)
                 {
-                    foreach (object item in (ArrayList)list[1][i])
+                    foreach (object item in (ArrayList)individualParameters[1][i])
                     {
                         writer.WriteElementString(cryptor.encryptText("item"), cryptor.encryptText(item.ToString()));
                     }
                 }
                 else
                 {
-                    writer.WriteString(cryptor.encryptText(parameter.getParameterValueAsStringFromIndividuelParamList(list, i)));
+                    writer.WriteString(cryptor.encryptText(parameter.getParameterValueAsStringFromIndividuelParamList(individualParameters, i)));
                 }
                 writer.WriteEndElement();
             }
