@@ -239,7 +239,7 @@ public class Drucker
   /// </summary>
   private bool drawMonthToDocument()
   {
-    bool flag = false;
+    bool documentCreated = false;
     try
     {
 
@@ -250,7 +250,7 @@ public class Drucker
       ((BalanceDocument)printDoc).addYear(objJahr, firstMonthToPrint, lastMonthToPrint, aktJahr);
       // Only set once the document is fully built. Callers print or preview only when this is
       // true.
-      flag = true;
+      documentCreated = true;
 
 
     }
@@ -259,7 +259,7 @@ public class Drucker
       exceptionHandler.logException(ex.ToString());
     }
 
-    return flag;
+    return documentCreated;
 
   } // drawMonthtoDocument()
 
