@@ -64,7 +64,7 @@ namespace MyMicroBalance.Function.Print
                 + Dictionary.getWord("earningsexpendituresDP") + " " + year.ToString();
             // Without style colours the table background falls back to light gray; otherwise the
             // colour for the current style number is used.
-            Color listViewBackground = colors == null ? Color.LightGray : (Color)colors.listViewBack[objParameter.getStyleNumber()];
+            Color listViewBackground = colors == null ? Color.LightGray : colors.listViewBack[objParameter.getStyleNumber()];
 
             return new YearStatisticsPrintDocument(title, scope, Dictionary.getWord("page"), tables,
                 objParameter, header, listViewBackground);
@@ -183,8 +183,8 @@ namespace MyMicroBalance.Function.Print
 
                     this.listViewFiller.updateIncomeOutcomeListViews(incomeLvw, outcomeLvw, new DateTime(yearNumber, currentMonth, 1), new DateTime(yearNumber, currentMonth, DateTime.DaysInMonth(yearNumber, currentMonth)), null, showCarriedAmount);
 
-                    incomeLvw.colorizeListViewItems("TempDateProperty", (Color)sC.listViewBack[objParameter.getStyleNumber()], 1, false, objParameter.ColorizeCategories);
-                    outcomeLvw.colorizeListViewItems("TempDateProperty", (Color)sC.listViewBack[objParameter.getStyleNumber()], 1, false, objParameter.ColorizeCategories);
+                    incomeLvw.colorizeListViewItems("TempDateProperty", sC.listViewBack[objParameter.getStyleNumber()], 1, false, objParameter.ColorizeCategories);
+                    outcomeLvw.colorizeListViewItems("TempDateProperty", sC.listViewBack[objParameter.getStyleNumber()], 1, false, objParameter.ColorizeCategories);
                     // Both list views are filled and colourised before anything is added, because
                     // the sums read here feed the income, expense and balance boxes and the
                     // balance needs both totals even when one list is hidden.
@@ -288,8 +288,8 @@ namespace MyMicroBalance.Function.Print
 
             WELTATRODocument weltatroDoc = new WELTATRODocument(sC, yearNumber, datamodel.CurrentAccount.Name, objParameter);
 
-            double sumAll1 = 0.0, sumAll2 = 0.0;
-            double variableAmount1 = 0.0, variableAmount2 = 0.0, fixAmount1 = 0.0, fixAmount2 = 0.0;
+            double incomeSum = 0.0, outcomeSum = 0.0;
+            double incomeVariableAmount = 0.0, outcomeVariableAmount = 0.0, incomeFixAmount = 0.0, outcomeFixAmount = 0.0;
 
             try
             {
@@ -310,15 +310,15 @@ namespace MyMicroBalance.Function.Print
                 weltatroDoc.addPrintableText(pt_receives);
                 weltatroDoc.addListView(incomeLvw);
 
-                sumAll1 = incomeLvw.sumAllEntries();
-                variableAmount1 = incomeLvw.sumAllVariableEntries();
-                fixAmount1 = sumAll1 - variableAmount1;
+                incomeSum = incomeLvw.sumAllEntries();
+                incomeVariableAmount = incomeLvw.sumAllVariableEntries();
+                incomeFixAmount = incomeSum - incomeVariableAmount;
 
                 // Division by the count is not guarded, so an empty income list prints a
                 // non-numeric average instead of failing.
-                ptlIncome.add(new PrintableText(Dictionary.getWord("numberofentriesDP") + " " + incomeLvw.Items.Count.ToString() + " / " + Dictionary.getWord("averageDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(sumAll1 / incomeLvw.Items.Count) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
-                ptlIncome.add(new PrintableText(Dictionary.getWord("variableDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(variableAmount1) + " " + objParameter.getFirstSymbol() + " / " + Dictionary.getWord("fixDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(fixAmount1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
-                ptlIncome.add(new PrintableSubSubTitle(Dictionary.getWord("totalearningsDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(sumAll1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                ptlIncome.add(new PrintableText(Dictionary.getWord("numberofentriesDP") + " " + incomeLvw.Items.Count.ToString() + " / " + Dictionary.getWord("averageDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(incomeSum / incomeLvw.Items.Count) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                ptlIncome.add(new PrintableText(Dictionary.getWord("variableDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(incomeVariableAmount) + " " + objParameter.getFirstSymbol() + " / " + Dictionary.getWord("fixDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(incomeFixAmount) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                ptlIncome.add(new PrintableSubSubTitle(Dictionary.getWord("totalearningsDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(incomeSum) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
                 ptlIncome.paintRectangle = true;
                 weltatroDoc.addPrintableTextList(ptlIncome);
 
@@ -326,13 +326,13 @@ namespace MyMicroBalance.Function.Print
                 weltatroDoc.addPrintableText(pt_spends);
                 weltatroDoc.addListView(outcomeLvw);
 
-                sumAll2 = outcomeLvw.sumAllEntries();
-                variableAmount2 = outcomeLvw.sumAllVariableEntries();
-                fixAmount2 = sumAll2 - variableAmount2;
+                outcomeSum = outcomeLvw.sumAllEntries();
+                outcomeVariableAmount = outcomeLvw.sumAllVariableEntries();
+                outcomeFixAmount = outcomeSum - outcomeVariableAmount;
 
-                ptlOutcome.add(new PrintableText(Dictionary.getWord("numberofentriesDP") + " " + outcomeLvw.Items.Count.ToString() + " / " + Dictionary.getWord("averageDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation((sumAll2 / outcomeLvw.Items.Count) * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
-                ptlOutcome.add(new PrintableText(Dictionary.getWord("variableDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(variableAmount2 * -1) + " " + objParameter.getFirstSymbol() + " / " + Dictionary.getWord("fixDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(fixAmount2 * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
-                ptlOutcome.add(new PrintableSubSubTitle(Dictionary.getWord("totalexpendituresDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(sumAll2 * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                ptlOutcome.add(new PrintableText(Dictionary.getWord("numberofentriesDP") + " " + outcomeLvw.Items.Count.ToString() + " / " + Dictionary.getWord("averageDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation((outcomeSum / outcomeLvw.Items.Count) * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                ptlOutcome.add(new PrintableText(Dictionary.getWord("variableDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(outcomeVariableAmount * -1) + " " + objParameter.getFirstSymbol() + " / " + Dictionary.getWord("fixDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(outcomeFixAmount * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                ptlOutcome.add(new PrintableSubSubTitle(Dictionary.getWord("totalexpendituresDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(outcomeSum * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
                 ptlOutcome.paintRectangle = true;
                 weltatroDoc.addPrintableTextList(ptlOutcome);
 
@@ -341,7 +341,7 @@ namespace MyMicroBalance.Function.Print
                 // The month number is looked up from the localized name and then turned back into
                 // a name, so currentMonthName must be a name getMonthNumber recognises.
                 ptlBalance.add(new PrintableSubSubTitle(Dictionary.getWord("balance") + " " + MonthOperations.getLocalizedMonthString(MonthOperations.getMonthNumber(currentMonthName) - 1) + " " + yearNumber.ToString() + ": ", StringAlignment.Center));
-                ptlBalance.add(createFinalSaldo(sumAll1 + sumAll2, objParameter.getFirstSymbol(), this.optimizeForBWPrint, this.colorizeSaldi));
+                ptlBalance.add(createFinalSaldo(incomeSum + outcomeSum, objParameter.getFirstSymbol(), this.optimizeForBWPrint, this.colorizeSaldi));
                 weltatroDoc.addPrintableTextList(ptlBalance);
             }
             catch (Exception ex)
