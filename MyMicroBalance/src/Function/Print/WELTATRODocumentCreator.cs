@@ -147,7 +147,7 @@ namespace MyMicroBalance.Function.Print
             int currentMonth = 0;
 
             int numberOfEntries = 0;
-            double sumAll = 0.0, incomeVariableAmount = 0.0, sumAll2 = 0.0;
+            double incomeSum = 0.0, incomeVariableAmount = 0.0, outcomeSum = 0.0;
             double outcomeVariableAmount = 0.0, incomeFixAmount = 0.0, outcomeFixAmount = 0.0;
 
             PrintableSubSubTitle pt_earnings = new PrintableSubSubTitle(Dictionary.getWord("earnings"), align);
@@ -188,19 +188,19 @@ namespace MyMicroBalance.Function.Print
                     // Both list views are filled and colourised before anything is added, because
                     // the sums read here feed the income, expense and balance boxes and the
                     // balance needs both totals even when one list is hidden.
-                    sumAll = incomeLvw.sumAllEntries();
+                    incomeSum = incomeLvw.sumAllEntries();
                     incomeVariableAmount = incomeLvw.sumAllVariableEntries();
 
                     // The fixed share is derived rather than summed, e.g. total 1200.00 with
                     // 200.00 variable gives 1000.00 fixed.
-                    incomeFixAmount = sumAll - incomeVariableAmount;
+                    incomeFixAmount = incomeSum - incomeVariableAmount;
 
                     // Expense amounts are summed as stored, so the printed expense figures below
                     // are multiplied by -1 and the balance adds the two totals directly.
-                    sumAll2 = outcomeLvw.sumAllEntries();
+                    outcomeSum = outcomeLvw.sumAllEntries();
                     outcomeVariableAmount = outcomeLvw.sumAllVariableEntries();
 
-                    outcomeFixAmount = sumAll2 - outcomeVariableAmount;
+                    outcomeFixAmount = outcomeSum - outcomeVariableAmount;
 
                     // The month heading is only printed when at least one list follows it, so a
                     // balance or chart alone appears without its own heading.
@@ -219,9 +219,9 @@ namespace MyMicroBalance.Function.Print
                             // The average divides by the item count; with no entries this is a
                             // double division by zero, giving NaN, or infinity when the sum comes
                             // from a carried amount, rather than an exception.
-                            ptl_receives.add(new PrintableText(Dictionary.getWord("numberofentriesDP") + " " + incomeLvw.Items.Count.ToString() + " / " + Dictionary.getWord("averageDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(sumAll / incomeLvw.Items.Count) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                            ptl_receives.add(new PrintableText(Dictionary.getWord("numberofentriesDP") + " " + incomeLvw.Items.Count.ToString() + " / " + Dictionary.getWord("averageDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(incomeSum / incomeLvw.Items.Count) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
                             ptl_receives.add(new PrintableText(Dictionary.getWord("variableDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(incomeVariableAmount) + " " + objParameter.getFirstSymbol() + " / " + Dictionary.getWord("fixDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(incomeFixAmount) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
-                            ptl_receives.add(new PrintableSubSubTitle(Dictionary.getWord("totalearningsDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(sumAll) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                            ptl_receives.add(new PrintableSubSubTitle(Dictionary.getWord("totalearningsDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(incomeSum) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
                             ptl_receives.paintRectangle = true;
                             weltatroDoc.addPrintableTextList(ptl_receives);
                         }
@@ -238,9 +238,9 @@ namespace MyMicroBalance.Function.Print
                         {
                             // The sign is flipped for display, e.g. a sum of -450.00 over 3
                             // entries prints an average of 150.00.
-                            ptl_spends.add(new PrintableText(Dictionary.getWord("numberofentriesDP") + " " + outcomeLvw.Items.Count.ToString() + " / " + Dictionary.getWord("averageDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation((sumAll2 / outcomeLvw.Items.Count) * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                            ptl_spends.add(new PrintableText(Dictionary.getWord("numberofentriesDP") + " " + outcomeLvw.Items.Count.ToString() + " / " + Dictionary.getWord("averageDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation((outcomeSum / outcomeLvw.Items.Count) * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
                             ptl_spends.add(new PrintableText(Dictionary.getWord("variableDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(outcomeVariableAmount * -1) + " " + objParameter.getFirstSymbol() + " / " + Dictionary.getWord("fixDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(outcomeFixAmount * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
-                            ptl_spends.add(new PrintableSubSubTitle(Dictionary.getWord("totalexpendituresDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(sumAll2 * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
+                            ptl_spends.add(new PrintableSubSubTitle(Dictionary.getWord("totalexpendituresDP") + " " + AmountLocalisation.convertDoubleToUserLocalisation(outcomeSum * -1) + " " + objParameter.getFirstSymbol(), StringAlignment.Center));
                             ptl_spends.paintRectangle = true;
                             weltatroDoc.addPrintableTextList(ptl_spends);
                         }
@@ -255,7 +255,7 @@ namespace MyMicroBalance.Function.Print
                         ptl_balance.add(new PrintableSubSubTitle(Dictionary.getWord("balance") + " " + MonthOperations.getLocalizedMonthString(currentMonth - 1) + " " + yearNumber.ToString() + ": ", StringAlignment.Center));
                         // The balance uses the sums of both lists even when showIncome or
                         // showOutcome is false, so a hidden list still counts toward it.
-                        ptl_balance.add(createFinalSaldo(sumAll + sumAll2, objParameter.getFirstSymbol(), this.optimizeForBWPrint, this.colorizeSaldi));
+                        ptl_balance.add(createFinalSaldo(incomeSum + outcomeSum, objParameter.getFirstSymbol(), this.optimizeForBWPrint, this.colorizeSaldi));
                         weltatroDoc.addPrintableTextList(ptl_balance);
                         weltatroDoc.addSpace(10);
                     }
