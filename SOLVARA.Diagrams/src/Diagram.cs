@@ -224,8 +224,8 @@ namespace SOLVARA.Diagrams
 		/// </summary>
 		protected int getMostXPointArray()
 		{
-			int otherCounter = 0, 
-				highestCounter = 0;
+			int longestSeriesIndex = 0, 
+				longestLength = 0;
 
 
 
@@ -235,28 +235,28 @@ namespace SOLVARA.Diagrams
 				{
 					Point[] otherPointArray = ((Point[])list_PointList[i]);
 
-					if(otherPointArray.Length > highestCounter)
+					if(otherPointArray.Length > longestLength)
 					{
-						highestCounter = otherPointArray.Length;
+						longestLength = otherPointArray.Length;
 
-						otherCounter = i;
+						longestSeriesIndex = i;
 					}
 				}
 				else if(list_PointList[i] is DoublePoint[])
 				{
 					DoublePoint[] otherPointArray = ((DoublePoint[])list_PointList[i]);
 
-					if(otherPointArray.Length > highestCounter)
+					if(otherPointArray.Length > longestLength)
 					{
-						highestCounter = otherPointArray.Length;
+						longestLength = otherPointArray.Length;
 
-						otherCounter = i;
+						longestSeriesIndex = i;
 					}
 				}
 
 			}
 
-			return otherCounter;			
+			return longestSeriesIndex;			
 		}
 
 
@@ -266,8 +266,8 @@ namespace SOLVARA.Diagrams
 		/// </summary>
 		protected int getHighestAmountPointArray()
 		{
-			int otherCounter = 0, 
-				amountCounter = 0;
+			int highestSeriesIndex = 0, 
+				highestValue = 0;
 
 
 
@@ -277,28 +277,28 @@ namespace SOLVARA.Diagrams
 				{
 					Point[] otherPointArray = ((Point[])list_PointList[i]);
 
-					if(calculateHighestAmountOfY(otherPointArray) > amountCounter)
+					if(calculateHighestAmountOfY(otherPointArray) > highestValue)
 					{
-						amountCounter = calculateHighestAmountOfY(otherPointArray);
+						highestValue = calculateHighestAmountOfY(otherPointArray);
 
-						otherCounter = i;
+						highestSeriesIndex = i;
 					}
 				}
 				else if(list_PointList[i] is DoublePoint[])
 				{
 					DoublePoint[] otherPointArray = ((DoublePoint[])list_PointList[i]);
 
-					if(calculateHighestAmountOfY(otherPointArray) > amountCounter)
+					if(calculateHighestAmountOfY(otherPointArray) > highestValue)
 					{
-						amountCounter = calculateHighestAmountOfY(otherPointArray);
+						highestValue = calculateHighestAmountOfY(otherPointArray);
 
-						otherCounter = i;
+						highestSeriesIndex = i;
 					}
 				}
 
 			}
 
-			return otherCounter;			
+			return highestSeriesIndex;			
 		}
 
 		/// <summary>
@@ -308,8 +308,8 @@ namespace SOLVARA.Diagrams
 		/// </summary>
 		protected int getLowestAmountPointArray()
 		{
-			int  otherCounter = 0, 
-				amountCounter = 0;
+			int  lowestSeriesIndex = 0, 
+				lowestValue = 0;
 
 			for(int i=0; i < list_PointList.Count; i++)
 			{
@@ -317,28 +317,28 @@ namespace SOLVARA.Diagrams
 				{
 					Point[] otherPointArray = ((Point[])list_PointList[i]);
 
-					if(calculateLowestAmountOfY(otherPointArray) > amountCounter)
+					if(calculateLowestAmountOfY(otherPointArray) > lowestValue)
 					{
-						amountCounter = calculateLowestAmountOfY(otherPointArray);
+						lowestValue = calculateLowestAmountOfY(otherPointArray);
 
-						otherCounter = i;
+						lowestSeriesIndex = i;
 					}
 				}
 				else if(list_PointList[i] is DoublePoint[])
 				{
 					DoublePoint[] otherPointArray = ((DoublePoint[])list_PointList[i]);
 
-					if(calculateLowestAmountOfY(otherPointArray) > amountCounter)
+					if(calculateLowestAmountOfY(otherPointArray) > lowestValue)
 					{
-						amountCounter = calculateLowestAmountOfY(otherPointArray);
+						lowestValue = calculateLowestAmountOfY(otherPointArray);
 
-						otherCounter = i;
+						lowestSeriesIndex = i;
 					}
 				}
 
 			}
 
-			return otherCounter;			
+			return lowestSeriesIndex;			
 		}
 
 		/// <summary>
@@ -697,22 +697,22 @@ namespace SOLVARA.Diagrams
 			
 				int length = 0;
 			
-				Point[] p = null;
+				Point[] pointList = null;
 			
-				DoublePoint[] pD = null;
+				DoublePoint[] doublePointList = null;
 			
 				if(list_PointList[getMostXPointArray()] is Point[])
 				{
-					p = (Point[])((Point[])list_PointList[getMostXPointArray()]).Clone();
+					pointList = (Point[])((Point[])list_PointList[getMostXPointArray()]).Clone();
 					
-					length = p.Length;
+					length = pointList.Length;
 				}
 				else if(list_PointList[getMostXPointArray()] is DoublePoint[])
 				{
-					pD = (DoublePoint[])((DoublePoint[])list_PointList[getMostXPointArray()])
+					doublePointList = (DoublePoint[])((DoublePoint[])list_PointList[getMostXPointArray()])
 						.Clone();
 					
-					length = pD.Length;
+					length = doublePointList.Length;
 				}
 				
 				//Zeichnung der x-Achse
@@ -778,22 +778,22 @@ namespace SOLVARA.Diagrams
 						}
 						else if(xDescr == true)
 						{
-							String s = "";
+							String xLabel = "";
 
-							if(p != null)
+							if(pointList != null)
 							{
-								s = p[i].X.ToString();
+								xLabel = pointList[i].X.ToString();
 							}
-							else if(pD != null)
+							else if(doublePointList != null)
 							{
-								s = pD[i].X.ToString();
+								xLabel = doublePointList[i].X.ToString();
 							}
 
 							descriptionSize = 
-								gForYAxeDescription.MeasureString(s, 
+								gForYAxeDescription.MeasureString(xLabel, 
 								obj_DiagDescr.getDescriptionFont()).Width;
 
-							g.DrawString(s,
+							g.DrawString(xLabel,
 								obj_DiagDescr.getDescriptionFont(),
 								obj_DiagDescr.getDescriptionBrush(),
 								spaceToAllBorders + (fillWidthAmount/lengthChanger)* i-descriptionSize/2, 
@@ -813,13 +813,13 @@ namespace SOLVARA.Diagrams
 						ySteps = 1;
 					}
 
-					int lowestAmount2 = Convert.ToInt32(lowestAmount);
+					int lowestLabelValue = Convert.ToInt32(lowestAmount);
 
 					// The lower bound is held as a magnitude, so it is negated for the first
 					// label.
-					if(lowestAmount2 != 0)
+					if(lowestLabelValue != 0)
 					{
-						lowestAmount2 = lowestAmount2 * -1;
+						lowestLabelValue = lowestLabelValue * -1;
 					}
 
 					// Ticks run from the lower bound at the bottom margin up to the upper bound.
@@ -844,7 +844,7 @@ namespace SOLVARA.Diagrams
 						
 						//Beschriftung der y-Strichelung
 
-						String description = Convert.ToString(lowestAmount2 + 
+						String description = Convert.ToString(lowestLabelValue + 
 							yDivider*i) + obj_DiagDescr.getYAxeDescriptionValue();
 						
 						descriptionSize = Convert.ToInt32(gForYAxeDescription.MeasureString
@@ -1161,9 +1161,7 @@ namespace SOLVARA.Diagrams
 			// The zero line sits factorPoints below the top margin. Example: panel height 400,
 			// space 50, highest 400, lowest 200 and step 100 give 300/6*4 = 200, so the zero line
 			// is at 250 and one value unit is 0.5 px on both sides of it.
-			int nullPointPosition  = Convert.ToInt32(space + factorPoints + 0);
-
-			relativeYAxeNullPoint = nullPointPosition;
+			relativeYAxeNullPoint = Convert.ToInt32(space + factorPoints);
 
 		}
 		#region Versetzungsprogramme
