@@ -550,8 +550,8 @@ namespace DiagramLibrary
             // round still goes up one step, so 700 gives 800. Only values above 0 count; if there
             // are none, 0 is returned and the series adds no positive scale.
             int returnValue = 0;
-            String test = String.Empty;
-            String test2 = String.Empty;
+            String digits = String.Empty;
+            String roundedDigits = String.Empty;
 
             for (int i = 0; i < pointList.Length; i++)
             {
@@ -561,21 +561,21 @@ namespace DiagramLibrary
                 }
             }
 
-            test = returnValue.ToString();
+            digits = returnValue.ToString();
 
-            if (test.Length > 0 && !test.Equals("0"))
+            if (digits.Length > 0 && !digits.Equals("0"))
             {
 				//only takes the first char
 				//LImits the value to 9!
-				test2 = test.Substring(0, 1);
-                returnValue = Convert.ToInt32(test2);
+				roundedDigits = digits.Substring(0, 1);
+                returnValue = Convert.ToInt32(roundedDigits);
                 returnValue++;
-                test2 = returnValue.ToString();
-                for (int i = 0; i < test.Length - 1; i++)
+                roundedDigits = returnValue.ToString();
+                for (int i = 0; i < digits.Length - 1; i++)
                 {
-                    test2 += "0";
+                    roundedDigits += "0";
                 }
-                returnValue = Convert.ToInt32(test2);
+                returnValue = Convert.ToInt32(roundedDigits);
             }
 
             return returnValue;
@@ -593,8 +593,8 @@ namespace DiagramLibrary
             // Same rounding as the Point overload. Each Y above the running maximum is converted
             // to an int before its digits are taken, so 236.6 becomes 237 and scales to 300.
             int returnValue = 0;
-            String test = String.Empty;
-            String test2 = String.Empty;
+            String digits = String.Empty;
+            String roundedDigits = String.Empty;
 
             for (int i = 0; i < pointList.Length; i++)
             {
@@ -604,21 +604,21 @@ namespace DiagramLibrary
                 }
             }
 
-            test = returnValue.ToString();
+            digits = returnValue.ToString();
 
-            if (test.Length > 0 && !test.Equals("0"))
+            if (digits.Length > 0 && !digits.Equals("0"))
             {
 				//only takes the first char
 				//LImits the value to 9!
-				test2 = test.Substring(0, 1);
-                returnValue = Convert.ToInt32(test2);
+				roundedDigits = digits.Substring(0, 1);
+                returnValue = Convert.ToInt32(roundedDigits);
                 returnValue++;
-                test2 = returnValue.ToString();
-                for (int i = 0; i < test.Length - 1; i++)
+                roundedDigits = returnValue.ToString();
+                for (int i = 0; i < digits.Length - 1; i++)
                 {
-                    test2 += "0";
+                    roundedDigits += "0";
                 }
-                returnValue = Convert.ToInt32(test2);
+                returnValue = Convert.ToInt32(roundedDigits);
             }
 
             return returnValue;
@@ -640,8 +640,8 @@ namespace DiagramLibrary
             // leading digit is the second character and the zero count is the length minus 2.
             // Without a value below zero the string is "0", and 0 is returned.
             int returnValue = 0;
-            String test = string.Empty;
-            String test2 = string.Empty;
+            String digits = string.Empty;
+            String roundedDigits = string.Empty;
 
             for (int i = 0; i < pointList.Length; i++)
             {
@@ -651,20 +651,20 @@ namespace DiagramLibrary
                 }
             }
 
-            test = returnValue.ToString();
+            digits = returnValue.ToString();
 
-            if (test.Length > 1)
+            if (digits.Length > 1)
             {
                 //only takes the second char
-                 test2 = test.Substring(1, 1);
-                returnValue = Convert.ToInt32(test2);
+                 roundedDigits = digits.Substring(1, 1);
+                returnValue = Convert.ToInt32(roundedDigits);
                 returnValue++;
-                test2=returnValue.ToString();
-                for (int i = 0; i < test.Length - 2; i++)
+                roundedDigits=returnValue.ToString();
+                for (int i = 0; i < digits.Length - 2; i++)
                 {
-                    test2 += "0";
+                    roundedDigits += "0";
                 }
-                returnValue = Convert.ToInt32(test2);
+                returnValue = Convert.ToInt32(roundedDigits);
             }
             return returnValue;
         }
@@ -683,8 +683,8 @@ namespace DiagramLibrary
             // Same as the Point overload. Values are converted to int when stored, so a minimum of
             // -0.4 yields 0.
             int returnValue = 0;
-            String test = string.Empty;
-            String test2 = string.Empty;
+            String digits = string.Empty;
+            String roundedDigits = string.Empty;
 
             for (int i = 0; i < pointList.Length; i++)
             {
@@ -694,20 +694,20 @@ namespace DiagramLibrary
                 }
             }
 
-            test = returnValue.ToString();
+            digits = returnValue.ToString();
 
-            if (test.Length > 1)
+            if (digits.Length > 1)
             {
                 //only takes the second char
-                test2 = test.Substring(1, 1);
-                returnValue = Convert.ToInt32(test2);
+                roundedDigits = digits.Substring(1, 1);
+                returnValue = Convert.ToInt32(roundedDigits);
                 returnValue++;
-                test2 = returnValue.ToString();
-                for (int i = 0; i < test.Length - 2; i++)
+                roundedDigits = returnValue.ToString();
+                for (int i = 0; i < digits.Length - 2; i++)
                 {
-                    test2 += "0";
+                    roundedDigits += "0";
                 }
-                returnValue = Convert.ToInt32(test2);
+                returnValue = Convert.ToInt32(roundedDigits);
             }
             return returnValue;
         }
@@ -725,8 +725,8 @@ namespace DiagramLibrary
             // bounds, and uses it as the y step. Bounds of 800 and 300 give 100, 10000 gives
             // 10000, and two bounds of 0 give 1. A yDivider taken from here is therefore never 0.
             int returnValue = 0;
-            String test = string.Empty;
-            String test2 = string.Empty;
+            String digits = string.Empty;
+            String stepDigits = string.Empty;
 
             int highest = Math.Abs(calculateHighestAmountOfY(pointList));
             int lowest = Math.Abs(calculateLowestAmountOfY(pointList));
@@ -734,21 +734,21 @@ namespace DiagramLibrary
 
             if (highest > lowest)
             {
-                test = highest.ToString();
+                digits = highest.ToString();
             }
             else
             {
-                test = lowest.ToString();
+                digits = lowest.ToString();
             }
 
-            int helpInt= Convert.ToInt32(test.Substring(0, 1));
+            int helpInt= Convert.ToInt32(digits.Substring(0, 1));
 
-            test2 = "1";
-			for (int i = 0; i < test.Length-1; i++)
+            stepDigits = "1";
+			for (int i = 0; i < digits.Length-1; i++)
 			{
-				test2 += "0";
+				stepDigits += "0";
             }
-            returnValue = Convert.ToInt32(test2);
+            returnValue = Convert.ToInt32(stepDigits);
 
             return returnValue;
         }
@@ -763,8 +763,8 @@ namespace DiagramLibrary
         private int calculateAddAmountOfY(DoublePoint[] pointList)
         {
             int returnValue = 0;
-            String test = string.Empty;
-            String test2 = string.Empty;
+            String digits = string.Empty;
+            String stepDigits = string.Empty;
 
             int highest = Math.Abs(calculateHighestAmountOfY(pointList));
             int lowest = Math.Abs(calculateLowestAmountOfY(pointList));
@@ -772,21 +772,21 @@ namespace DiagramLibrary
 
             if (highest > lowest)
             {
-                test = highest.ToString();
+                digits = highest.ToString();
             }
             else
             {
-                test = lowest.ToString();
+                digits = lowest.ToString();
             }
 
-            int helpInt = Convert.ToInt32(test.Substring(0, 1));
+            int helpInt = Convert.ToInt32(digits.Substring(0, 1));
 
-            test2 = "1";
-			for (int i = 0; i < test.Length-1; i++)
+            stepDigits = "1";
+			for (int i = 0; i < digits.Length-1; i++)
 			{
-				test2 += "0";
+				stepDigits += "0";
             }
-            returnValue = Convert.ToInt32(test2);
+            returnValue = Convert.ToInt32(stepDigits);
 
             return returnValue;
         }
@@ -1263,10 +1263,10 @@ namespace DiagramLibrary
 
 
             //ab 0 nach oben ergebniss der teilung von hoechstem wert
-            int returnValue = Convert.ToInt32(highestAmount / yDivider);
+            int stepsAboveZero = Convert.ToInt32(highestAmount / yDivider);
 
             //ab 0 nach unten ergebniss der teilung von hoechstem wert
-            int limitReturnValue = Convert.ToInt32((highestAmount + lowestAmount) / yDivider);
+            int totalSteps = Convert.ToInt32((highestAmount + lowestAmount) / yDivider);
 
             //z: relativer y anteil fuer einen teilschritt auf der y-achse
             int Zwert = 0;
@@ -1274,19 +1274,19 @@ namespace DiagramLibrary
             // axesHeight 300. With highest 800, lowest 300 and divider 100 there are 8 steps above
             // zero out of 11 in total. Zwert is then 300 / 11 * 8 ≈ 218, so the zero line sits at
             // y = 268.
-            if ((limitReturnValue * returnValue) != 0)
+            if ((totalSteps * stepsAboveZero) != 0)
             {
                 // This is skipped when there are no steps above zero. The zero line then stays at
                 // the top margin, and every value is drawn downward from there.
-                Zwert = Convert.ToInt32(axesHeight / limitReturnValue * returnValue);
+                Zwert = Convert.ToInt32(axesHeight / totalSteps * stepsAboveZero);
             }
 
             //ab sonst // x ist null line!
-            int returnValue2 = Convert.ToInt32((space + Zwert));
+            int zeroLineY = Convert.ToInt32((space + Zwert));
             // relativeYAxeNullPoint is a pixel row on the panel. Both paintKoordinates and
             // calculateRelativePoints measure from it, so this method must run before either of
             // them draws.
-            relativeYAxeNullPoint = returnValue2;
+            relativeYAxeNullPoint = zeroLineY;
         }
 
 		#region Set
