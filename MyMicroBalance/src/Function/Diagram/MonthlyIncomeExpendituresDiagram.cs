@@ -68,19 +68,19 @@ namespace MyMicroBalance.Function.Diagram
                 else if (diagramValueSource.Equals(DiagramValueSource.IncomeNExpenditures))
                 {
                     //Einnahmenliste von der aktuellen PHASE holen
-                    SortedDictionary<DateTime, double> valueList = dataWrapper.createDateSortedDoubleValuesForTimeRange(startTime, endTime, EntryKind.Income);
+                    SortedDictionary<DateTime, double> incomeList = dataWrapper.createDateSortedDoubleValuesForTimeRange(startTime, endTime, EntryKind.Income);
                     //Ausgabenliste von der aktuellen PHASE holen
-                    SortedDictionary<DateTime, double> valueList2 = dataWrapper.createDateSortedDoubleValuesForTimeRange(startTime, endTime, EntryKind.Expenditure);
+                    SortedDictionary<DateTime, double> expenditureList = dataWrapper.createDateSortedDoubleValuesForTimeRange(startTime, endTime, EntryKind.Expenditure);
                     // Stays empty when forwarding is off, and createMultiValueRowChart then skips
                     // the balance series because Count is zero.
-                    SortedDictionary<DateTime, double> valueList3 = new SortedDictionary<DateTime, double>();
+                    SortedDictionary<DateTime, double> amountForwardingList = new SortedDictionary<DateTime, double>();
                     if (amountForwarding)
                     {
                         // The balance is built from the income and expenditure lists just fetched,
                         // so those must be loaded first.
-                        valueList3 = dataWrapper.createDateSortedBalanceValues(valueList, valueList2, startTime, endTime);
+                        amountForwardingList = dataWrapper.createDateSortedBalanceValues(incomeList, expenditureList, startTime, endTime);
                     }
-                    bitmap = this.createMultiValueRowChart(valueList, valueList2, valueList3, negative, grid, amountForwarding);
+                    bitmap = this.createMultiValueRowChart(incomeList, expenditureList, amountForwardingList, negative, grid, amountForwarding);
                 }
                 //Diagram wird an Mehrzweck pictureBox übergeben
                 if (bitmap != null)

@@ -41,11 +41,11 @@ namespace MyMicroBalance.Function.Diagram
                 //initialisiern
                 Bitmap bitmap = null;
                 //Einnahmenliste von der aktuellen PHASE holen
-                SortedDictionary<int, double> valueList = dataWrapper.createDateSortedDoubleValuesForTimeRangeByMonth(currentYear, EntryKind.Income);
+                SortedDictionary<int, double> incomeList = dataWrapper.createDateSortedDoubleValuesForTimeRangeByMonth(currentYear, EntryKind.Income);
                 // Both lists are keyed by month number and cover currentYear as a whole, so
                 // startTime's month and endTime play no part here.
-                SortedDictionary<int, double> valueList2 = dataWrapper.createDateSortedDoubleValuesForTimeRangeByMonth(currentYear, EntryKind.Expenditure);
-                bitmap = this.createYearBarChart(valueList, valueList2, negative, grid);
+                SortedDictionary<int, double> expendituresList = dataWrapper.createDateSortedDoubleValuesForTimeRangeByMonth(currentYear, EntryKind.Expenditure);
+                bitmap = this.createYearBarChart(incomeList, expendituresList, negative, grid);
                 //Diagram wird an Mehrzweck pictureBox übergeben
                 if (bitmap != null)
                 {
