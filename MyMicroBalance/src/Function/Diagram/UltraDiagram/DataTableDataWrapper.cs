@@ -165,16 +165,16 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                     // by looking up the row.
                     for (DateTime day = startTime; day <= endTime; day = day.AddDays(1))
                     {
-                        object[] obj = new object[numCategories + 1];
+                        object[] rowValues = new object[numCategories + 1];
 
-                        obj[0] = day.ToShortDateString();
+                        rowValues[0] = day.ToShortDateString();
 
-                        for (int i = 1; i < obj.Length; i++)
+                        for (int i = 1; i < rowValues.Length; i++)
                         {
-                            obj[i] = 0.0;
+                            rowValues[i] = 0.0;
                         }
 
-                        chartData.Rows.Add(obj);
+                        chartData.Rows.Add(rowValues);
                     }
 
                     foreach (CategoryByDayObject byCatObj in categoryChartObjectList)
@@ -184,10 +184,10 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                             // Category values are matched to rows by the short date string, so
                             // keys and row labels must be formatted with the same culture. A date
                             // outside the range finds no row, gets -1 and is skipped.
-                            int rowKey = findRowByRowKey(valPair.Key.ToShortDateString(), chartData);
-                            if (rowKey >= 0)
+                            int rowIndex = findRowByRowKey(valPair.Key.ToShortDateString(), chartData);
+                            if (rowIndex >= 0)
                             {
-                                chartData.Rows[rowKey][byCatObj.CategoryName] = valPair.Value;
+                                chartData.Rows[rowIndex][byCatObj.CategoryName] = valPair.Value;
                             }
                         }
                     }
@@ -206,18 +206,18 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                     int numCategories = categoryChartObjectList.Length;
                     for (DateTime month = startTime; month <= endTime; month = month.AddMonths(1))
                     {
-                        object[] obj = new object[numCategories + 1];
+                        object[] rowValues = new object[numCategories + 1];
 
                         // The month name comes from a zero-based index: March has Month 3 and
                         // index 2. The year is not part of the label.
-                        obj[0] = MonthOperations.getLocalizedMonthString(month.Month - 1);
+                        rowValues[0] = MonthOperations.getLocalizedMonthString(month.Month - 1);
 
-                        for (int i = 1; i < obj.Length; i++)
+                        for (int i = 1; i < rowValues.Length; i++)
                         {
-                            obj[i] = 0.0;
+                            rowValues[i] = 0.0;
                         }
 
-                        chartData.Rows.Add(obj);
+                        chartData.Rows.Add(rowValues);
                     }
 
                     foreach (CategoryByMonthObject byCatObj in categoryChartObjectList)
@@ -229,10 +229,10 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                             // same label as a March row. Rows are keyed by month name only, so
                             // when the range covers the same month twice, the first matching row
                             // receives the value.
-                            int rowKey = findRowByRowKey(MonthOperations.getLocalizedMonthString(valPair.Key - 1), chartData);
-                            if (rowKey >= 0)
+                            int rowIndex = findRowByRowKey(MonthOperations.getLocalizedMonthString(valPair.Key - 1), chartData);
+                            if (rowIndex >= 0)
                             {
-                                chartData.Rows[rowKey][byCatObj.CategoryName] = valPair.Value;
+                                chartData.Rows[rowIndex][byCatObj.CategoryName] = valPair.Value;
                             }
                         }
                     }
@@ -398,9 +398,9 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                         }
                     }
 
-                    foreach (object[] obj in entries)
+                    foreach (object[] row in entries)
                     {
-                        chartData.Rows.Add(obj);
+                        chartData.Rows.Add(row);
                     }
                 }
                 else if (incomeValuesRequested(diagramValueSource))
@@ -572,49 +572,49 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 // Both ranges are built with the same value source, so the two tables have the
                 // same columns in the same order.
                 chartData = getDataByTimeRange(startTime, endTime, diagramValueSource, negativeValues);
-                DataTable chartData2 = getDataByTimeRange(compareStartTime, compareEndTime, diagramValueSource, negativeValues);
+                DataTable compareChartData = getDataByTimeRange(compareStartTime, compareEndTime, diagramValueSource, negativeValues);
 
-                foreach (DataColumn dataCol2 in chartData2.Columns)
+                foreach (DataColumn compareColumn in compareChartData.Columns)
                 {
                     // Series columns of the second table get the compare range added to their
                     // names, so they don't clash with the first table's columns when they are
                     // copied over. Example: "earnings - (01.02.2009 - 28.02.2009)".
-                    if (dataCol2.ColumnName.Equals(Dictionary.getWord("earnings")))
+                    if (compareColumn.ColumnName.Equals(Dictionary.getWord("earnings")))
                     {
-                        dataCol2.ColumnName = Dictionary.getWord("earnings") + " - " +
+                        compareColumn.ColumnName = Dictionary.getWord("earnings") + " - " +
                             "(" + compareStartTime.ToShortDateString() + " - " + compareEndTime.ToShortDateString() + ")";
                     }
-                    else if (dataCol2.ColumnName.Equals(Dictionary.getWord("expenditures")))
+                    else if (compareColumn.ColumnName.Equals(Dictionary.getWord("expenditures")))
                     {
-                        dataCol2.ColumnName = Dictionary.getWord("expenditures") + " - " +
+                        compareColumn.ColumnName = Dictionary.getWord("expenditures") + " - " +
                             "(" + compareStartTime.ToShortDateString() + " - " + compareEndTime.ToShortDateString() + ")";
                     }
-                    else if (dataCol2.ColumnName.Equals(Dictionary.getWord("carryover")))
+                    else if (compareColumn.ColumnName.Equals(Dictionary.getWord("carryover")))
                     {
-                        dataCol2.ColumnName = Dictionary.getWord("carryover") + " - " +
+                        compareColumn.ColumnName = Dictionary.getWord("carryover") + " - " +
                             "(" + compareStartTime.ToShortDateString() + " - " + compareEndTime.ToShortDateString() + ")";
                     }
 
                     // The date column is merged instead of copied. Each label becomes "first
                     // (second)", and rows are paired by index, not by calendar date.
-                    if (dataCol2.ColumnName.Equals(Dictionary.getWord("date")))
+                    if (compareColumn.ColumnName.Equals(Dictionary.getWord("date")))
                     {
                         for (int i = 0; i < chartData.Rows.Count; i++)
                         {
-                            if (i < chartData2.Rows.Count)
+                            if (i < compareChartData.Rows.Count)
                             {
-                                chartData.Rows[i][Dictionary.getWord("date")] = chartData.Rows[i][Dictionary.getWord("date")]?.ToString() + " (" + chartData2.Rows[i][Dictionary.getWord("date")]?.ToString() + ")";
+                                chartData.Rows[i][Dictionary.getWord("date")] = chartData.Rows[i][Dictionary.getWord("date")]?.ToString() + " (" + compareChartData.Rows[i][Dictionary.getWord("date")]?.ToString() + ")";
                             }
                         }
                         // When the second range is longer, extra rows are appended with the label
                         // in parentheses and zeros in every series column. Every padding value is
                         // zero, so the order in which the series are added does not matter.
-                        if (chartData.Rows.Count < chartData2.Rows.Count)
+                        if (chartData.Rows.Count < compareChartData.Rows.Count)
                         {
-                            for (int i = chartData.Rows.Count; i < chartData2.Rows.Count; i++)
+                            for (int i = chartData.Rows.Count; i < compareChartData.Rows.Count; i++)
                             {
                                 List<object> newRowEntries = new List<object>();
-                                newRowEntries.Add("(" + chartData2.Rows[i][Dictionary.getWord("date")]?.ToString() + ")");
+                                newRowEntries.Add("(" + compareChartData.Rows[i][Dictionary.getWord("date")]?.ToString() + ")");
                                 if (incomeValuesRequested(diagramValueSource))
                                 {
                                     // Integer 0 is converted by the DataTable to the column type
@@ -640,15 +640,15 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                         // column. Rows beyond the end of the second table stay DBNull in that
                         // column.
                         DataColumn earningsColumnCompare = new DataColumn();
-                        earningsColumnCompare.ColumnName = dataCol2.ColumnName;
-                        earningsColumnCompare.DataType = dataCol2.DataType;
+                        earningsColumnCompare.ColumnName = compareColumn.ColumnName;
+                        earningsColumnCompare.DataType = compareColumn.DataType;
                         chartData.Columns.Add(earningsColumnCompare);
 
                         for (int i = 0; i < chartData.Rows.Count; i++)
                         {
-                            if (i < chartData2.Rows.Count)
+                            if (i < compareChartData.Rows.Count)
                             {
-                                chartData.Rows[i][earningsColumnCompare] = chartData2.Rows[i][dataCol2];
+                                chartData.Rows[i][earningsColumnCompare] = compareChartData.Rows[i][compareColumn];
                             }
                         }
                     }
@@ -678,11 +678,11 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
             try
             {
                 chartData = getDataByTimeRangeSwappedColumns(startTime, endTime, diagramValueSource, negativeValues);
-                DataTable chartData2 = getDataByTimeRangeSwappedColumns(compareStartTime, compareEndTime, diagramValueSource, negativeValues);
+                DataTable compareChartData = getDataByTimeRangeSwappedColumns(compareStartTime, compareEndTime, diagramValueSource, negativeValues);
 
                 // Column headers are merged by position as "first(second)". Extra columns from a
                 // longer second range are added with the second label in parentheses.
-                for (int i = 0; i < chartData2.Columns.Count; i++)
+                for (int i = 0; i < compareChartData.Columns.Count; i++)
                 {
                     if (i < chartData.Columns.Count)
                     {
@@ -690,38 +690,38 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                         // "SeriesLabel".
                         if (!chartData.Columns[i].ColumnName.Equals("SeriesLabel"))
                         {
-                            chartData.Columns[i].ColumnName = chartData.Columns[i].ColumnName + "(" + chartData2.Columns[i].ColumnName + ")";
+                            chartData.Columns[i].ColumnName = chartData.Columns[i].ColumnName + "(" + compareChartData.Columns[i].ColumnName + ")";
                         }
                     }
                     else
                     {
-                        chartData.Columns.Add("(" + chartData2.Columns[i].ColumnName + ")", typeof(double));
+                        chartData.Columns.Add("(" + compareChartData.Columns[i].ColumnName + ")", typeof(double));
                     }
                 }
 
-                for (int i = 0; i < chartData2.Rows.Count; i++)
+                for (int i = 0; i < compareChartData.Rows.Count; i++)
                 {
                     // Series labels of the second range get the compare range added, so the chart
                     // legend can tell the two ranges apart.
-                    if (chartData2.Rows[i][0].Equals(Dictionary.getWord("earnings")))
+                    if (compareChartData.Rows[i][0].Equals(Dictionary.getWord("earnings")))
                     {
-                        chartData2.Rows[i][0] = Dictionary.getWord("earnings") + " - " +
+                        compareChartData.Rows[i][0] = Dictionary.getWord("earnings") + " - " +
                             "(" + compareStartTime.ToShortDateString() + " - " + compareEndTime.ToShortDateString() + ")";
                     }
-                    else if (chartData2.Rows[i][0].Equals(Dictionary.getWord("expenditures")))
+                    else if (compareChartData.Rows[i][0].Equals(Dictionary.getWord("expenditures")))
                     {
-                        chartData2.Rows[i][0] = Dictionary.getWord("expenditures") + " - " +
+                        compareChartData.Rows[i][0] = Dictionary.getWord("expenditures") + " - " +
                             "(" + compareStartTime.ToShortDateString() + " - " + compareEndTime.ToShortDateString() + ")";
                     }
-                    else if (chartData2.Rows[i][0].Equals(Dictionary.getWord("carryover")))
+                    else if (compareChartData.Rows[i][0].Equals(Dictionary.getWord("carryover")))
                     {
-                        chartData2.Rows[i][0] = Dictionary.getWord("carryover") + " - " +
+                        compareChartData.Rows[i][0] = Dictionary.getWord("carryover") + " - " +
                             "(" + compareStartTime.ToShortDateString() + " - " + compareEndTime.ToShortDateString() + ")";
                     }
                     // The second range's rows are appended below the first range's rows. The
                     // columns were extended above, so each ItemArray never has more items than the
                     // table has columns. Columns beyond a shorter ItemArray get default values.
-                    chartData.Rows.Add(chartData2.Rows[i].ItemArray);
+                    chartData.Rows.Add(compareChartData.Rows[i].ItemArray);
                 }
             }
             catch (Exception e)
