@@ -306,14 +306,14 @@ namespace MyMicroBalance.Function.Statistics
 
                     foreach (CategoryStatisticsObject catObj in monthStats)
                     {
-                        String catObjValue = catObj.getName();
+                        String categoryName = catObj.getName();
 
-                        CategoryStatisticsObject ttt = new CategoryStatisticsObject();
+                        CategoryStatisticsObject categoryYearSum = new CategoryStatisticsObject();
 
-                        if (tempSumList.TryGetValue(catObjValue, out ttt))
+                        if (tempSumList.TryGetValue(categoryName, out categoryYearSum))
                         {
-                            ttt.addAmount(catObj.getSum());
-                            ttt.addNumberOfEntries(catObj.getNumberOfEntries());
+                            categoryYearSum.addAmount(catObj.getSum());
+                            categoryYearSum.addNumberOfEntries(catObj.getNumberOfEntries());
                         }
                         else
                         {
@@ -354,16 +354,16 @@ namespace MyMicroBalance.Function.Statistics
 
                     foreach (CategoryStatisticsObject catObj in monthStats)
                     {
-                        String catObjValue = catObj.getName();
+                        String categoryName = catObj.getName();
                         Color catColor = catObj.CategoryColor;
                         double catSum = catObj.getSum();
                         EntryKind kind = EntryKind.Income;
 
-                        if (catObjValue.StartsWith(Dictionary.getWord("earnings")))
+                        if (categoryName.StartsWith(Dictionary.getWord("earnings")))
                         {
                             kind = EntryKind.Income;
                         }
-                        else if (catObjValue.StartsWith(Dictionary.getWord("expenditures")))
+                        else if (categoryName.StartsWith(Dictionary.getWord("expenditures")))
                         {
                             kind = EntryKind.Expenditure;
                         }
@@ -377,17 +377,17 @@ namespace MyMicroBalance.Function.Statistics
                             }
                         }
 
-                        CategoryByMonthObject tempTime = null;
+                        CategoryByMonthObject categoryByMonth = null;
 
-                        if (tempSumList.TryGetValue(catObjValue, out tempTime))
+                        if (tempSumList.TryGetValue(categoryName, out categoryByMonth))
                         {
-                            tempTime.addValue(new DateTime(year, month, 1), catSum, kind);
+                            categoryByMonth.addValue(new DateTime(year, month, 1), catSum, kind);
                         }
                         else
                         {
-                            tempTime = new CategoryByMonthObject(catObjValue, catColor);
-                            tempTime.addValue(new DateTime(year, month, 1), catSum, kind);
-                            tempSumList.Add(catObjValue, tempTime);
+                            categoryByMonth = new CategoryByMonthObject(categoryName, catColor);
+                            categoryByMonth.addValue(new DateTime(year, month, 1), catSum, kind);
+                            tempSumList.Add(categoryName, categoryByMonth);
                         }
                     }
                 }
