@@ -566,17 +566,17 @@ namespace MyMicroBalance.Function.MainGrid
         /// 15.00" in the two currency formats; the bracket part is left out when description is
         /// empty.
         /// </summary>
-        public  string CreateToolTipText(string description, Datamodel.CurrencyClass val1)
+        public  string CreateToolTipText(string description, Datamodel.CurrencyClass amount)
         {
             string ret = string.Empty;
 
-            CurrencyClass cc2 = new CurrencyClass(
-                val1.Value * objParameter.getSecondCurrencyValue(), objParameter.getSecondSymbol());
+            CurrencyClass secondCurrencyAmount = new CurrencyClass(
+                amount.Value * objParameter.getSecondCurrencyValue(), objParameter.getSecondSymbol());
 
             if (description.Length > 0)
                 ret += "(" + description + ") ";
 
-            ret += val1.ToString() + " = " + cc2.ToString();
+            ret += amount.ToString() + " = " + secondCurrencyAmount.ToString();
             return ret;
         }
 
