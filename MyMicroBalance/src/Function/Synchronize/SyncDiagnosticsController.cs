@@ -110,17 +110,17 @@ namespace MyMicroBalance.Function.Synchronize
             if (local == null || remote == null) throw new DiagnosticReadException("ReadFailed");
             // Months outside the range and duplicate months are rejected. Server rows are
             // normalized before indexing so expenditures use the local sign.
-            Dictionary<DateTime, SyncMonthlyBalanceData> l = indexMonths(local, from, to), r = indexMonths(remote.Select(normalizeRemoteMonth), from, to);
+            Dictionary<DateTime, SyncMonthlyBalanceData> localByMonth = indexMonths(local, from, to), remoteByMonth = indexMonths(remote.Select(normalizeRemoteMonth), from, to);
             List<SyncDiagnosticMonth> result = new List<SyncDiagnosticMonth>();
-            foreach (DateTime month in l.Keys.Union(r.Keys).OrderBy(d => d))
+            foreach (DateTime month in localByMonth.Keys.Union(remoteByMonth.Keys).OrderBy(d => d))
             {
-                SyncMonthlyBalanceData lm, rm; l.TryGetValue(month, out lm); r.TryGetValue(month, out rm);
-                bool match = lm != null && rm != null && sameAmount(lm.TotalIncome, rm.TotalIncome) && sameAmount(lm.TotalExpenditures, rm.TotalExpenditures) && lm.NumberOfIncomeEntries == rm.NumberOfIncomeEntries && lm.NumberOfExpenditureEntries == rm.NumberOfExpenditureEntries;
+                SyncMonthlyBalanceData localMonth, remoteMonth; localByMonth.TryGetValue(month, out localMonth); remoteByMonth.TryGetValue(month, out remoteMonth);
+                bool match = localMonth != null && remoteMonth != null && sameAmount(localMonth.TotalIncome, remoteMonth.TotalIncome) && sameAmount(localMonth.TotalExpenditures, remoteMonth.TotalExpenditures) && localMonth.NumberOfIncomeEntries == remoteMonth.NumberOfIncomeEntries && localMonth.NumberOfExpenditureEntries == remoteMonth.NumberOfExpenditureEntries;
                 // Only months with a difference are kept. CarryOnly marks a month whose totals and
                 // counts match and whose closing gap equals its opening gap, meaning the gap was
                 // only carried in. For example, opening 100 against 90 and closing 150 against
                 // 140.
-                if (!match || !sameAmount(lm.OpeningBalance, rm.OpeningBalance) || !sameAmount(lm.ClosingBalance, rm.ClosingBalance)) result.Add(new SyncDiagnosticMonth { Month = month, Local = lm, Remote = rm, CarryOnly = match && sameAmount(lm.ClosingBalance - rm.ClosingBalance, lm.OpeningBalance - rm.OpeningBalance) });
+                if (!match || !sameAmount(localMonth.OpeningBalance, remoteMonth.OpeningBalance) || !sameAmount(localMonth.ClosingBalance, remoteMonth.ClosingBalance)) result.Add(new SyncDiagnosticMonth { Month = month, Local = localMonth, Remote = remoteMonth, CarryOnly = match && sameAmount(localMonth.ClosingBalance - remoteMonth.ClosingBalance, localMonth.OpeningBalance - remoteMonth.OpeningBalance) });
             }
             return result;
         }
