@@ -37,11 +37,11 @@ namespace SOLVARA.Update{
 		/// <summary>
 		/// Create a CryptoObject, so that it is possible to encrypt/decrypt a string
 		/// </summary>
-		private void createCryptoComponent(String s){
+		private void createCryptoComponent(String keySource){
 			try{
 				rijndaelAes = new RijndaelManaged();
 				rijndaelAes.Padding = PaddingMode.PKCS7;
-				SymmetricKeyGenerator symmentricKeyGenerator = new SymmetricKeyGenerator(SymmentricKeyStrength.crypt256bit,s);
+				SymmetricKeyGenerator symmentricKeyGenerator = new SymmetricKeyGenerator(SymmentricKeyStrength.crypt256bit,keySource);
 				key = symmentricKeyGenerator.generateKey();
 				IV = symmentricKeyGenerator.generateIv();
 				encryptor = rijndaelAes.CreateEncryptor(key,IV);
@@ -85,28 +85,28 @@ namespace SOLVARA.Update{
 		/// <summary>
 		/// Decryption of a text
 		/// </summary>
-		/// <param name="plainText">Encrypted text which should be decrypted</param>
+		/// <param name="cipherText">Encrypted text which should be decrypted</param>
 		/// <returns>Returns the decrypted text</returns>
-		public String decryptText(String plainText){
+		public String decryptText(String cipherText){
 			MemoryStream ms = null;
 			CryptoStream cs = null;
 			String strReturn = String.Empty;
 			if (this.encryption){
 				try{
-					plainText = XmlConvert.DecodeName(plainText);
-					byte[] toDecrypt = Convert.FromBase64String(plainText);
+					cipherText = XmlConvert.DecodeName(cipherText);
+					byte[] toDecrypt = Convert.FromBase64String(cipherText);
 					ms = new MemoryStream(toDecrypt);
 					cs = new CryptoStream(ms, this.decryptor, CryptoStreamMode.Read);
 					toDecrypt = new byte[toDecrypt.Length];
-					int done = cs.Read(toDecrypt, 0, toDecrypt.Length);
-					strReturn = System.Text.Encoding.UTF8.GetString(toDecrypt, 0, done);
+					int bytesRead = cs.Read(toDecrypt, 0, toDecrypt.Length);
+					strReturn = System.Text.Encoding.UTF8.GetString(toDecrypt, 0, bytesRead);
 				}catch(Exception ){
 				}finally{
 					if (ms != null) ms.Close();
 					if (cs != null) cs.Close();
 				}
 			}else{
-				strReturn = plainText;
+				strReturn = cipherText;
 			}
 			return strReturn;
 		}

@@ -49,8 +49,8 @@ namespace MyMicroBalance.Function.IO.Cryptic
         /// <summary>
         /// Creates the crypto component (De/Encryptor), using a symmetric key generator
         /// </summary>
-		/// <param name="s">String used by the key generator</param>
-        private void createCryptoComponent(String s) 
+		/// <param name="keySource">String used by the key generator</param>
+        private void createCryptoComponent(String keySource) 
         {
             try
             {
@@ -59,7 +59,7 @@ namespace MyMicroBalance.Function.IO.Cryptic
                 this.rijndaelAes.Padding = PaddingMode.PKCS7;
 
                 //instantiate the key generator
-                SymmetricKeyGenerator keyGeneratorManager = new SymmetricKeyGenerator(SymmentricKeyStrength.crypt256bit, s);
+                SymmetricKeyGenerator keyGeneratorManager = new SymmetricKeyGenerator(SymmentricKeyStrength.crypt256bit, keySource);
 
                 //Generate a 256 bit key and an initialization vector
                 this.key = keyGeneratorManager.generateKey();
@@ -91,7 +91,7 @@ namespace MyMicroBalance.Function.IO.Cryptic
 				try
 				{
 					//Convert the plain text string to an array of unicode encoded bytes
-					byte[] inputArrayBytes = System.Text.Encoding.UTF8.GetBytes((string)plainText);
+					byte[] inputArrayBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
 					//Create a memory stream in which to encrypt to
 					memoryStream = new MemoryStream();
 					//Wrap memory stream with crypto stream using the given encryptor.
@@ -129,21 +129,21 @@ namespace MyMicroBalance.Function.IO.Cryptic
         /// <summary>
         /// Decrypts a given cipher text
         /// </summary>
-        /// <param name="plainText">Encrypted text</param>
+        /// <param name="cipherText">Encrypted text</param>
         /// <returns>The decrypted text</returns>
-        public string decryptText(string plainText)
+        public string decryptText(string cipherText)
         {
             MemoryStream memoryStream = null;
             CryptoStream cryptoStream = null;
-			string sourceText = string.Empty;
+			string decryptedText = string.Empty;
 			if (this.encryption)
 			{
 				try
 				{
 					//unescape the text
-					plainText = System.Xml.XmlConvert.DecodeName(plainText);
+					cipherText = System.Xml.XmlConvert.DecodeName(cipherText);
 					//Convert the base64 string to a byte array
-					byte[] inputArrayBytes = System.Convert.FromBase64String(plainText);
+					byte[] inputArrayBytes = System.Convert.FromBase64String(cipherText);
 					//Create a memory stream to the passed data bytes
 					memoryStream = new MemoryStream(inputArrayBytes);
 					//Create a CryptoStream using the memory stream and it the given decrypter
@@ -153,7 +153,7 @@ namespace MyMicroBalance.Function.IO.Cryptic
 					//Read the cryptoStream
 					int infoSize = cryptoStream.Read(inputArrayBytes, 0, inputArrayBytes.Length);
 					//Convert the bytes to string
-					sourceText = System.Text.Encoding.UTF8.GetString(inputArrayBytes, 0, infoSize);
+					decryptedText = System.Text.Encoding.UTF8.GetString(inputArrayBytes, 0, infoSize);
 				}
 				catch (Exception)
 				{	}
@@ -168,10 +168,10 @@ namespace MyMicroBalance.Function.IO.Cryptic
 			}
 			else 
 			{
-				sourceText = plainText;
+				decryptedText = cipherText;
 			}
 
-            return sourceText;
+            return decryptedText;
         }
         #endregion
 	}
