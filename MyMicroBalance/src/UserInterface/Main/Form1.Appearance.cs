@@ -318,7 +318,7 @@ namespace MyMicroBalance.UserInterface.Main {
         /// </summary>
         private void setDateTimePickerSaldo(int month) {
 
-            DateTimePicker txt2 = mainBalanceViewBase.DTP_ShowUntil;
+            DateTimePicker showUntilPicker = mainBalanceViewBase.DTP_ShowUntil;
 
             // With no year set (0 or less), neither picker is changed.
             if (getJahr() > 0) {
@@ -331,7 +331,7 @@ namespace MyMicroBalance.UserInterface.Main {
                         if (DateTime.Now.Year == this.getJahr()) {
 
                             dateTimePicker3.Value = DateTime.Now;
-                            txt2.Value = DateTime.Now;
+                            showUntilPicker.Value = DateTime.Now;
                             return;
                         }
                     }
@@ -339,7 +339,7 @@ namespace MyMicroBalance.UserInterface.Main {
                 // The last day comes from DaysInMonth, so month 2 gives the 29th in a leap year
                 // and the 28th otherwise.
                 dateTimePicker3.Value = new DateTime(this.getJahr(), month, DateTime.DaysInMonth(this.getJahr(), month));
-                txt2.Value = new DateTime(this.getJahr(), month, DateTime.DaysInMonth(this.getJahr(), month));
+                showUntilPicker.Value = new DateTime(this.getJahr(), month, DateTime.DaysInMonth(this.getJahr(), month));
             }
         }
 
@@ -410,8 +410,8 @@ namespace MyMicroBalance.UserInterface.Main {
             if (savefile.ShowDialog() == DialogResult.OK) {
 
                 // Saves whatever image is currently the panel's background to the chosen file.
-                Bitmap zw2 = (Bitmap)this.panel1.BackgroundImage;
-                zw2.Save(savefile.FileName);
+                Bitmap panelImage = (Bitmap)this.panel1.BackgroundImage;
+                panelImage.Save(savefile.FileName);
 
 
             }
@@ -724,13 +724,13 @@ namespace MyMicroBalance.UserInterface.Main {
         /// </summary>
         private void btn_testClick(object sender, EventArgs e) {
             String s = "";
-            String s2 = "";
-            String s3 = "";
+            String tabSizeText = "";
+            String formSizeText = "";
             s = s + "ClientSize: w=" + Size.Width.ToString() + ", h=" + Size.Height.ToString();
-            s2 = s2 + "Tabsize: w=" + tabControl1.Width.ToString() + ", h=" + tabControl1.Height.ToString();
-            s3 = s3 + "FormularSize: w=" + FormularSize.Width.ToString() + ", h=" + FormularSize.Height.ToString();
+            tabSizeText = tabSizeText + "Tabsize: w=" + tabControl1.Width.ToString() + ", h=" + tabControl1.Height.ToString();
+            formSizeText = formSizeText + "FormularSize: w=" + FormularSize.Width.ToString() + ", h=" + FormularSize.Height.ToString();
 
-            System.Windows.Forms.MessageBox.Show(s + "\n" + s2 + "\n" + s3);
+            System.Windows.Forms.MessageBox.Show(s + "\n" + tabSizeText + "\n" + formSizeText);
         }
         public void openSpecialSettingsForm() {
             try {

@@ -797,17 +797,17 @@ namespace MyMicroBalance.UserInterface.Main
 
 		private void MBVB_preparePrint(bool showCarriedAmount)
 		{
-			WELTATROListView ddp = listView1; // WELTATRO List = weltatro Datagrid --> ddp
+			WELTATROListView incomeListView = listView1; // WELTATRO List = weltatro Datagrid
 			WELTATROListView liste = listView2;
 
             DateTime startDate = new DateTime(getJahr(), getSelectedMonth(), 1);
             DateTime endDate = new DateTime(getJahr(), getSelectedMonth(), DateTime.DaysInMonth(getJahr(), getSelectedMonth()));
 			// The print lists are refilled for the selected month alone, from the first to the
 			// last day.
-			listViewsFunctions.updateIncomeOutcomeListViews(ddp, liste, startDate, endDate, null, showCarriedAmount);
+			listViewsFunctions.updateIncomeOutcomeListViews(incomeListView, liste, startDate, endDate, null, showCarriedAmount);
 
-			ddp.colorizeListViewItems("TempDateProperty", (System.Drawing.Color)this.styleColors.listViewBack[objParameter.getStyleNumber()], 1, false, objParameter.ColorizeCategories);
-			liste.colorizeListViewItems("TempDateProperty", (System.Drawing.Color)this.styleColors.listViewBack[objParameter.getStyleNumber()], 1, false, objParameter.ColorizeCategories);
+			incomeListView.colorizeListViewItems("TempDateProperty", this.styleColors.listViewBack[objParameter.getStyleNumber()], 1, false, objParameter.ColorizeCategories);
+			liste.colorizeListViewItems("TempDateProperty", this.styleColors.listViewBack[objParameter.getStyleNumber()], 1, false, objParameter.ColorizeCategories);
 
 			// The saved sort column and order for both lists are applied before Sort, so the
 			// printout follows the order the user chose.
@@ -816,7 +816,7 @@ namespace MyMicroBalance.UserInterface.Main
 			this.listViewSorterList[1].SortColumn = (int)objParameter.getListViewColumnToSortList()[1];
 			this.listViewSorterList[1].Order = (SortOrder)objParameter.getListViewSortOrderList()[1];
 
-			ddp.Sort();
+			incomeListView.Sort();
 			liste.Sort();
 
 
@@ -826,7 +826,7 @@ namespace MyMicroBalance.UserInterface.Main
 				WELTATRODocumentCreator objDocCreator = this.getWELTATRODocumentCreatorObject();
 				// The combo box index is passed as the month index, so the printed month follows
 				// the current selection.
-				WELTATRODocument doc = objDocCreator.createCurrentMonthDocument(ddp, liste, MonthOperations.getMonthString(comboBox1.SelectedIndex), StringAlignment.Near, this.styleColors, getJahr());
+				WELTATRODocument doc = objDocCreator.createCurrentMonthDocument(incomeListView, liste, MonthOperations.getMonthString(comboBox1.SelectedIndex), StringAlignment.Near, this.styleColors, getJahr());
 				this.objDrucker.setDocumentToPrint(doc);
 			}
 		}
