@@ -328,10 +328,10 @@ namespace MyMicroBalance.UserInterface.Entry
                     values.Add(new Value(v.ValueObject, v.PropertyId));
                 }
             }
-            Action<string, object> set = (propertyId, obj) =>
+            Action<string, object> set = (propertyId, value) =>
             {
                 values.RemoveAll(v => v.PropertyId == propertyId);
-                values.Add(new Value(obj, propertyId));
+                values.Add(new Value(value, propertyId));
             };
             set(config.getDefaultProperty(DefaultPropertyKind.Name).Id, txtName.Text.Trim());
             set(config.getDefaultProperty(DefaultPropertyKind.Amount).Id, amount);
@@ -349,12 +349,12 @@ namespace MyMicroBalance.UserInterface.Entry
                 }
                 else if (pair.Value.Text.Trim().Length > 0)
                 {
-                    object obj = pair.Value.Text.Trim();
+                    object value = pair.Value.Text.Trim();
                     if (pair.Key is AmountProperty || (pair.Key is SimpleProperty && ((SimpleProperty)pair.Key).SimplePropertyKind == SimplePropertyKind.Integer))
                     {
-                        obj = AmountLocalisation.convertLocalisedStringToDouble(pair.Value.Text.Trim());
+                        value = AmountLocalisation.convertLocalisedStringToDouble(pair.Value.Text.Trim());
                     }
-                    set(pair.Key.Id, obj);
+                    set(pair.Key.Id, value);
                 }
                 else
                 {
