@@ -276,15 +276,15 @@ namespace MyMicroBalance.UserInterface.Synchronize
             scopeImage = SystemIcons.Information.ToBitmap();
             notice.Controls.Add(new PictureBox { Name = "scopeIcon", Image = scopeImage, SizeMode = PictureBoxSizeMode.Zoom,
                 Size = new Size(20, 20), Margin = new Padding(10, 12, 8, 0) }, 1, 0);
-            TableLayoutPanel text = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 1, Padding = new Padding(0, 8, 12, 8), Margin = Padding.Empty };
-            text.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+            TableLayoutPanel textPanel = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 1, Padding = new Padding(0, 8, 12, 8), Margin = Padding.Empty };
+            textPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             foreach (string key in new[] { "modeScopeTitle", "modeScope", "modeScopePerEntry", "modeScopeWarning" })
             {
                 // Only the title and the per-entry line are bold.
                 Label line = label(word(key), key == "modeScopeTitle" || key == "modeScopePerEntry");
-                line.Name = key; line.Margin = new Padding(0, 1, 0, 1); addRow(text, line);
+                line.Name = key; line.Margin = new Padding(0, 1, 0, 1); addRow(textPanel, line);
             }
-            notice.Controls.Add(text, 2, 0);
+            notice.Controls.Add(textPanel, 2, 0);
             return notice;
         }
         Label label(string text, bool bold = false, int indent = 0)
