@@ -64,7 +64,7 @@ namespace MyMicroBalance.UserInterface.Statistics
 
         private static YearStatisticsPrintRow captureRow(DataGridView grid, DataGridViewRow row, IEnumerable<DataGridViewColumn> columns, bool emphasized)
         {
-            var text = new List<string>();
+            var cells = new List<string>();
             var foreColors = new List<Color>();
             var backColors = new List<Color>();
             foreach (var column in columns)
@@ -81,7 +81,7 @@ namespace MyMicroBalance.UserInterface.Statistics
                 grid.CellFormatting += formatting;
                 try
                 {
-                    text.Add(Convert.ToString(cell.FormattedValue));
+                    cells.Add(Convert.ToString(cell.FormattedValue));
                     var statistic = row.Tag as YearStatisticsMonthResult;
                     // In the summary row the averages print in black regardless of their red or
                     // green cell color.
@@ -94,7 +94,7 @@ namespace MyMicroBalance.UserInterface.Statistics
                 }
                 finally { grid.CellFormatting -= formatting; }
             }
-            return new YearStatisticsPrintRow(text, emphasized, foreColors, backColors);
+            return new YearStatisticsPrintRow(cells, emphasized, foreColors, backColors);
         }
     }
 }
