@@ -160,6 +160,12 @@ namespace Tests
             DataTable categories = (DataTable)chart.DataSource;
             Assert.Equal(new[] { "Food:500", "Fun:250" },
                 categories.Rows.Cast<DataRow>().Select(row => row[0] + ":" + row[1]).OrderBy(s => s));
+
+            // With the Y description off, the bottom title shown for the bars' amounts names them.
+            settings.ShowYAxesDescription = false;
+            new UltraMonthlyCategory2DBarChartControler(false, parameter, dm).paintDiagram(chart = new UltraChart(), settings);
+            Assert.True(chart.TitleBottom.Visible && !chart.TitleLeft.Visible);
+            Assert.Equal(Dictionary.getWord("amount"), chart.TitleBottom.Text);
         }
 
         [Fact]

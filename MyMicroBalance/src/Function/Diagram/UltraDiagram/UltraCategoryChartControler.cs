@@ -342,7 +342,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
 	
 	            if (ultraDiagramSettings.ShowXAxesDescription)
 				{
-	                this.setLeftChartTitle(Dictionary.getWord("amount"));
+	                this.setBottomChartTitle("Zeitverlauf");
 	                ultraChartControl.TitleBottom.Visible = true;
 	                ultraChartControl.Axis.X.Labels.Visible = true;
 	            }
@@ -354,7 +354,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
 	
 	            if (ultraDiagramSettings.ShowYAxesDescription)
 				{
-	                this.setBottomChartTitle("Zeitverlauf");
+	                this.setLeftChartTitle(Dictionary.getWord("amount"));
 	                ultraChartControl.TitleLeft.Visible = true;
 	                ultraChartControl.Axis.Y.Labels.Visible = true;
 	            }

@@ -57,9 +57,9 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
 
                 if (ultraDiagramSettings.ShowXAxesDescription)
                 {
-                    // In a bar chart the bars run horizontally, so the left title names the groups
-                    // when the X description is requested, while X labels show the amounts.
-                    setLeftChartTitle(SOLVARA.Languages.Dictionary.getWord("group"));
+                    // In a bar chart the bars run horizontally, so the bottom title and the X labels
+                    // name the amounts when the X description is requested.
+                    setBottomChartTitle(SOLVARA.Languages.Dictionary.getWord("amount"));
                     ultraChartControl.TitleBottom.Visible = true;
 
                     ultraChartControl.Axis.X.Labels.Visible = true;
@@ -80,10 +80,10 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
 
                 if (ultraDiagramSettings.ShowYAxesDescription)
                 {
-                    // The bottom title names the amount when the Y description is requested; Y
+                    // The left title names the groups when the Y description is requested; Y
                     // item labels stay hidden, and only series labels, one per category, are shown
                     // vertically.
-                    setBottomChartTitle(SOLVARA.Languages.Dictionary.getWord("amount"));
+                    setLeftChartTitle(SOLVARA.Languages.Dictionary.getWord("group"));
 
                     ultraChartControl.TitleLeft.Visible = true;
                     ultraChartControl.Axis.Y.Labels.Visible = false;

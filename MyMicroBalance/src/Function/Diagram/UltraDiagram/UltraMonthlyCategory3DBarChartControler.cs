@@ -52,7 +52,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
                 // axises
                 if (this.ultraDiagramSettings.ShowXAxesDescription)
                 {
-                    this.setLeftChartTitle(Dictionary.getWord("group"));
+                    this.setBottomChartTitle(Dictionary.getWord("amount"));
                     this.ultraChartControl.TitleBottom.Visible = true;
 
                     this.ultraChartControl.Axis.X.Labels.Visible = true;
@@ -72,7 +72,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagram
 
                 if (this.ultraDiagramSettings.ShowYAxesDescription)
                 {
-                    this.setBottomChartTitle(Dictionary.getWord("amount"));
+                    this.setLeftChartTitle(Dictionary.getWord("group"));
                     this.ultraChartControl.TitleLeft.Visible = true;
 
                     // Item labels are hidden on Y, and only the series names are shown, drawn

@@ -244,12 +244,12 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 					this.ultraChartControl.TitleTop.Visible = false;
 				}
 
-				// The X-description setting drives the left title and the Y-description setting
-				// drives the bottom title, each with its matching visibility flags. Keep these
+				// The X-description setting drives the bottom title and the Y-description setting
+				// drives the left title, each with its matching visibility flags. Keep these
 				// pairs together when changing them.
 				if (this.ultraDiagramSettings.ShowXAxesDescription)
 				{
-					this.setLeftChartTitle(Dictionary.getWord("amount"));
+					this.setBottomChartTitle(Dictionary.getWord("sweep"));
 					this.ultraChartControl.TitleBottom.Visible = true;
 					this.ultraChartControl.Axis.X.Labels.Visible = true;
 				}
@@ -261,7 +261,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 
 				if (this.ultraDiagramSettings.ShowYAxesDescription)
 				{
-					this.setBottomChartTitle(Dictionary.getWord("sweep"));
+					this.setLeftChartTitle(Dictionary.getWord("amount"));
 					this.ultraChartControl.TitleLeft.Visible = true;
 					this.ultraChartControl.Axis.Y.Labels.Visible = true;
 				}

@@ -323,9 +323,9 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 
                 if (ultraDiagramSettings.ShowXAxesDescription == true)
                 {
-                    // With the bars horizontal, the "group" title goes on the left and the amount
-                    // axis runs along the bottom, so the X labels carry currency values.
-                    setLeftChartTitle(Dictionary.getWord("group"));
+                    // With the bars horizontal, the amount axis runs along the bottom, so the
+                    // bottom title and the X labels carry the amounts.
+                    setBottomChartTitle(Dictionary.getWord("amount"));
 
                     this.ultraChartControl.TitleBottom.Visible = true;
                     this.ultraChartControl.Axis.X.Labels.Visible = true;
@@ -345,7 +345,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 
                 if (ultraDiagramSettings.ShowYAxesDescription == true)
                 {
-                    setBottomChartTitle(Dictionary.getWord("amount"));
+                    setLeftChartTitle(Dictionary.getWord("group"));
 
                     this.ultraChartControl.TitleLeft.Visible = true;
                     // Item labels on Y are hidden, and only the series labels are shown, rotated
@@ -604,7 +604,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 
                 if (ultraDiagramSettings.ShowXAxesDescription == true)
                 {
-                    setLeftChartTitle(Dictionary.getWord("group"));
+                    setBottomChartTitle(Dictionary.getWord("amount"));
 
                     this.ultraChartControl.TitleBottom.Visible = true;
                     this.ultraChartControl.Axis.X.Labels.Visible = true;
@@ -622,7 +622,7 @@ namespace MyMicroBalance.Function.Diagram.UltraDiagramV2
 
                 if (ultraDiagramSettings.ShowYAxesDescription == true)
                 {
-                    setBottomChartTitle(Dictionary.getWord("amount"));
+                    setLeftChartTitle(Dictionary.getWord("group"));
 
                     this.ultraChartControl.TitleLeft.Visible = true;
                     this.ultraChartControl.Axis.Y.Labels.Visible = false;
