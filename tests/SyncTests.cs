@@ -221,6 +221,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AFailedPropertyFetchIsNoEmptyList()
+        {
+            using (Form1 main = open(newFile("a", "Giro")))
+            {
+                Datamodel dm = model(main);
+                server.Dispose();
+                Assert.ThrowsAny<Exception>(() => off(() => new SyncEntityMapper(dm, main, User, Password).getPropertyEntityList(SyncOriginType.Remote)));
+            }
+        }
+
+        [Fact]
         public void AnAiMessageGetsTheServiceAnswer_AfterTheConsentDialog()
         {
             using (Form1 main = new Form1())

@@ -61,8 +61,12 @@ namespace MyMicroBalance.Function.Synchronize
                     if (res.success)
                     {
                         // The cast relies on the web service wrapper returning a List of
-                        // SyncEntity. On failure the list stays empty and nothing is thrown.
+                        // SyncEntity.
                         propertyEntieties = (List<SyncEntity>)res.resultobject;
+                    }
+                    else
+                    {
+                        throw new Exception("Getting Property Entities from Remote not successfull!");
                     }
                 }
 
@@ -122,7 +126,7 @@ namespace MyMicroBalance.Function.Synchronize
                     }
                     else
                     {
-                        // Unlike the property and balance lists, a failed account fetch throws. An empty
+                        // Unlike the balance list, a failed account fetch throws. An empty
                         // list here could otherwise be treated as if all remote accounts were
                         // gone.
                         throw new Exception("Getting Account Entities from Remote not successfull!");
