@@ -684,7 +684,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (System.TimeoutException)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
             }
             catch (Exception e)
             {
@@ -833,7 +833,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (System.TimeoutException)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
             }
             catch (Exception e)
             {
@@ -1046,7 +1046,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (System.TimeoutException)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
             }
             catch (Exception e)
             {
@@ -1097,7 +1097,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (System.TimeoutException)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
             }
             catch (Exception e)
             {
@@ -1246,7 +1246,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (System.TimeoutException)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
             }
             catch (Exception e)
             {
@@ -1357,7 +1357,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (System.TimeoutException)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
                 bIsSuccess = false;
             }
             catch (Exception ex)
@@ -1424,7 +1424,7 @@ namespace MyMicroBalance.Function.Synchronize
             }
             catch (System.TimeoutException)
             {
-                mmbmSyncService.Close();
+                mmbmSyncService.Abort();
             }
             catch (Exception e)
             {
